@@ -385,7 +385,7 @@ namespace Files
             string ftVerNumber = GetFilterTemplateVersionNumber(cateDirName);
 
             ULJsonParser jsonParser = new ULJsonParser();
-            TJsonData decodedCity = jsonParser.Parse(s, ParseType.FilterTemplate);
+            TJsonData decodedCity = jsonParser.Parse(s, ParseType.FilterTemplateType);
 
 
             TFilterTemplate tFilterTemplate = decodedCity.GetFilterTemplateData();

@@ -9,8 +9,8 @@ using System.Text;
 namespace Https
 {
     /// <summary>
-    /// Per-request context for GET. BufferRead stays null until SetBufferRead sizes it from the
-    /// response length.
+    /// Per-request context for GET. BufferRead stays null until SetBufferRead sizes it to
+    /// BUFFER_SIZE.
     /// </summary>
     public class RequestState
     {
@@ -50,7 +50,7 @@ namespace Https
         // request context
         public RequestState _requestState;
         /// <summary>
-        /// Chunk size for reads after the first; the first read uses the full response length.
+        /// Chunk size for every read of the response.
         /// </summary>
         const int BUFFER_SIZE = 1024;
         public Uri _uri;
@@ -212,9 +212,8 @@ namespace Https
             // read every 1024 bytes from HTTP response
             reqState.StreamResponse = streamRead;
             //should set new buffer every receive to avoid receive extranebous 0x20 0xff
-            reqState.SetBufferRead((int)streamRead.Length);
-            // The first read asks for the whole declared response length in one call.
-            streamRead.BeginRead(reqState.BufferRead, 0, (int)streamRead.Length, new AsyncCallback(HandleReadCallBack), reqState);
+            reqState.SetBufferRead(BUFFER_SIZE);
+            streamRead.BeginRead(reqState.BufferRead, 0, BUFFER_SIZE, new AsyncCallback(HandleReadCallBack), reqState);
         }
 
         private void HandleReadCallBack(IAsyncResult asyncResult)

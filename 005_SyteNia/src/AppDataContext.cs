@@ -515,9 +515,6 @@ namespace SyteNia {
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Documents;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
 
     /// <summary>
     /// Binds text to Visibility, giving Visible only for a non-empty string. Null, an empty string,

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.IO;
 using System.IO.IsolatedStorage;
-using System.Windows.Resources;
 using System.Xml.Serialization;
 using System.Runtime.Serialization.Json;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
@@ -931,5 +932,24 @@ namespace SyteNia
 
             return bRet;
         }
+    }
+
+    /// <summary>
+    /// Which reply Parse reads; see the switch in ULJsonParser.Parse.
+    /// </summary>
+    public enum ParseType
+    {
+        CategoryType,
+        CityType,
+        PostListType,
+        PostDetailType,
+        ContentVersionCheckType,
+        SearchResultType,
+        HotKeyType,
+        LocationType,
+        AreaType,
+        FilterTemplateType,
+        LoginType,
+        SigninType
     }
 }

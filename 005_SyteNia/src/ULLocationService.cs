@@ -1,13 +1,20 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Device.Location;
 using System.Windows.Threading;
 
 namespace SyteNia
 {
+    public enum LocationErrorCode
+    {
+        Nodata,
+        Disabled,
+        Success
+    }
+
+    public delegate void DelegateHandleReceive(LocationInfo info, LocationErrorCode code);
+
     public class LocationInfo
     {
         public string lat { get; set; }
