@@ -1,9 +1,18 @@
+using System.Collections.Generic;
 using System.IO.IsolatedStorage;
+using Datas.Common;
 using Files;
 using Xunit;
 
 public class FilesTests
 {
+    static void Delete(params string[] files)
+    {
+        using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+            foreach (var f in files)
+                if (store.FileExists(f)) store.DeleteFile(f);
+    }
+
     [Fact]
     public void AppConfigSaveThenLoadStartsAtMainPage()
     {
@@ -16,5 +25,66 @@ public class FilesTests
         Assert.Equal("/MainPage.xaml", AppConfig.StartPage);
         Assert.Equal("zhang", AppConfig.UserName);
         Assert.False(AppConfig.IsFirstInApp);
+
+        // SaveAppConfigExt keeps the stored start page and first-run flags.
+        AppConfig.StartPage = "/UI/UserGuide.xaml";
+        AppConfig.IsFirstInApp = true;
+        AppConfig.UserName = "li";
+        AppConfig.SaveAppConfigExt();
+        AppConfig.LoadAppConfig();
+        Assert.Equal("/MainPage.xaml", AppConfig.StartPage);
+        Assert.False(AppConfig.IsFirstInApp);
+        Assert.Equal("li", AppConfig.UserName);
+    }
+
+    [Fact]
+    public void UpdateFileIsReadBackAndTmpUsedUp()
+    {
+        Delete("UpdateCategory.txt", "UpdateCategoryTmp.txt");
+        Assert.Equal("NoCategoryFile", ULFileService.readUpdateFile(1).ToString());
+
+        ULFileService.writeUpdateFile("{\"v\":1}", 1);
+        Assert.Equal("{\"v\":1}", ULFileService.readUpdateFile(1).ToString());
+        using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+            Assert.False(store.FileExists("UpdateCategoryTmp.txt"));
+        Assert.Equal("{\"v\":1}", ULFileService.readUpdateFile(1).ToString());
+    }
+
+    [Fact]
+    public void KeyValueStoreGivesNoTextForMissingKey()
+    {
+        IsolatedStorageSettings.ApplicationSettings.Remove("CurCityName");
+        Assert.Equal("No Text", ULFileService.GetValueFromKey("CurCityName"));
+        ULFileService.SetKeyValue("CurCityName", "上海");
+        ULFileService.SetKeyValue("CurCityName", "北京");
+        Assert.Equal("北京", ULFileService.GetValueFromKey("CurCityName"));
+    }
+
+    [Fact]
+    public void SearchHistoryNewestFirstThenCleared()
+    {
+        Delete("SearchHistory.txt");
+        ULFileService.writeSearchHistoryFile("租房");
+        ULFileService.writeSearchHistoryFile("二手车");
+        Assert.Equal(new List<string> { "二手车", "租房" }, ULFileService.readSearchHistoryFile());
+
+        ULFileService.ClearSearchHistoryFile();
+        Assert.Equal(new List<string> { "清除历史记录" }, ULFileService.readSearchHistoryFile());
+    }
+
+    [Fact]
+    public void CurrentCityFileDefaultsToBeijingAndKeepsWrittenCity()
+    {
+        Delete("Config58.txt");
+        ULFileService.ReadConfigFile();
+        Assert.Equal("bj", TCityIndexData.currentCityData.dirname);
+        Assert.Equal("全北京", TCityIndexData.currentCityData.name);
+
+        var city = new TCityIndexData { id = "2", proid = "2", hot = "1", sort = "2", dirname = "sh", name = "上海", tuan = "1" };
+        ULFileService.WriteConfigFile(city);
+        ULFileService.ReadConfigFile();
+        Assert.Equal("sh", TCityIndexData.currentCityData.dirname);
+        Assert.Equal("全上海", TCityIndexData.currentCityData.name);
+        Delete("Config58.txt");
     }
 }

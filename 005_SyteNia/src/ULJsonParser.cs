@@ -360,7 +360,7 @@ namespace SyteNia
                         IEnumerable<JToken> jarr_children = jobj["result"]["list"]["result"].Children();
                         foreach (JToken jtoken in jarr_children)
                         {
-                            if (jtoken is JProperty)
+                            if (jtoken is JProperty && ((JProperty)jtoken).Name == "p")
                             {
                                 JProperty jproperty = jtoken as JProperty;
                                 tsr.tresult.llist.sResult.p = (string)jproperty.Value;

@@ -69,12 +69,9 @@ namespace SyteNia
         {
             switch (e.Status)
             {
-                case GeoPositionStatus.Ready:
-                    // ReceiveEvent must be set before Start; invoking a null delegate throws.
-                    ReceiveEvent.Invoke(this.locationInfo, LocationErrorCode.Disabled);
-                    break;
-
+                // Ready means a fix is coming; PositionChanged reports it.
                 case GeoPositionStatus.Disabled:
+                    // ReceiveEvent must be set before Start; invoking a null delegate throws.
                     ReceiveEvent.Invoke(this.locationInfo, LocationErrorCode.Nodata);
                     break;
             }

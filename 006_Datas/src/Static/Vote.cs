@@ -52,7 +52,7 @@ namespace Datas.Static
             // The literal opens with a line break right after @", so the first piece is empty and
             // RemoveEmptyEntries drops it, along with truly blank lines. A line holding only
             // spaces is not dropped, and it then fails at tempList[1].
-            var list = voteData.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);//分类
+            var list = voteData.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);//分类
             // One Data per line, in text order. Nothing is sorted, so finding a category means
             // scanning for its cateId.
             data = new Data[list.Length];
@@ -88,9 +88,9 @@ namespace Datas.Static
         }
 
         /// <summary>
-        /// Each line is one category, written as "cateId^ id|label#id|label...". The line breaks
-        /// must stay CRLF, because GetData splits only on "\r\n" and a verbatim literal takes its
-        /// line breaks from the file itself. '^', '#' and '|' must not appear inside a label, while
+        /// Each line is one category, written as "cateId^ id|label#id|label...". GetData splits on
+        /// "\r\n" or "\n", since a verbatim literal takes its line breaks from the file itself.
+        /// '^', '#' and '|' must not appear inside a label, while
         /// '、' and full-width brackets are fine. Reason ids may repeat across categories, as 13901
         /// and 13139 both use 2296 to 2298.
         /// </summary>
