@@ -1,6 +1,4 @@
 using Google.ProtocolBuffers;
-using IM_AIR;
-using IM.Service.DataProvider;
 using IM.Service.Database;
 
 namespace IM.Service

@@ -1,6 +1,6 @@
 using System;
 using System.Net;
-using IM.Service.Consts;
+using IM.Service;
 using System.Net.Sockets;
 
 /// <summary>
@@ -14,28 +14,28 @@ namespace IM.Sockets
     /// </summary>
     public class Header
     {
-        private E_CONNECT_STATUS connentStatus = E_CONNECT_STATUS.SHAKE_HAND_OK;
-        private E_HEADER_CMD headerCommond = E_HEADER_CMD.HEADER_CMD_COMMON;
+        private Consts.E_CONNECT_STATUS connentStatus = Consts.E_CONNECT_STATUS.SHAKE_HAND_OK;
+        private Consts.E_HEADER_CMD headerCommond = Consts.E_HEADER_CMD.HEADER_CMD_COMMON;
 
 
-        public void SetConnentStatus(E_CONNECT_STATUS status)
+        public void SetConnentStatus(Consts.E_CONNECT_STATUS status)
         {
             this.connentStatus = status;
         }
 
 
-        private E_CONNECT_STATUS GetConnentStatus()
+        private Consts.E_CONNECT_STATUS GetConnentStatus()
         {
             return connentStatus;
         }
 
 
-        public void SetHeaderCommond(E_HEADER_CMD cmd)
+        public void SetHeaderCommond(Consts.E_HEADER_CMD cmd)
         {
             this.headerCommond = cmd;
         }
 
-        private E_HEADER_CMD GetHeaderCommond()
+        private Consts.E_HEADER_CMD GetHeaderCommond()
         {
             return headerCommond;
         }
