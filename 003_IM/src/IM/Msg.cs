@@ -29,7 +29,7 @@ namespace IM {
       // is touched.
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
-            "CglNc2cucHJvdG8iuQEKDUNNc2dQQkNvbnRlbnQSEAoIZnJvbV91aWQYASAC",
+            "CglNc2cucHJvdG8iggEKDUNNc2dQQkNvbnRlbnQSEAoIZnJvbV91aWQYASAC",
             "KAQSDgoGdG9fdWlkGAIgAigEEgwKBHRpbWUYAyABKAQSDQoFbXNnaWQYBCAC",
             "KAQSEAoIbXNnX2RhdGEYBSACKAkSEAoIbXNnX3R5cGUYBiACKA0SDgoGdGlt",
             "ZTMyGAcgASgNQgJIAQ=="));
