@@ -2,8 +2,8 @@ using pb = global::Google.ProtocolBuffers;
 using pbd = global::Google.ProtocolBuffers.Descriptors;
 namespace IM {
   /// <summary>
-  /// Descriptor holder of CUserQueryReq, in the form of Msg. The descriptor only names the message
-  /// type; nothing reads fields through it.
+  /// Descriptor holder of CUserQueryReq, in the form of Msg: User.proto, no package, every field
+  /// optional or repeated.
   /// </summary>
   public static partial class User {
     #region Static variables
@@ -17,11 +17,23 @@ namespace IM {
     private static pbd::FileDescriptor descriptor;
 
     static User() {
-      descriptor = new pbd::FileDescriptor("User.proto", "CUserQueryReq");
-      internal__static_CUserQueryReq__Descriptor = Descriptor.MessageTypes[0];
-      internal__static_CUserQueryReq__FieldAccessorTable =
-          new pb::FieldAccess.FieldAccessorTable<global::IM.CUserQueryReq, global::IM.CUserQueryReq.Builder>(internal__static_CUserQueryReq__Descriptor,
-              new string[] { "QueryUids", "QueryFields", "QueryType", "QueryUidsStr", "QueryUidTimestamp", });
+      byte[] descriptorData = global::System.Convert.FromBase64String(
+          string.Concat(
+            "CgpVc2VyLnByb3RvIoIBCg1DVXNlclF1ZXJ5UmVxEhIKCnF1ZXJ5X3VpZHMY",
+            "ASADKAQSFAoMcXVlcnlfZmllbGRzGAIgAygNEhIKCnF1ZXJ5X3R5cGUYAyAB",
+            "KA0SFgoOcXVlcnlfdWlkc19zdHIYBCADKAkSGwoTcXVlcnlfdWlkX3RpbWVz",
+            "dGFtcBgFIAMoDUICSAE="));
+      pbd::FileDescriptor.InternalDescriptorAssigner assigner = delegate(pbd::FileDescriptor root) {
+        descriptor = root;
+        internal__static_CUserQueryReq__Descriptor = Descriptor.MessageTypes[0];
+        internal__static_CUserQueryReq__FieldAccessorTable =
+            new pb::FieldAccess.FieldAccessorTable<global::IM.CUserQueryReq, global::IM.CUserQueryReq.Builder>(internal__static_CUserQueryReq__Descriptor,
+                new string[] { "QueryUids", "QueryFields", "QueryType", "QueryUidsStr", "QueryUidTimestamp", });
+        return null;
+      };
+      pbd::FileDescriptor.InternalBuildGeneratedFileFrom(descriptorData,
+          new pbd::FileDescriptor[] {
+          }, assigner);
     }
     #endregion
   }
