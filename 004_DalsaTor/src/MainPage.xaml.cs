@@ -1440,7 +1440,7 @@ namespace DalsaTor
                     mrketPlaceTask.Show();
                     break;
                 case 3:
-                    NavigationService.Navigate(new Uri(@"/UI/About.xaml", UriKind.Relative));
+                    NavigationService.Navigate(new Uri(@"/_calnoRia/About.xaml", UriKind.Relative));
                     break;
                 case 4:
                     NavigationService.Navigate(new Uri(@"/UI/Setting.xaml", UriKind.Relative));
