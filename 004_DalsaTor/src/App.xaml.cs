@@ -14,9 +14,6 @@ using Microsoft.Phone.Info;
 using DalsaTor.ViewModels;
 using SyteNia;
 using Files;
-using DalsaTor.UI.Pages;
-using SyteNia.UI.Controls;
-using Datas.IM;
 
 namespace DalsaTor
 {

@@ -384,13 +384,13 @@ namespace DalsaTor
             url += (String)@"/1";
             url += (String)@"?tsp=";
             url += GetTimeStamp();
-            _CheckVerNetMgr.Construct(RequestId.CONTENT_VERSION_CHECK, url);
+            _CheckVerNetMgr.Construct(RequestId.EVersionCheck, url);
             _CheckVerNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
         }
         public void CheckContentVersion(string str)
         {
             ULJsonParser Parser = new ULJsonParser();
-            TJsonData Data = Parser.Parse(str, ParseType.CONTENT_VERSION_CHECK);
+            TJsonData Data = Parser.Parse(str, ParseType.ContentVersionCheckType);
 
             TContentVersionData ContentVersionData = Data.GetContentVerCheckData();
 
@@ -449,7 +449,7 @@ namespace DalsaTor
             url += @"http://api.classifieds.example/api/info/cate/1/7/bj";
             url += @"?tsp=";
             url += GetTimeStamp();
-            _CateVerNetMgr.Construct(RequestId.SUBCATEGORY_VERSION_GET, url);
+            _CateVerNetMgr.Construct(RequestId.ECategory, url);
             _CateVerNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
         }
         public void DownLoadCityIndex()
@@ -459,7 +459,7 @@ namespace DalsaTor
             url += @"http://api.classifieds.example/api/info/city/1";
             url += @"?tsp=";
             url += GetTimeStamp();
-            _CityIndexNetMgr.Construct(RequestId.CITYINDEX_VERSION_GET, url);
+            _CityIndexNetMgr.Construct(RequestId.ECityIndex, url);
             _CityIndexNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
         }
         public String GetTimeStamp()
@@ -478,7 +478,7 @@ namespace DalsaTor
             // stored versions stay as they were.
             if (e.ErrorCode == WebExceptionStatus.Success)
             {
-                if (e.RequestIndex == RequestId.CONTENT_VERSION_CHECK)
+                if (e.RequestIndex == RequestId.EVersionCheck)
                 {
                     // Only the version check is marshalled to the UI thread. The data-file writes
                     // below run on the callback thread.
@@ -490,7 +490,7 @@ namespace DalsaTor
                         }
                     });
                 }
-                else if (e.RequestIndex == RequestId.SUBCATEGORY_VERSION_GET)
+                else if (e.RequestIndex == RequestId.ECategory)
                 {
                     if (e.StrReceivedData != null)
                     {
@@ -501,20 +501,20 @@ namespace DalsaTor
                         ULFileService.SetKeyValue("SubCatVersion", _SubCategoryVersion);
                     }
                 }
-                else if (e.RequestIndex == RequestId.CITYINDEX_VERSION_GET)
+                else if (e.RequestIndex == RequestId.ECityIndex)
                 {
                     ULFileService.writeUpdateFile(e.StrReceivedData, 2);  /***  data文件写入接口  key = 1  小类 key = 2 热门 ***/
                     ULFileService.SetKeyValue("IsInternalCityIndexData", "false");
                     ULFileService.SetKeyValue("CityIndexVersion", _CityIndexVersion);
                 }
-                else if (e.RequestIndex == RequestId.HOTKEY_GET)
+                else if (e.RequestIndex == RequestId.ESearchHotKey)
                 {
                     if (e.StrReceivedData != null)
                     {
                         this.ShowHotKey(e.StrReceivedData);
                     }
                 }
-                else if (e.RequestIndex == RequestId.TEST_REQUEST)
+                else if (e.RequestIndex == RequestId.ENoneId)
                 {
                     if (e.StrReceivedData != null)
                     {
@@ -534,7 +534,7 @@ namespace DalsaTor
             _HotKeyNetMgr = new ULHttpModleGet();
             String url = null;
             url += @"http://api.classifieds.example/api/info/keyword2/7/1";
-            _HotKeyNetMgr.Construct(RequestId.HOTKEY_GET, url);
+            _HotKeyNetMgr.Construct(RequestId.ESearchHotKey, url);
             _HotKeyNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
         }
 
@@ -543,11 +543,11 @@ namespace DalsaTor
         {
             ULJsonParser Parser = new ULJsonParser();
             String str = null;
-            if (Parser.IsNullParseData(s, out str))
+            if (Parser.IsNullParseData(s, ref str))
             {
                 return;
             }
-            TJsonData Data = Parser.Parse(s, ParseType.HOT_KEY);
+            TJsonData Data = Parser.Parse(s, ParseType.HotKeyType);
 
             THotKeyData HotKeyData = Data.GetHotKeyData();
             // A list is accepted only when infocode is "000000" and it holds at least one item.
@@ -1508,7 +1508,7 @@ namespace DalsaTor
             _StaticsNetMgr = new ULHttpModlePost();
             string url = @"http://10.58.156.24/log/c";
             _StaticsNetMgr.ReceiveEvent += new HttpPostDataReceive(OnStatisHandleReceive);
-            _StaticsNetMgr.Construct(HttpPostRequestId.STATISTIC_SEND, url, body, Gzipbody);
+            _StaticsNetMgr.Construct(HttpPostRequestId.EStatistics, url, body, Gzipbody);
             byte[] UnZip = TestModle.GotoUnGzip(Gzipbody);
             string temp = System.Text.Encoding.UTF8.GetString(UnZip, 0, UnZip.Length);
             
@@ -1523,7 +1523,7 @@ namespace DalsaTor
             _StaticsNetMgr = new ULHttpModlePost();
             string url = @"http://10.58.114.33/log/c2";
             _StaticsNetMgr.ReceiveEvent += new HttpPostDataReceive(OnStatisHandleReceive);
-            ret = _StaticsNetMgr.Construct(HttpPostRequestId.STATISTIC_SEND, url, body, Testbody);
+            ret = _StaticsNetMgr.Construct(HttpPostRequestId.EStatistics, url, body, Testbody);
             return ret;
         }
 
@@ -1575,7 +1575,7 @@ namespace DalsaTor
             _StaticsNetMgr = new ULHttpModlePost();
             string url = @"http://api.classifieds.example/api/app/addanalysis/";
             _StaticsNetMgr.ReceiveEvent += new HttpPostDataReceive(OnHandleReceiveExt);
-            _StaticsNetMgr.Construct(HttpPostRequestId.STATISTIC_SEND, url, body, null);
+            _StaticsNetMgr.Construct(HttpPostRequestId.EStatistics, url, body, null);
         }
 
         public void OnHandleReceiveExt(Object sender, Https.ULHttpPostCompleteEventArgs e)

@@ -1,6 +1,6 @@
 using SyteNia;
-using DalsaTor.Datas.Common;
-using DalsaTor.Datas.Static;
+using Datas.Common;
+using Datas.Static;
 using Files;
 using System;
 using System.Collections.Generic;
@@ -59,12 +59,12 @@ namespace DalsaTor
                 {
                     //dalsaTor.exe.dll用的分类信息，云产品
                     String str = ULFileService.readUpdateFile(1).ToString();
-                    jd = jp.Parse(str, ParseType.EBySelf);
+                    jd = jp.Parse(str, ParseType.CategoryType);
                 }
                 else
                     {
                     #region 软件初始化用的分类信息，内置本地数据
-                    jd = jp.Parse(AppInternalData._jCategoryData, ParseType.EBySelf);
+                    jd = jp.Parse(AppInternalData._jCategoryData, ParseType.CategoryType);
                     #endregion
                 }
             List<TData> mainCategory = jd.GetMainCategory();//取得所有的类别的基本信息:id,name,updown

@@ -11,11 +11,13 @@ namespace System.Device.Location
 
     public class GeoCoordinate
     {
+        public GeoCoordinate() { }
+
         public GeoCoordinate(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
 
-        public double Latitude { get; }
+        public double Latitude { get; set; }
 
-        public double Longitude { get; }
+        public double Longitude { get; set; }
     }
 
     public class GeoPosition<T>

@@ -6,8 +6,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 
 using SyteNia;
-using DalsaTor.Resources;
-using SyteNia.Resources;
 
 using DalsaTor.ViewModels;
 using DalsaTor.UI.Controls;

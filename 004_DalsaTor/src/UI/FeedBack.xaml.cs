@@ -178,7 +178,7 @@ namespace DalsaTor.UI
             string requestUrl = "http://api.classifieds.example/api/user/leaveword/";
 
             FeedBackNetMgr.ReceiveEvent += OnHandleReceive;
-            FeedBackNetMgr.Construct(HttpPostRequestId.FeedBack, requestUrl, Inputs, null);
+            FeedBackNetMgr.Construct(HttpPostRequestId.EFeedBackReq, requestUrl, Inputs, null);
         }
 
         public void OnHandleReceive(object sender,ULHttpPostCompleteEventArgs e)

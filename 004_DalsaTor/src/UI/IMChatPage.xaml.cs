@@ -20,7 +20,6 @@ using Microsoft.Phone.Info;
 using System.Windows.Threading;
 using System.Net.NetworkInformation;
 using System.Globalization;
-using DalsaTor.WeiBoMessageSDK.Util;
 
 namespace DalsaTor.UI
 {

@@ -5,18 +5,14 @@ using SyteNia;
 using DalsaTor.UI.Controls;
 using Https;
 using System.ComponentModel;
-using DalsaTor.UI.Controls.Source;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Windows.Threading;
 using System.Windows.Media;
 using System.Windows;
-using DalsaTor.UI.ViewModels;
 using Files;
 using Datas.Common;
-using IM.API;
 using IM.Sockets;
-using IM.Service.Consts;
 using IM.Service;
 
 namespace DalsaTor.UI
@@ -125,7 +121,7 @@ namespace DalsaTor.UI
                 _LoginNetMgr = new ULHttpModlePost();
                 string strHttpSendUrl = "http://api.classifieds.example/api/user/login/";
                 _LoginNetMgr.ReceiveEvent += new HttpPostDataReceive(this.OnHandleReceiveExt);
-                _LoginNetMgr.Construct(HttpPostRequestId.HttpPostReqId_SendLogIn, strHttpSendUrl, dic_post_data, null);
+                _LoginNetMgr.Construct(HttpPostRequestId.ELogin, strHttpSendUrl, dic_post_data, null);
             }
             else
             {
@@ -148,7 +144,7 @@ namespace DalsaTor.UI
             _LoginNetMgr = new ULHttpModlePost();
             string strHttpSendUrl = "http://api.classifieds.example/api/user/login/";
             _LoginNetMgr.ReceiveEvent += new HttpPostDataReceive(this.OnHandleReceiveExt);
-            _LoginNetMgr.Construct(HttpPostRequestId.HttpPostReqId_SendLogIn, strHttpSendUrl, dic_post_data, null);
+            _LoginNetMgr.Construct(HttpPostRequestId.ELogin, strHttpSendUrl, dic_post_data, null);
             IsAutoLogIn = true;
         }
         #endregion
@@ -171,7 +167,7 @@ namespace DalsaTor.UI
                 _SigninNetMgr = new ULHttpModlePost();
                 string strHttpSendUrl = "http://api.classifieds.example/api/user/reg/";
                 _SigninNetMgr.ReceiveEvent += new HttpPostDataReceive(this.OnHandleReceiveExt);
-                _SigninNetMgr.Construct(HttpPostRequestId.HttpPostReqId_SendSignIn, strHttpSendUrl, dic_post_data, null);
+                _SigninNetMgr.Construct(HttpPostRequestId.ESignin, strHttpSendUrl, dic_post_data, null);
             }
            else
             {
@@ -194,7 +190,7 @@ namespace DalsaTor.UI
             {//网络成功
                 switch (e.RequestIndex)
                 {
-                    case HttpPostRequestId.HttpPostReqId_SendLogIn:
+                    case HttpPostRequestId.ELogin:
                         this.Dispatcher.BeginInvoke(() =>
                         {
                             if (resolveLoginData(e.StrReceivedData)) {
@@ -207,7 +203,7 @@ namespace DalsaTor.UI
                             resolveControls(false);//解锁屏幕
                         });
                         break;
-                    case HttpPostRequestId.HttpPostReqId_SendSignIn:
+                    case HttpPostRequestId.ESignin:
 
                         if (resolveSigninData(e.StrReceivedData) == 0)
                         {
@@ -243,7 +239,7 @@ namespace DalsaTor.UI
             {//网络失败
                 switch (e.RequestIndex)
                 {
-                    case HttpPostRequestId.HttpPostReqId_SendLogIn:
+                    case HttpPostRequestId.ELogin:
                         this.Dispatcher.BeginInvoke(() =>
                         {
                             MessageBoxResult msgRes = MessageBox.Show("网络异常,请重新设置网络", "网络连接失败", MessageBoxButton.OK);
@@ -257,7 +253,7 @@ namespace DalsaTor.UI
                             resolveControls(false);
                         });
                         break;
-                    case HttpPostRequestId.HttpPostReqId_SendSignIn:
+                    case HttpPostRequestId.ESignin:
                         this.Dispatcher.BeginInvoke(() =>
                         {
                             MessageBoxResult msgRes = MessageBox.Show("网络异常,请重新设置网络", "网络连接失败", MessageBoxButton.OK);
@@ -307,7 +303,7 @@ namespace DalsaTor.UI
         public bool resolveLoginData(string sJson)
         {
             ULJsonParser jsonPar = new ULJsonParser();
-            TJsonData jsonData = jsonPar.Parse(sJson, ParseType.Login);
+            TJsonData jsonData = jsonPar.Parse(sJson, ParseType.LoginType);
             TLogin loginData = jsonData.GetLoginData();
             if (loginData.tresult.result == "1")
             {
@@ -343,7 +339,7 @@ namespace DalsaTor.UI
         public int resolveSigninData(string sJson)
         {
             ULJsonParser jsonPar = new ULJsonParser();
-            TJsonData jsonData = jsonPar.Parse(sJson, ParseType.SignIn);
+            TJsonData jsonData = jsonPar.Parse(sJson, ParseType.SigninType);
             TSigninData signinResult = jsonData.GetSigninData();
             if (signinResult.infocode == "000000")
             {
@@ -1024,11 +1020,11 @@ namespace DalsaTor.UI
         #region IM
         public void EnterIM(IM.Service.Consts.E_CALLBACK_TYPE status, object param)
         {
-            if (status == E_CALLBACK_TYPE.CALLBACK_TYPE_LOGIN_SUCCESS)
+            if (status == IM.Service.Consts.E_CALLBACK_TYPE.CALLBACK_TYPE_LOGIN_SUCCESS)
             {
                 this.Dispatcher.BeginInvoke(() =>
                 {
-                    Data.imStatusLogin = E_LOGIN_STATUS.LOGIN_STATUS_LOGGED;
+                    Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.LOGIN_STATUS_LOGGED;
                     if (strIMOrigin == "MainPage")
                     {
                         AynPopUp.IsOpen = false;

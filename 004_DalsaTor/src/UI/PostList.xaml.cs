@@ -19,7 +19,6 @@ using System.Windows.Threading;
 using DalsaTor.ViewModels;
 using Https;
 using Coding4Fun.Phone.Controls;
-using SyteNia.Extensions;
 
 namespace DalsaTor.UI
 {

@@ -351,7 +351,7 @@ namespace DalsaTor.UI
 
             ReportNetMgr = new ULHttpModlePost();
             ReportNetMgr.ReceiveEvent += OnHandleReceive;
-            ReportNetMgr.Construct(HttpPostRequestId.Report, "http://api.classifieds.example/api/info/vote/", Inputs, null);
+            ReportNetMgr.Construct(HttpPostRequestId.EReport, "http://api.classifieds.example/api/info/vote/", Inputs, null);
         }
 
 

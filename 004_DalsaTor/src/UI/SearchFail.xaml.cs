@@ -6,13 +6,10 @@ using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using System.ComponentModel;
-using DalsaTor.Resources;
 using Files;
-using Datas.Common.protocol;
 using Microsoft.Phone.Net.NetworkInformation;
 using Microsoft.Phone.Info;
 using SyteNia;
-using HttpsLib;
 using DalsaTor.ViewModels;
 
 namespace DalsaTor.UI

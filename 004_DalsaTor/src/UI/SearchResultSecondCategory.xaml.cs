@@ -16,14 +16,13 @@ using Datas.Common;
 using DalsaTor.ViewModels;
 using DalsaTor.UI.Controls;
 using System.Windows.Controls.Primitives;
-using DalsaTor.ViewModels.SearchResult;
 
 namespace DalsaTor.UI
 {
     public partial class SearchResultSecondCategory : BasePage
     {
         private ULHttpModleGet SearchResultNetMgr;
-        private ObservableCollection<ItemSRS> datas = new ObservableCollection<ItemSRS>();
+        private ObservableCollection<SearchResult.ItemSRS> datas = new ObservableCollection<SearchResult.ItemSRS>();
         private List<SubCategoryData> listSRS = new List<SubCategoryData>();
         public static SubCategoryData subCategoryData = new SubCategoryData();
         public DispatcherTimer timer;
@@ -62,7 +61,7 @@ namespace DalsaTor.UI
             url += Pages<String>.GetTimeStamp();
 
             SearchResultNetMgr = new ULHttpModleGet(); 
-            SearchResultNetMgr.Construct(RequestId.RequestId_SearchResultList, url);
+            SearchResultNetMgr.Construct(RequestId.ESearchResult, url);
             SearchResultNetMgr._httpDataReceiveEvent +=
                         new HttpGetDataReceive(OnHandleReceive);
             // Timeout of 30 seconds. TimerProc cancels the request if no reply has stopped the
@@ -85,7 +84,7 @@ namespace DalsaTor.UI
             {
                 // Only the search-list request is drawn. A successful reply with another id leaves
                 // the progress bar showing.
-                if (e.RequestIndex == RequestId.RequestId_SearchResultList)
+                if (e.RequestIndex == RequestId.ESearchResult)
                 {
                     this.Dispatcher.BeginInvoke(new Action(
                     () =>
@@ -123,7 +122,7 @@ namespace DalsaTor.UI
         {
             Debugs.Print("Begin:SearchResultSecondCategory_Draw");
             ULJsonParser parser = new ULJsonParser();
-            TJsonData jsonData = parser.Parse(s, ParseType.eSearchResult);
+            TJsonData jsonData = parser.Parse(s, ParseType.SearchResultType);
             if (jsonData != null)
             {
 
@@ -146,7 +145,7 @@ namespace DalsaTor.UI
                         this.listSRS.Add(subcategoryData);
 
 
-                        ItemSRS Srs = new ItemSRS();
+                        SearchResult.ItemSRS Srs = new SearchResult.ItemSRS();
                         Srs.CatrgorySRS = item.name;
                         // Count is shown in brackets. A postCount of 12 shows as "(12)".
                         Srs.CountSRS = "(";
@@ -171,7 +170,7 @@ namespace DalsaTor.UI
                         this.listSRS.Add(subcategoryData);
 
 
-                        ItemSRS Srs = new ItemSRS();
+                        SearchResult.ItemSRS Srs = new SearchResult.ItemSRS();
                         Srs.CatrgorySRS = item.name;
                         Srs.CountSRS = "(";
                         Srs.CountSRS += item.postCount;

@@ -196,7 +196,7 @@ namespace DalsaTor.UI
             RequestStr += "?timstamp=";
             RequestStr += Pages<string>.GetTimeStamp();
 
-            CityNetMgr.Construct(RequestId.RequestId_DownloadArea , RequestStr);
+            CityNetMgr.Construct(RequestId.EAreaVersionCheck , RequestStr);
             CityNetMgr._httpDataReceiveEvent += OnHandleReceive;
             // 30 seconds. On expiry TimerProc cancels the request.
             StartNetTimer(30);
@@ -226,7 +226,7 @@ namespace DalsaTor.UI
             {
                 // Each outcome except a successful save restores theCurCityName from the stored
                 // "CurCityName" so MainPage gets the previous city.
-                if (e.RequestIndex == RequestId.RequestId_DownloadArea && (null != e.StrReceivedData))
+                if (e.RequestIndex == RequestId.EAreaVersionCheck && (null != e.StrReceivedData))
                 {
                     if (true == HandleAreaContent(e.StrReceivedData , _cityData.dirname))
                     {
@@ -296,7 +296,7 @@ namespace DalsaTor.UI
 
             ULJsonParser parser = new ULJsonParser();
 
-            TJsonData data = parser.Parse(str, ParseType.ParseType_Area) as TJsonData;
+            TJsonData data = parser.Parse(str, ParseType.AreaType) as TJsonData;
             if (data != null)
             {
                 TArea areaData = data.GetAreaData();

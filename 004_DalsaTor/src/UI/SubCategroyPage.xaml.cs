@@ -120,11 +120,11 @@ namespace DalsaTor.UI
             if (isIC == "false")
             {
                 string strData = Files.ULFileService.readUpdateFile(1).ToString();
-                jdataOP = parser.Parse(strData, SyteNia.ParseType.ParseFileData);
+                jdataOP = parser.Parse(strData, SyteNia.ParseType.CategoryType);
             }
             else
             {
-                jdataOP = parser.Parse(Datas.Static.AppInternalData._jCategoryData, SyteNia.ParseType.ParseLocalData);
+                jdataOP = parser.Parse(Datas.Static.AppInternalData._jCategoryData, SyteNia.ParseType.CategoryType);
             }
             SubCategoryList = jdataOP.GetSubCategory(_subCategoryIndex);
             // With no subcategories the title and panel stay empty.
@@ -134,9 +134,9 @@ namespace DalsaTor.UI
                 return;
             }
 
-            // Fills both names by ref; the directory name forms the statistics point, e.g. "fc_" +
+            // Fills both names; the directory name forms the statistics point, e.g. "fc_" +
             // dir.
-            jdataOP.GetMainCategoryName(_subCategoryIndex, ref _parentName, ref _parentDirName);
+            jdataOP.GetMainCategoryName(_subCategoryIndex, out _parentName, out _parentDirName);
 
             SyteNia.Statistic.SetActivePoint("fc_" + _parentDirName);
             PageTitle.Text = _parentName;

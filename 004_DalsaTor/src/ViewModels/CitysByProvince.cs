@@ -127,11 +127,11 @@ namespace DalsaTor.ViewModels
             if (((string)ULFileService.GetValueFromKey("IsInternalCityIndexData")) == "false")
             {
                 string sTempData = ULFileService.readUpdateFile(2).ToString();
-                data = jParser.Parse(sTempData, ParseType.CityIndex);
+                data = jParser.Parse(sTempData, ParseType.CityType);
             }
             else
             {
-                data = jParser.Parse(AppInternalData._jCityData, ParseType.CityIndex);
+                data = jParser.Parse(AppInternalData._jCityData, ParseType.CityType);
             }
             try
             {

@@ -9,7 +9,6 @@ using System.Windows.Media.Animation;
 using Datas.Common;
 using Datas.Static;
 using Files;
-using Datas.Common.protocol;
 using SyteNia;
 using DalsaTor.UI.Controls;
 using Microsoft.Phone.Controls;
@@ -122,11 +121,11 @@ namespace DalsaTor.ViewModels
             if (ULFileService.GetValueFromKey("IsInternalCityIndexData") as string == "false")
             {
                 string content = ULFileService.readUpdateFile(2).ToString();
-                jcityData = parser.Parse(content, ParseType.ParseAll);
+                jcityData = parser.Parse(content, ParseType.CityType);
             }
             else
             {
-                jcityData = parser.Parse(AppInternalData._jCityData, ParseType.ParseAll);
+                jcityData = parser.Parse(AppInternalData._jCityData, ParseType.CityType);
             }
 
             List<Object> _file = jcityData.GetHotCity();

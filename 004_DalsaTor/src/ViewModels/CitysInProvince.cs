@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 
 using Datas.Common;
-using DalsaTor.BaseClasses;
 
 namespace DalsaTor.ViewModels
 {

@@ -117,7 +117,7 @@ namespace DalsaTor.ViewModels
                     url = url + reqId;
                     url = url + "?tsp=";
                     url = url + Pages<string>.GetTimeStamp();
-                    FilterTemplateNetMgr.Construct(RequestId.RequestFilterData, url);
+                    FilterTemplateNetMgr.Construct(RequestId.EFilterTemplate, url);
                     FilterTemplateNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
                 }
                 else
@@ -140,7 +140,7 @@ namespace DalsaTor.ViewModels
             // existing dataList, posted to the UI thread.
             if (e.ErrorCode == WebExceptionStatus.Success)
             {
-                if (e.RequestIndex == RequestId.RequestFilterData)
+                if (e.RequestIndex == RequestId.EFilterTemplate)
                 {
                     string dirName = PostLoadFromSub.subCategoryData.dirName;
                     if (CheckFilterTemplateIsOk(e.StrReceivedData))
@@ -199,7 +199,7 @@ namespace DalsaTor.ViewModels
             bool bRet = false;
             ULJsonParser jParser = new ULJsonParser();
 
-            TJsonData jsonData = jParser.Parse(data, ParseType.FilterTemplate);
+            TJsonData jsonData = jParser.Parse(data, ParseType.FilterTemplateType);
             TFilterTemplate filter = jsonData.GetFilterTemplateData();
             if (filter != null)
             {
@@ -216,7 +216,7 @@ namespace DalsaTor.ViewModels
 
             ULJsonParser jParser = new ULJsonParser();
 
-            TJsonData jsonData = jParser.Parse(data, ParseType.FilterTemplate);
+            TJsonData jsonData = jParser.Parse(data, ParseType.FilterTemplateType);
             TFilterTemplate filter = jsonData.GetFilterTemplateData();
 
 

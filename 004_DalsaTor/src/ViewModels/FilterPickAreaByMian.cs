@@ -127,13 +127,13 @@ namespace DalsaTor.ViewModels
             if (sbHomeData.ToString() != "NoAreaFile")
             {
                 ulp = new ULJsonParser();
-                TJsonData JsonData =ulp.Parse(sbHomeData.ToString(), SyteNia.ParseType.AreaJson);
+                TJsonData JsonData =ulp.Parse(sbHomeData.ToString(), SyteNia.ParseType.AreaType);
                 ta = JsonData.GetAreaData();
             }
             else
             {
                 ulp = new ULJsonParser();
-                TJsonData JsonData = ulp.Parse(AppInternalData.defaultArea, SyteNia.ParseType.AreaJson);
+                TJsonData JsonData = ulp.Parse(AppInternalData.defaultArea, SyteNia.ParseType.AreaType);
                 ta = JsonData.GetAreaData();
             }
             Debugs.Print("End:ParseAreaForFilter");

@@ -12,7 +12,6 @@ using SyteNia;
 using DalsaTor.UI.Controls;
 using Datas;
 using Datas.Common;
-using DalsaTor.Logic;
 using Https;
 using System.Device.Location;
 

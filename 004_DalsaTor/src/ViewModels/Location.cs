@@ -4,6 +4,7 @@ using SyteNia;
 using System.Net;
 using Files;
 using Https;
+using Datas.Common;
 using Microsoft.Phone.Shell;
 
 namespace DalsaTor.ViewModels
@@ -49,11 +50,11 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:ReceiveLatandLong");
             // Other error codes are ignored, and then the callback is never called.
-            if(error==LocationErrorCode.LOCATION_ERR_COMPLETE)
+            if(error==LocationErrorCode.Success)
             { 
               GetLocationInfo(locoinfo.lng, locoinfo.lat);
             }
-            else if (error == LocationErrorCode.LOCATION_ERR_NONETWORK)//无网络
+            else if (error == LocationErrorCode.Nodata)//无网络
             {
                 if (CallBack != null)
                 {
@@ -61,7 +62,7 @@ namespace DalsaTor.ViewModels
                 }
 
             }
-            else if (error == LocationErrorCode.LOCATION_ERR_OPENFAILED)//未打开开关
+            else if (error == LocationErrorCode.Disabled)//未打开开关
             {
                 if (CallBack != null)
                 {
@@ -86,7 +87,7 @@ namespace DalsaTor.ViewModels
             url += "?timstamp=";
             url += SyteNia.Pages<string>.GetTimeStamp();
             
-            LocationNetMgr.Construct(RequestId.Locate, url);
+            LocationNetMgr.Construct(RequestId.ELocation, url);
             LocationNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
             Debugs.Print("End:GetLocationInfo");
     
@@ -99,7 +100,7 @@ namespace DalsaTor.ViewModels
             LocationNetMgr._httpDataReceiveEvent -= OnHandleReceive;
 
             // 判断数据是否获取成功
-            if (e.ErrorCode == WebExceptionStatus.Success && e.RequestIndex == RequestId.Locate)
+            if (e.ErrorCode == WebExceptionStatus.Success && e.RequestIndex == RequestId.ELocation)
             {
                 // Null data with a success status neither saves anything nor calls the callback.
                 if (e.StrReceivedData != null)
@@ -123,14 +124,14 @@ namespace DalsaTor.ViewModels
             Debugs.Print("Begin:SetLocationInfo");
 
           ULJsonParser parver = new ULJsonParser();
-          TJsonData data=parver.Parse(s,ParseType.TypeLocationInfoData);
+          TJsonData data=parver.Parse(s,ParseType.LocationType);
 
           if (data != null)
           {
               
               // The result counts as complete only once parsing succeeds. A parse failure is
               // recorded as no network.
-              ULLocationService.SetLocationResult(LocationErrorCode.LOCATION_ERR_COMPLETE);
+              ULLocationService.SetLocationResult(LocationErrorCode.Success);
               TLocationData locationData = data.GetLocationData();
               ULFileService.SetKeyValue("RealCityDirName", locationData._ResultItems.city.dirName);
               ULFileService.SetKeyValue("RealCityName", locationData._ResultItems.city.name);
@@ -141,7 +142,7 @@ namespace DalsaTor.ViewModels
           }
           else
           {
-              ULLocationService.SetLocationResult(LocationErrorCode.LOCATION_ERR_NONETWORK);
+              ULLocationService.SetLocationResult(LocationErrorCode.Nodata);
               if (CallBack != null)
               {
                   CallBack(this, false);

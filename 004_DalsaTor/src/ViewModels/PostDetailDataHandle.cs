@@ -1,5 +1,4 @@
 using SyteNia;
-using DalsaTor.Datas;
 using System;
 using System.Windows;
 

@@ -9,7 +9,6 @@ using Datas.Common;
 using Https;
 using DalsaTor.UI.Controls;
 using Datas;
-using DalsaTor.HandleData;
 using DalsaTor;
 using Microsoft.Phone.Controls;
 
@@ -81,9 +80,9 @@ namespace DalsaTor.ViewModels
             // other entry requires dirName.
             switch (PostPage.ComeFrom)
             {
-                case Globals.ComeFrom.Search:
-                case Globals.ComeFrom.SearchBySelectCategory:
-                case Globals.ComeFrom.SearchBySecondaryTile:
+                case ComeFrom.Search:
+                case ComeFrom.SearchBySelectCategory:
+                case ComeFrom.SearchBySecondaryTile:
                     if (infoDetail.list.UniqueId != null)
                     {
                         PostDetailNetMgr = new ULHttpModleGet();
@@ -92,7 +91,7 @@ namespace DalsaTor.ViewModels
                         // an empty subcategory id it becomes
                         // base/city/isall/UniqueId/?pic=1&tsp=stamp.
                         string url = ("http://api.classifieds.example/api/info/infoview/");
-                        url += (Common.TCityIndexData.currentCityData.dirname);
+                        url += (TCityIndexData.currentCityData.dirname);
                         if (infoDetail.subcategory.id != null && infoDetail.subcategory.id != "")
                         {
                             url += ("/");
@@ -119,7 +118,7 @@ namespace DalsaTor.ViewModels
                         // The timestamp makes repeated loads of the same post use different URLs.
                         url += ("&tsp=" + Pages<string>.GetTimeStamp());
 
-                        PostDetailNetMgr.Construct(RequestId.PostDetail, url);
+                        PostDetailNetMgr.Construct(RequestId.EPostDetail, url);
                         PostDetailNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
                         // If no response arrives within 30 seconds, TimerProc cancels the request.
                         StartNetTimer(30);
@@ -138,7 +137,7 @@ namespace DalsaTor.ViewModels
                         PostDetailNetMgr = new ULHttpModleGet();
 
                         string url = ("http://api.classifieds.example/api/info/infoview/");
-                        url += (Common.TCityIndexData.currentCityData.dirname);
+                        url += (TCityIndexData.currentCityData.dirname);
                         url += ("/");
                         url += (infoDetail.subcategory.dirName);
                         url += ("/");
@@ -146,7 +145,7 @@ namespace DalsaTor.ViewModels
                         url += ("/?pic=1");
                         url += ("&tsp=" + Pages<string>.GetTimeStamp());
 
-                        PostDetailNetMgr.Construct(RequestId.PostDetail, url);
+                        PostDetailNetMgr.Construct(RequestId.EPostDetail, url);
                         PostDetailNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
                         StartNetTimer(30);
                     }
@@ -177,7 +176,7 @@ namespace DalsaTor.ViewModels
                 case WebExceptionStatus.Success:
                     // A Success carrying another request id or a null body ends without any
                     // callback.
-                    if (e.RequestIndex == RequestId.PostDetail && e.StrReceivedData != null)
+                    if (e.RequestIndex == RequestId.EPostDetail && e.StrReceivedData != null)
                     {
                         Dispatcher.BeginInvoke(() =>
                         {
@@ -207,7 +206,7 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:LoadDetail");
             ULJsonParser jsonPar = new ULJsonParser();
-            TJsonData jsonData = jsonPar.Parse(s, ParseType.PostDetail);
+            TJsonData jsonData = jsonPar.Parse(s, ParseType.PostDetailType);
 
             if (jsonData != null)
             {
@@ -283,7 +282,7 @@ namespace DalsaTor.ViewModels
             if (!string.IsNullOrEmpty(px))
             {
                 string outKey = null, outValue = null;
-                PostDetailDataHandle.GetXInfoS(px, out outKey, out outValue);
+                PostDetailDataHandle.GetXInfoS(px, ref outKey, ref outValue);
                 PostDetailDataHandle.SetKeyandValue(outKey, outValue);
                 infoDetail.app.house = px;
             }
@@ -291,7 +290,7 @@ namespace DalsaTor.ViewModels
             {
                 string[] key = new string[x.Length];
                 string[] value = new string[x.Length];
-                PostDetailDataHandle.GetXInfoA(x, out key, out value);
+                PostDetailDataHandle.GetXInfoA(x, ref key, ref value);
                 // key and value must be as long as x, since x[i] is read with the same index.
                 for (int i = 0; i < key.Length; i++)
                 {
@@ -324,7 +323,7 @@ namespace DalsaTor.ViewModels
             {
                 string[] key = new string[ticket.Length];
                 string[] value = new string[ticket.Length];
-                PostDetailDataHandle.GetXInfoA(ticket, out key, out value);
+                PostDetailDataHandle.GetXInfoA(ticket, ref key, ref value);
                 for (int i = 0; i < key.Length; i++)
                 {
                     PostDetailDataHandle.SetKeyandValue(key[i], value[i]);
@@ -415,7 +414,7 @@ namespace DalsaTor.ViewModels
             {
                 List<string> address_key = new List<string>();
                 List<string> address_value = new List<string>();
-                PostDetailDataHandle.GetZ3(address, out address_key, out address_value);
+                PostDetailDataHandle.GetZ3(address, ref address_key, ref address_value);
                 int i = 0;
                 for (; i < address_key.Count; i++)
                 {
@@ -503,9 +502,9 @@ namespace DalsaTor.ViewModels
                 int picLength = picture.Length;
                 for (int i = 0; i < picLength; i++)
                 {
-                    // Each path is converted from the Sml to the Big form for the viewer list.
+                    // Each path is converted from the Small to the Big form for the viewer list.
                     // picture keeps the raw paths joined with "|".
-                    string imageUri = Pictures.ConvertPicUri(Pictures.Types.Sml, Pictures.Types.Big, picture[i]);
+                    string imageUri = Pictures.ConvertPicUri(Pictures.Types.Small, Pictures.Types.Big, picture[i]);
                     picList.Add(imageUri);
                     infoDetail.app.picture += picture[i];
                     if (i != picLength - 1)
@@ -558,7 +557,7 @@ namespace DalsaTor.ViewModels
             {
                 List<string> key = new List<string>();
                 List<string> value = new List<string>();
-                PostDetailDataHandle.GetZ3(company, out key, out value);
+                PostDetailDataHandle.GetZ3(company, ref key, ref value);
                 for (int j = 0; j < key.Count; j++)
                 {
                     // Entries keyed "state" are not shown.

@@ -80,7 +80,7 @@ namespace DalsaTor.ViewModels
                 PostListNetMgr = new ULHttpModleGet();
                 string str = "http://api.classifieds.example/api/info/infolisttemplate/";
                 //判断城市
-                string[] uriSplit = FilterDataHandle.GetURI();
+                System.Collections.Generic.List<string> uriSplit = FilterDataHandle.GetURI();
                 if (!string.IsNullOrEmpty(uriSplit[1]))
                 {
                     str += uriSplit[1];
@@ -99,7 +99,7 @@ namespace DalsaTor.ViewModels
                 str += FilterDataHandle.GetUriContent();
                 str += "&timstamp=";
                 str += Pages<string>.GetTimeStamp();
-                PostListNetMgr.Construct(RequestId.PostList_Get, str);
+                PostListNetMgr.Construct(RequestId.EPostList, str);
                 PostListNetMgr._httpDataReceiveEvent += OnHandleReceive;
                 // After 30 seconds TimerProc cancels the request. That cancel comes back as
                 // RequestCanceled and is reported with code 3.
@@ -126,7 +126,7 @@ namespace DalsaTor.ViewModels
             });
             if (e.ErrorCode == System.Net.WebExceptionStatus.Success)
             {
-                if (e.RequestIndex == RequestId.PostList_Get)//列表数据获取
+                if (e.RequestIndex == RequestId.EPostList)//列表数据获取
                 {
                     if (e.StrReceivedData != null)
                     {
@@ -186,7 +186,7 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:LoadPostList");
             ULJsonParser Json = new ULJsonParser();
-            TJsonData data = Json.Parse(s, ParseType.POSTLIST);
+            TJsonData data = Json.Parse(s, ParseType.PostListType);
             TPostListData res = data.GetPostData();
             if (res != null && res.result != null && res.result.l != null)
             {

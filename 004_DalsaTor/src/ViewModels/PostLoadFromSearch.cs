@@ -111,7 +111,7 @@ namespace DalsaTor.ViewModels
             // reused.
             url += "&timstamp=";
             url += Pages<string>.GetTimeStamp();
-            PostListNetMgr.Construct(RequestId.GetDetailListDataBySearch, url);
+            PostListNetMgr.Construct(RequestId.ESearch, url);
             #endregion
 
             PostListNetMgr._httpDataReceiveEvent += new Https.HttpGetDataReceive(OnHandleReceive);
@@ -134,7 +134,7 @@ namespace DalsaTor.ViewModels
             });
             if (e.ErrorCode == System.Net.WebExceptionStatus.Success)
             {
-                if (e.RequestIndex == RequestId.GetDetailListDataBySearch)
+                if (e.RequestIndex == RequestId.ESearch)
                 {
                     if (e.StrReceivedData != null)
                     {
@@ -194,7 +194,7 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:PostLoadFromSearch_LoadPostList");
             ULJsonParser jsonParser = new ULJsonParser();
-            TJsonData jsonData = jsonParser.Parse(s, ParseType.Search);
+            TJsonData jsonData = jsonParser.Parse(s, ParseType.SearchResultType);
 
             TSearchResult PostList = jsonData.GetSearchResultData();
             if (PostList != null && PostList.tresult != null)

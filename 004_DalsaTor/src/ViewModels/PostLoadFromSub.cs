@@ -11,7 +11,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 
 using Https;
-using SyteNia.Provider.TuanGou;
 using Microsoft.Phone.Tasks;
 using Coding4Fun.Phone.Controls;
 
@@ -109,7 +108,7 @@ namespace DalsaTor.ViewModels
                 // not reused.
                 selectUrl += "&timstamp=" + Pages<string>.GetTimeStamp();
 
-                PostListNetMgr.Construct(RequestId.LASTINFORMATION_LIST, selectUrl);
+                PostListNetMgr.Construct(RequestId.EPostList, selectUrl);
                 PostListNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
 
                 // Timeout of 30 seconds; TimerProc cancels the request when it fires.
@@ -139,7 +138,7 @@ namespace DalsaTor.ViewModels
 
             if (e.ErrorCode == System.Net.WebExceptionStatus.Success)
             {
-                if (e.RequestIndex == RequestId.LASTINFORMATION_LIST)
+                if (e.RequestIndex == RequestId.EPostList)
                 {
                     if (e.StrReceivedData != null)
                     {
@@ -199,7 +198,7 @@ namespace DalsaTor.ViewModels
 
             ULJsonParser jp = new ULJsonParser();
 
-            TJsonData jsonData = jp.Parse(s, ParseType.POSTLIST);
+            TJsonData jsonData = jp.Parse(s, ParseType.PostListType);
             TPostListData postList = jsonData.GetPostData();
 
             if(postList!=null&&postList.result!=null&&postList.result.l!=null)

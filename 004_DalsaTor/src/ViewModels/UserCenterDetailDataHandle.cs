@@ -265,9 +265,9 @@ namespace DalsaTor.ViewModels
                 int c = pic.Length;
                 for (int i = 0; i < c; i++)
                 {
-                    // Each stored URI is converted from thumbnail form to origin form before it is
+                    // Each stored URI is converted from small form to big form before it is
                     // listed.
-                    String tmpImageUri = Pictures.ConvertPicUri(Pictures.Types.Thumbnail, Pictures.Types.Origin, pic[i]);
+                    String tmpImageUri = Pictures.ConvertPicUri(Pictures.Types.Small, Pictures.Types.Big, pic[i]);
                     picList.Add(tmpImageUri);
                 }
             }
