@@ -63,7 +63,7 @@ namespace DalsaTor.UI
                 }
             }//end-if
             this.Focus();
-            if (NavigationService.CanGoBack && App.DatabaseViewModel.GetItemsCount("EFavoritePhone") < 1)
+            if (NavigationService.CanGoBack && App.DatabaseViewModel.GetItemsCount("EFavoriteCall") < 1)
             {
                 NavigationService.GoBack();
             }

@@ -289,6 +289,7 @@ namespace DalsaTor.UI {
                         else {
                             FilterControls.Children.Add(FilterDataHandle.SetTextBlock(tb.title));
                             DatePicker item = FilterDataHandle.SetDataPicker(tb.field);
+                            item.ValueChanged += datePicker_ValueChanged;
                             // dateContent is static, so the last picked date outlives this page.
                             // It has the form "2012-3-05", which splits into three parts.
                             if (dateContent.Count > 0) {

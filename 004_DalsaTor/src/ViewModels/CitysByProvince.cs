@@ -105,13 +105,9 @@ namespace DalsaTor.ViewModels
             return null;
         }
 
-        /// <summary>
-        /// sort holds the attribute text, so the comparison is between strings: "10" sorts before
-        /// "9".
-        /// </summary>
         private int CompareProvince(Province province1, Province province2)
         {
-            return province1.sort.CompareTo(province2.sort);
+            return int.Parse(province1.sort).CompareTo(int.Parse(province2.sort));
         }
 
         /// <summary>

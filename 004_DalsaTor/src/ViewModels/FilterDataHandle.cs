@@ -38,6 +38,9 @@ namespace DalsaTor.ViewModels
 
         private bool isGotoFilter;
 
+        // The directory DownloadFilter chose; the downloaded template is cached under it.
+        private string dirName;
+
         public static int fieldIndex = 0;
 
         private Pages<List<Object>>.Callback CallBack;
@@ -69,7 +72,7 @@ namespace DalsaTor.ViewModels
             Debugs.Print("Begin:DownloadFilter");
 
             string reqId = string.Empty;
-            string dirName = string.Empty;
+            dirName = string.Empty;
 
             // The category id and directory come from whichever page started posting. Unlisted
             // sources leave both as empty strings.
@@ -142,7 +145,6 @@ namespace DalsaTor.ViewModels
             {
                 if (e.RequestIndex == RequestId.EFilterTemplate)
                 {
-                    string dirName = PostLoadFromSub.subCategoryData.dirName;
                     if (CheckFilterTemplateIsOk(e.StrReceivedData))
                     {
                         if (isGotoFilter)

@@ -504,7 +504,7 @@ namespace DalsaTor.ViewModels
                 {
                     // Each path is converted from the Small to the Big form for the viewer list.
                     // picture keeps the raw paths joined with "|".
-                    string imageUri = Pictures.ConvertPicUri(Pictures.Types.Small, Pictures.Types.Big, picture[i]);
+                    string imageUri = Pictures.ConvertPicUri(Pictures.Types.Big, Pictures.Types.Small, picture[i]);
                     picList.Add(imageUri);
                     infoDetail.app.picture += picture[i];
                     if (i != picLength - 1)

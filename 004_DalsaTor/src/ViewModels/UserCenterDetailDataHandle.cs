@@ -267,7 +267,7 @@ namespace DalsaTor.ViewModels
                 {
                     // Each stored URI is converted from small form to big form before it is
                     // listed.
-                    String tmpImageUri = Pictures.ConvertPicUri(Pictures.Types.Small, Pictures.Types.Big, pic[i]);
+                    String tmpImageUri = Pictures.ConvertPicUri(Pictures.Types.Big, Pictures.Types.Small, pic[i]);
                     picList.Add(tmpImageUri);
                 }
             }
