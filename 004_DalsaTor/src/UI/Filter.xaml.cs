@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Net;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -13,7 +14,6 @@ using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using SyteNia;
 using Files;
-using SyteNia.Tiles;
 using DalsaTor.ViewModels;
 using DalsaTor.UI.Controls;
 using Datas.Common;
@@ -289,6 +289,7 @@ namespace DalsaTor.UI {
                         else {
                             FilterControls.Children.Add(FilterDataHandle.SetTextBlock(tb.title));
                             DatePicker item = FilterDataHandle.SetDataPicker(tb.field);
+                            item.ValueChanged += datePicker_ValueChanged;
                             // dateContent is static, so the last picked date outlives this page.
                             // It has the form "2012-3-05", which splits into three parts.
                             if (dateContent.Count > 0) {

@@ -105,13 +105,9 @@ namespace DalsaTor.ViewModels
             return null;
         }
 
-        /// <summary>
-        /// sort holds the attribute text, so the comparison is between strings: "10" sorts before
-        /// "9".
-        /// </summary>
         private int CompareProvince(Province province1, Province province2)
         {
-            return province1.sort.CompareTo(province2.sort);
+            return int.Parse(province1.sort).CompareTo(int.Parse(province2.sort));
         }
 
         /// <summary>
@@ -127,11 +123,11 @@ namespace DalsaTor.ViewModels
             if (((string)ULFileService.GetValueFromKey("IsInternalCityIndexData")) == "false")
             {
                 string sTempData = ULFileService.readUpdateFile(2).ToString();
-                data = jParser.Parse(sTempData, ParseType.CityIndex);
+                data = jParser.Parse(sTempData, ParseType.CityType);
             }
             else
             {
-                data = jParser.Parse(AppInternalData._jCityData, ParseType.CityIndex);
+                data = jParser.Parse(AppInternalData._jCityData, ParseType.CityType);
             }
             try
             {

@@ -38,6 +38,9 @@ namespace DalsaTor.ViewModels
 
         private bool isGotoFilter;
 
+        // The directory DownloadFilter chose; the downloaded template is cached under it.
+        private string dirName;
+
         public static int fieldIndex = 0;
 
         private Pages<List<Object>>.Callback CallBack;
@@ -69,7 +72,7 @@ namespace DalsaTor.ViewModels
             Debugs.Print("Begin:DownloadFilter");
 
             string reqId = string.Empty;
-            string dirName = string.Empty;
+            dirName = string.Empty;
 
             // The category id and directory come from whichever page started posting. Unlisted
             // sources leave both as empty strings.
@@ -117,7 +120,7 @@ namespace DalsaTor.ViewModels
                     url = url + reqId;
                     url = url + "?tsp=";
                     url = url + Pages<string>.GetTimeStamp();
-                    FilterTemplateNetMgr.Construct(RequestId.RequestFilterData, url);
+                    FilterTemplateNetMgr.Construct(RequestId.EFilterTemplate, url);
                     FilterTemplateNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
                 }
                 else
@@ -140,9 +143,8 @@ namespace DalsaTor.ViewModels
             // existing dataList, posted to the UI thread.
             if (e.ErrorCode == WebExceptionStatus.Success)
             {
-                if (e.RequestIndex == RequestId.RequestFilterData)
+                if (e.RequestIndex == RequestId.EFilterTemplate)
                 {
-                    string dirName = PostLoadFromSub.subCategoryData.dirName;
                     if (CheckFilterTemplateIsOk(e.StrReceivedData))
                     {
                         if (isGotoFilter)
@@ -199,7 +201,7 @@ namespace DalsaTor.ViewModels
             bool bRet = false;
             ULJsonParser jParser = new ULJsonParser();
 
-            TJsonData jsonData = jParser.Parse(data, ParseType.FilterTemplate);
+            TJsonData jsonData = jParser.Parse(data, ParseType.FilterTemplateType);
             TFilterTemplate filter = jsonData.GetFilterTemplateData();
             if (filter != null)
             {
@@ -216,7 +218,7 @@ namespace DalsaTor.ViewModels
 
             ULJsonParser jParser = new ULJsonParser();
 
-            TJsonData jsonData = jParser.Parse(data, ParseType.FilterTemplate);
+            TJsonData jsonData = jParser.Parse(data, ParseType.FilterTemplateType);
             TFilterTemplate filter = jsonData.GetFilterTemplateData();
 
 
