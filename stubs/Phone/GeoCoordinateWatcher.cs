@@ -11,13 +11,11 @@ namespace System.Device.Location
 
     public class GeoCoordinate
     {
-        public GeoCoordinate() { }
-
         public GeoCoordinate(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
 
-        public double Latitude { get; set; }
+        public double Latitude { get; }
 
-        public double Longitude { get; set; }
+        public double Longitude { get; }
     }
 
     public class GeoPosition<T>
