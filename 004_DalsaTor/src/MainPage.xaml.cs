@@ -121,9 +121,9 @@ namespace DalsaTor
                 // Connect runs on its own thread, so the constructor does not wait for the socket.
                 Thread S = new Thread(SocketConnect);
                 S.Start();
-                // Set to LOINING right after the thread starts. userCenterClick already lets this
+                // Set to E_LOGPROCESS right after the thread starts. userCenterClick already lets this
                 // state open the IM list.
-                IM.Service.Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.LOINING;
+                IM.Service.Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.E_LOGPROCESS;
             }
             object objSendStaticsReqFlag;
             // Statistics are sent unless this session has already recorded "Send".
@@ -1114,13 +1114,13 @@ namespace DalsaTor
                         // The IM list opens when the user is logged in or the login is still in
                         // progress. Otherwise the login page opens, and the query string tells it
                         // to return here.
-                        if (!string.IsNullOrEmpty(AppConfig.IMUserName) && IM.Service.Data.imStatusLogin == IM.Service.Consts.E_LOGIN_STATUS.LOGINED)
+                        if (!string.IsNullOrEmpty(AppConfig.IMUserName) && IM.Service.Data.imStatusLogin == IM.Service.Consts.E_LOGIN_STATUS.E_LOGIN)
                         {
                             NavigationService.Navigate(new Uri(@"/UI/IMListPage.xaml", UriKind.RelativeOrAbsolute));
                         }
                         else
                         {
-                            if (!string.IsNullOrEmpty(AppConfig.IMUserName) && IM.Service.Data.imStatusLogin == IM.Service.Consts.E_LOGIN_STATUS.LOINING)
+                            if (!string.IsNullOrEmpty(AppConfig.IMUserName) && IM.Service.Data.imStatusLogin == IM.Service.Consts.E_LOGIN_STATUS.E_LOGPROCESS)
                             {
                                 NavigationService.Navigate(new Uri(@"/UI/IMListPage.xaml", UriKind.RelativeOrAbsolute));
                             }
@@ -1214,14 +1214,15 @@ namespace DalsaTor
             {
                 switch (type)
                 {
-                    case IM.Service.Consts.E_CALLBACK_TYPE.SOCKET_RECEIVED_CHAT:
+                    case IM.Service.Consts.E_CALLBACK_TYPE.CHAT:
                         /*是返回数据，可能要显示出什么东西了，如果聊吧界面没创建，则忽略*/
                         if (IMChatPage.instance != null)
                         {
                             IMChatPage.instance.Draw(type, parameter);
                         }
                         break;
-                    case IM.Service.Consts.E_CALLBACK_TYPE.SOCKET_LINE_SUCCESS:
+                    case IM.Service.Consts.E_CALLBACK_TYPE.RE_LOGIN:
+                    case IM.Service.Consts.E_CALLBACK_TYPE.LOGIN_SUCCESS:
                         //写入帐号
                         AppConfig.SaveAppConfigExt();
                         if (Login.instance != null)
@@ -1229,7 +1230,7 @@ namespace DalsaTor
                             Login.instance.EnterIM(type, parameter);
                         }
                         break;
-                    case IM.Service.Consts.E_CALLBACK_TYPE.SOCKET_LOGIN_SUCCESS:
+                    case IM.Service.Consts.E_CALLBACK_TYPE.BACKLOGIN_SUCCESS:
                         AppConfig.SaveAppConfigExt();
                         // The friends list is reloaded only when the parameter is the boolean
                         // true.
@@ -1240,12 +1241,12 @@ namespace DalsaTor
                                 UpdateImFriends();
                             }
                         }
-                        IM.Service.Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.LOGINED;
+                        IM.Service.Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.E_LOGIN;
                         break;
                     case IM.Service.Consts.E_CALLBACK_TYPE.CALLBACK_HELP_LOGIN_OK:
-                        IM.Service.Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.LOGINED;
+                        IM.Service.Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.E_LOGIN;
                         break;
-                    case IM.Service.Consts.E_CALLBACK_TYPE.SOCKET_CALL_INFORME:
+                    case IM.Service.Consts.E_CALLBACK_TYPE.LOADING:
                         // An empty tip returns from the delegate, and no loading message is shown.
                         if (parameter is string)
                         {
@@ -1258,7 +1259,7 @@ namespace DalsaTor
                         }
                         break;
 
-                    case IM.Service.Consts.E_CALLBACK_TYPE.TASK_REFRESH_HISTORY:
+                    case IM.Service.Consts.E_CALLBACK_TYPE.UPDATE_UNREAD:
                         // This is queued again on the dispatcher, so it runs on a later pass than
                         // the outer switch.
                         Dispatcher.BeginInvoke(() =>
@@ -1305,7 +1306,7 @@ namespace DalsaTor
                         );
                         break;
 
-                    case IM.Service.Consts.E_CALLBACK_TYPE.TASK_REFRESH_FRIENDS:
+                    case IM.Service.Consts.E_CALLBACK_TYPE.FRIEND_LIST:
                         Dispatcher.BeginInvoke(() =>
                         {
                             if (parameter is ObservableCollection<FriendsSet>)
@@ -1330,7 +1331,7 @@ namespace DalsaTor
                         }
                         );
                         break;
-                    case IM.Service.Consts.E_CALLBACK_TYPE.SOCKET_SERVER_KILL_LINE:
+                    case IM.Service.Consts.E_CALLBACK_TYPE.KICKOUT:
                         MessageBoxResult mbr = MessageBox.Show("您的账户在其他终端登录，是否重新登录？", "", MessageBoxButton.OKCancel);
                         if (mbr == MessageBoxResult.OK)
                         {
@@ -1354,7 +1355,7 @@ namespace DalsaTor
                     case IM.Service.Consts.E_CALLBACK_TYPE.SOCKET_RECEIVE_BIG_MESSAGE:
                         IM.Sockets.Talk.Converse(null);
                         break;
-                    case IM.Service.Consts.E_CALLBACK_TYPE.TASK_RECEIVE_VOICE_OK:
+                    case IM.Service.Consts.E_CALLBACK_TYPE.SENDMSGFAILED:
                         if (parameter is uint)
                         {
                             uint id = (uint)parameter;

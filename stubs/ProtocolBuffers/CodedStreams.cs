@@ -1,9 +1,9 @@
 // Stand-in for the coded streams and the unknown-field set of the protobuf-csharp-port runtime
 // (namespace Google.ProtocolBuffers), reduced to the calls the generated messages of 003_IM make:
-// tags, uint32, uint64 and string fields, their repeated forms, the field size helpers, and keeping
-// fields a message does not know. The wire encoding is done by Google.Protobuf's CodedInputStream,
-// CodedOutputStream and UnknownFieldSet. Repeated numbers are read packed or unpacked and written
-// unpacked; field names are never on the wire, so ReadTag reports none.
+// tags, uint32, uint64, string and bytes fields, their repeated forms, the field size helpers, and
+// keeping fields a message does not know. The wire encoding is done by Google.Protobuf's
+// CodedInputStream, CodedOutputStream and UnknownFieldSet. Repeated numbers are read packed or
+// unpacked and written unpacked; field names are never on the wire, so ReadTag reports none.
 using System;
 using System.Collections.Generic;
 using Gp = Google.Protobuf;
@@ -16,6 +16,7 @@ namespace Google.ProtocolBuffers
         bool ReadUInt64(ref ulong value);
         bool ReadUInt32(ref uint value);
         bool ReadString(ref string value);
+        bool ReadBytes(ref ByteString value);
         void ReadUInt64Array(uint fieldTag, string fieldName, ICollection<ulong> list);
         void ReadUInt32Array(uint fieldTag, string fieldName, ICollection<uint> list);
         void ReadStringArray(uint fieldTag, string fieldName, ICollection<string> list);
@@ -26,6 +27,7 @@ namespace Google.ProtocolBuffers
         void WriteUInt64(int fieldNumber, string fieldName, ulong value);
         void WriteUInt32(int fieldNumber, string fieldName, uint value);
         void WriteString(int fieldNumber, string fieldName, string value);
+        void WriteBytes(int fieldNumber, string fieldName, ByteString value);
         void WriteUInt64Array(int fieldNumber, string fieldName, IEnumerable<ulong> list);
         void WriteUInt32Array(int fieldNumber, string fieldName, IEnumerable<uint> list);
         void WriteStringArray(int fieldNumber, string fieldName, IEnumerable<string> list);
@@ -62,6 +64,12 @@ namespace Google.ProtocolBuffers
         public bool ReadString(ref string value)
         {
             value = inner.ReadString();
+            return true;
+        }
+
+        public bool ReadBytes(ref ByteString value)
+        {
+            value = ByteString.CopyFrom(inner.ReadBytes().ToByteArray());
             return true;
         }
 
@@ -120,6 +128,11 @@ namespace Google.ProtocolBuffers
             return Gp.CodedOutputStream.ComputeTagSize(fieldNumber) + ComputeStringSizeNoTag(value);
         }
 
+        public static int ComputeBytesSize(int fieldNumber, ByteString value)
+        {
+            return Gp.CodedOutputStream.ComputeTagSize(fieldNumber) + Gp.CodedOutputStream.ComputeBytesSize(Gp.ByteString.CopyFrom(value.ToByteArray()));
+        }
+
         public static int ComputeUInt64SizeNoTag(ulong value)
         {
             return Gp.CodedOutputStream.ComputeUInt64Size(value);
@@ -151,6 +164,12 @@ namespace Google.ProtocolBuffers
         {
             inner.WriteTag(fieldNumber, Gp.WireFormat.WireType.LengthDelimited);
             inner.WriteString(value);
+        }
+
+        public void WriteBytes(int fieldNumber, string fieldName, ByteString value)
+        {
+            inner.WriteTag(fieldNumber, Gp.WireFormat.WireType.LengthDelimited);
+            inner.WriteBytes(Gp.ByteString.CopyFrom(value.ToByteArray()));
         }
 
         public void WriteUInt64Array(int fieldNumber, string fieldName, IEnumerable<ulong> list)

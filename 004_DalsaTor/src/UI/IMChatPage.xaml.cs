@@ -79,7 +79,7 @@ namespace DalsaTor.UI
                 // Going back leaves nothing to restore, so the backup is dropped.
                 messagesback.Clear();
             }
-            Data.imStatusPage = IM.Service.Consts.E_CALLBACK_TYPE.NEWS_VISIT_COMPLETE;
+            Data.imStatusPage = IM.Service.Consts.E_CALLBACK_TYPE.OTHER;
             IMViewModel.Instance.Messages.Clear();
         }
 
@@ -98,7 +98,7 @@ namespace DalsaTor.UI
             {
                 indexOfLastTalkset = Convert.ToInt32(strIndex);
             }
-            Data.imStatusPage = IM.Service.Consts.E_CALLBACK_TYPE.NEWS_IMEXIT;
+            Data.imStatusPage = IM.Service.Consts.E_CALLBACK_TYPE.CHAT;
             // Loaded unsubscribes itself, so its Clear runs only on the first load and bubbles
             // restored on later visits stay.
             if (Sockets.SocketClient == null && messagesback.Count > 0)
@@ -209,7 +209,7 @@ namespace DalsaTor.UI
                         // This is set before Draw so that its queued delegate takes the sent
                         // branch. AddChatContent(1) resets it.
                         IsSendOrRec = true;
-                        Draw(IM.Service.Consts.E_CALLBACK_TYPE.NEWS_IMEXIT, null);
+                        Draw(IM.Service.Consts.E_CALLBACK_TYPE.CHAT, null);
                     }
                 }
                 else if (strIMChatOrigin == "IMListPage")
@@ -222,7 +222,7 @@ namespace DalsaTor.UI
                         IM.Service.Data.user.SetName(SettleIMData.ImSettle.friendIm.friendSets[indexOfFriendset].Name);
                         SendMsgAfterTransferChars(txtMessage.Text);
                         IsSendOrRec = true;
-                        Draw(IM.Service.Consts.E_CALLBACK_TYPE.NEWS_IMEXIT, null);
+                        Draw(IM.Service.Consts.E_CALLBACK_TYPE.CHAT, null);
                     }
                 }
                 else if (strIMChatOrigin == "IMLastTalkPage")
@@ -235,7 +235,7 @@ namespace DalsaTor.UI
                         IM.Service.Data.user.SetName(PageTitle.Text);
                         SendMsgAfterTransferChars(txtMessage.Text);
                         IsSendOrRec = true;
-                        Draw(IM.Service.Consts.E_CALLBACK_TYPE.NEWS_IMEXIT, null);
+                        Draw(IM.Service.Consts.E_CALLBACK_TYPE.CHAT, null);
                     }
                 }
             }
@@ -576,8 +576,8 @@ namespace DalsaTor.UI
                     #region
                     if (index >= 0 && index < IMViewModel.Instance.Messages.Count)
                     {
-                        // A non-empty SendingDate marks the bubble as delivered. HyperLinkTag
-                        // holds its index as text, which ReSendBtn_Click parses back.
+                        // A non-empty SendingDate marks the bubble as not sent (SENDMSGFAILED).
+                        // HyperLinkTag holds its index as text, which ReSendBtn_Click parses back.
                         IMViewModel.Instance.Messages[index].SendingDate = DateTime.Now.ToShortDateString();
                         IMViewModel.Instance.Messages[index].HyperLinkTag = index.ToString();
                     }

@@ -10,7 +10,6 @@ using Microsoft.Phone.Controls;
 using DalsaTor.UI.Controls;
 using IM.Service.Database;
 using System.Globalization;
-using IM.Sockets.Requests;
 using Microsoft.Phone.Shell;
 using IM.Service;
 using IM.Sockets;

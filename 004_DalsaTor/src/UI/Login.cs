@@ -14,9 +14,7 @@ using System.Windows;
 using DalsaTor.UI.ViewModels;
 using Files;
 using Datas.Common;
-using IM.API;
 using IM.Sockets;
-using IM.Service.Consts;
 using IM.Service;
 
 namespace DalsaTor.UI
@@ -1024,11 +1022,11 @@ namespace DalsaTor.UI
         #region IM
         public void EnterIM(IM.Service.Consts.E_CALLBACK_TYPE status, object param)
         {
-            if (status == E_CALLBACK_TYPE.CALLBACK_TYPE_LOGIN_SUCCESS)
+            if (status == IM.Service.Consts.E_CALLBACK_TYPE.LOGIN_SUCCESS)
             {
                 this.Dispatcher.BeginInvoke(() =>
                 {
-                    Data.imStatusLogin = E_LOGIN_STATUS.LOGIN_STATUS_LOGGED;
+                    Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.E_LOGIN;
                     if (strIMOrigin == "MainPage")
                     {
                         AynPopUp.IsOpen = false;

@@ -39,7 +39,7 @@ namespace IM.Service
             public const string MSG = "msg";
             public const string FRIEND = "friend";
         }
-        public const string REMOTE_HOST = "203.0.113.10"; //服务器IP
+        public static string REMOTE_HOST = "203.0.113.10"; //服务器IP (a setting: runs and tests set it to 127.0.0.1)
         public const string VERSION = "1.0.0"; //1.0.02格式不能在点句号
 
         /********************以下LoginStatus用途详见data.cs*************************/
@@ -142,7 +142,7 @@ namespace IM.Service
         };
 
         //端口号
-        public const int ECHO_PORT = 443;   //echo端口(正确的端口)
+        public static int ECHO_PORT = 443;   //echo端口(正确的端口) (a setting: runs and tests set the local server's port)
         public const int QOTD_PORT = 80; //qotd端口(localHost)
 
         //消息头常量
@@ -183,7 +183,9 @@ namespace IM.Service
             RE_LOGIN = 7,            //终端要求重新登陆
             KICKOUT = 8,            //一般用来标示已经被其他终端登出
             SENDMSGFAILED = 9,          //发送消息失败
-            OTHER = 10                      //断起状态无所谓的操作
+            OTHER = 10,                      //断起状态无所谓的操作
+            CALLBACK_HELP_LOGIN_OK = 11,     //协助登陆成功
+            SOCKET_RECEIVE_BIG_MESSAGE = 12  //收到的包超过本次读取，需继续读取
         }
 
         /// <summary>

@@ -84,7 +84,11 @@ namespace IM.Sockets
                 {
                     socketEvent.SetBuffer(payload, 0, payload.Length);
                 }
-                mySocket.SendAsync(socketEvent);
+                // A send that completes at once raises no Completed event.
+                if (!mySocket.SendAsync(socketEvent) && socketEvent.SocketError == SocketError.Success)
+                {
+                    Receive();
+                }
             }
             else
             {
@@ -105,7 +109,10 @@ namespace IM.Sockets
                 socketEvent.SetBuffer(new byte[Receives.recvBufferSize], 0, Receives.recvBufferSize);
                 //开启异步应接收事件
                 socketEvent.Completed += new EventHandler<SocketAsyncEventArgs>(socketEventArg_Completed);
-                mySocket.ReceiveAsync(socketEvent);
+                if (!mySocket.ReceiveAsync(socketEvent))
+                {
+                    socketEventArg_Completed(mySocket, socketEvent);
+                }
             }
             else
             {

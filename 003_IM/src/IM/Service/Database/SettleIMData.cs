@@ -1,9 +1,7 @@
 using System;
-using IM.Service.Comm;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
 using System.Windows.Controls;
-using IM.Service.Consts.Keys;
 using System.Security.Cryptography;
 
 namespace IM.Service.Database
