@@ -32,7 +32,7 @@ namespace IM.Sockets
             socketEventArg.RemoteEndPoint = hostEntry;
 
             // Inline event handler for the Completed event.
-            socketEventArg.Completed += (s, e) =>
+            EventHandler<SocketAsyncEventArgs> connected = (s, e) =>
             {
                 errorInfo = e.SocketError.ToString();
                 if (e.SocketError == SocketError.Success)
@@ -42,8 +42,13 @@ namespace IM.Sockets
                     Talk.HandShake(Service.Consts.E_CONNECT_STATUS.SHAKE_HAND_FIRST);
                 }
             };
+            socketEventArg.Completed += connected;
 
-            mySocket.ConnectAsync(socketEventArg);
+            // A connect that completes at once raises no Completed event.
+            if (!mySocket.ConnectAsync(socketEventArg))
+            {
+                connected(mySocket, socketEventArg);
+            }
 
             return errorInfo;
         }
