@@ -1020,11 +1020,11 @@ namespace DalsaTor.UI
         #region IM
         public void EnterIM(IM.Service.Consts.E_CALLBACK_TYPE status, object param)
         {
-            if (status == IM.Service.Consts.E_CALLBACK_TYPE.CALLBACK_TYPE_LOGIN_SUCCESS)
+            if (status == IM.Service.Consts.E_CALLBACK_TYPE.LOGIN_SUCCESS)
             {
                 this.Dispatcher.BeginInvoke(() =>
                 {
-                    Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.LOGIN_STATUS_LOGGED;
+                    Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.E_LOGIN;
                     if (strIMOrigin == "MainPage")
                     {
                         AynPopUp.IsOpen = false;

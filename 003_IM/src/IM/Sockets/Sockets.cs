@@ -32,7 +32,7 @@ namespace IM.Sockets
             socketEventArg.RemoteEndPoint = hostEntry;
 
             // Inline event handler for the Completed event.
-            socketEventArg.Completed += (s, e) =>
+            EventHandler<SocketAsyncEventArgs> connected = (s, e) =>
             {
                 errorInfo = e.SocketError.ToString();
                 if (e.SocketError == SocketError.Success)
@@ -42,8 +42,13 @@ namespace IM.Sockets
                     Talk.HandShake(Service.Consts.E_CONNECT_STATUS.SHAKE_HAND_FIRST);
                 }
             };
+            socketEventArg.Completed += connected;
 
-            mySocket.ConnectAsync(socketEventArg);
+            // A connect that completes at once raises no Completed event.
+            if (!mySocket.ConnectAsync(socketEventArg))
+            {
+                connected(mySocket, socketEventArg);
+            }
 
             return errorInfo;
         }
@@ -84,7 +89,11 @@ namespace IM.Sockets
                 {
                     socketEvent.SetBuffer(payload, 0, payload.Length);
                 }
-                mySocket.SendAsync(socketEvent);
+                // A send that completes at once raises no Completed event.
+                if (!mySocket.SendAsync(socketEvent) && socketEvent.SocketError == SocketError.Success)
+                {
+                    Receive();
+                }
             }
             else
             {
@@ -105,7 +114,10 @@ namespace IM.Sockets
                 socketEvent.SetBuffer(new byte[Receives.recvBufferSize], 0, Receives.recvBufferSize);
                 //开启异步应接收事件
                 socketEvent.Completed += new EventHandler<SocketAsyncEventArgs>(socketEventArg_Completed);
-                mySocket.ReceiveAsync(socketEvent);
+                if (!mySocket.ReceiveAsync(socketEvent))
+                {
+                    socketEventArg_Completed(mySocket, socketEvent);
+                }
             }
             else
             {
