@@ -22,7 +22,7 @@ namespace Google.ProtocolBuffers.Descriptors
     {
         public delegate ExtensionRegistry InternalDescriptorAssigner(FileDescriptor descriptor);
 
-        public FileDescriptor(string name, params string[] messageTypeNames)
+        internal FileDescriptor(string name, params string[] messageTypeNames)
         {
             Name = name;
             List<MessageDescriptor> types = new List<MessageDescriptor>();
