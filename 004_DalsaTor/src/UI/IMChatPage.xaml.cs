@@ -113,6 +113,7 @@ namespace DalsaTor.UI
         {
             InitializeComponent();
             PhonePageExtras(this);
+            DataContext = IMViewModel.Instance;
             // The most recently constructed chat page replaces any earlier one here.
             instance = this;
             this.Loaded += new RoutedEventHandler(IMChatPage_Loaded);
