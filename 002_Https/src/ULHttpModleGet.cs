@@ -22,6 +22,8 @@ namespace Https
         public HttpWebResponse AsyncResponse;
         public Stream StreamResponse;
         public RequestId _RequestId;
+        // Keeps the bytes of a character split across two reads until the next read completes it.
+        public Decoder ReadDecoder = Encoding.UTF8.GetDecoder();
         public RequestState()
         {
             RequestData = new StringBuilder(String.Empty);
@@ -229,8 +231,10 @@ namespace Https
                 //switch continue read or this results all received
                 if (read > 0)
                 {
-                    // Each chunk is decoded separately and appended.
-                    reqState.RequestData.Append(Encoding.UTF8.GetString(reqState.BufferRead, 0, read));
+                    // The decoder keeps a character split between two reads whole.
+                    char[] chars = new char[Encoding.UTF8.GetMaxCharCount(read)];
+                    int charCount = reqState.ReadDecoder.GetChars(reqState.BufferRead, 0, read, chars, 0);
+                    reqState.RequestData.Append(chars, 0, charCount);
                     responseStream.BeginRead(reqState.BufferRead, 0, BUFFER_SIZE, new AsyncCallback(HandleReadCallBack), reqState);
                 }
                 else

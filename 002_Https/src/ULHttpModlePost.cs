@@ -25,6 +25,8 @@ namespace Https
         public HttpWebResponse AsyncResponse;
         public Stream StreamResponse;
         public HttpPostRequestId _RequestId;
+        // Keeps the bytes of a character split across two reads until the next read completes it.
+        public Decoder ReadDecoder = Encoding.UTF8.GetDecoder();
         public PostRequestState()
         {
             BufferRead = new byte[BUFFER_SIZE];
@@ -94,11 +96,11 @@ namespace Https
                 clientRequest.Method = "POST";
 
                 // Stored before BeginGetRequestStream so CancelHttpRequest and the timer can reach
-                // this request at once.
+                // this request at once; _param and _dataFile too, since RequestReady may run at once.
                 _PostRequestState = postReqState;
-                clientRequest.BeginGetRequestStream(new AsyncCallback(RequestReady), postReqState);
                 _param = param;
                 _dataFile = dataFile;
+                clientRequest.BeginGetRequestStream(new AsyncCallback(RequestReady), postReqState);
 
 
             }
@@ -198,8 +200,10 @@ namespace Https
                 //switch continue read or this results all received
                 if (read > 0)
                 {
-                    // Each chunk is decoded on its own and appended to RequestData.
-                    reqState.RequestData.Append(Encoding.UTF8.GetString(reqState.BufferRead, 0, read));
+                    // The decoder keeps a character split between two reads whole.
+                    char[] chars = new char[Encoding.UTF8.GetMaxCharCount(read)];
+                    int charCount = reqState.ReadDecoder.GetChars(reqState.BufferRead, 0, read, chars, 0);
+                    reqState.RequestData.Append(chars, 0, charCount);
                     responseStream.BeginRead(reqState.BufferRead, 0, BUFFER_SIZE, new AsyncCallback(HandleReadCallBack), reqState);
                 }
                 else
