@@ -335,6 +335,7 @@ public class ApiTests : IClassFixture<ApiServerFixture>
     [Fact]
     public void AnUnreachableServerIsReportedThroughTheEvent()
     {
+        // the error branches of the callers' handlers (MainPage.OnHandleReceive, Login.OnHandleReceiveExt)
         var closed = new TcpListener(IPAddress.Loopback, 0);
         closed.Start();
         int port = ((IPEndPoint)closed.LocalEndpoint).Port;
