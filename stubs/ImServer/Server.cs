@@ -52,7 +52,7 @@ public sealed class Server : IDisposable
         public void End()
         {
             try { Client.Client.Shutdown(SocketShutdown.Send); }
-            catch (Exception e) when (e is SocketException or ObjectDisposedException) { }
+            catch (Exception e) when (e is SocketException or ObjectDisposedException or InvalidOperationException) { }
         }
     }
 
@@ -103,7 +103,7 @@ public sealed class Server : IDisposable
                 new Thread(() => Serve(new Session(client))) { IsBackground = true }.Start();
             }
         }
-        catch (Exception e) when (e is SocketException or ObjectDisposedException) { }
+        catch (Exception e) when (e is SocketException or ObjectDisposedException or InvalidOperationException) { }
     }
 
     private void Serve(Session session)

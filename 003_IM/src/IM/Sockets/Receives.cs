@@ -261,6 +261,9 @@ namespace IM.Sockets
                     Sockets.SocketClient.Close();
                     Sockets.SocketClient = null;
                 }
+                // A read of the closed socket that completes later is then no longer taken for one
+                // of the next connection's.
+                Sockets.mySocket = null;
             }
             received.Set();
         }
