@@ -190,17 +190,31 @@ public class ApiTests : IClassFixture<ApiServerFixture>
         Assert.NotEqual("000000", missing.GetPostDetailData().infocode);
     }
 
+    static TSearchResult Search(RequestId id, string key, int page, string cid) =>
+        // PostLoadFromSearch.DownloadPostList and SearchResultSecondCategory.DownLoad
+        Parse(GetOk(id, "http://api.listings.example/api/info/infocount2/" + "bj" + "/" + "?pic=1&key=" + HttpUtility.UrlEncode(key)
+            + "&page=" + page + "&showsize=20" + (string.IsNullOrEmpty(cid) ? "" : "&cid=" + cid) + "&timstamp=" + Tsp),
+            ParseType.SearchResultType).GetSearchResultData();
+
     [Fact]
-    public void SearchListPagesThroughAKeywordInACategory()
+    public void SearchListsEveryHitOverItsPagesAndEachOpens()
     {
-        // PostLoadFromSearch.DownloadPostList, page 2, category 8 (zufang)
-        string url = "http://api.listings.example/api/info/infocount2/" + "bj" + "/" + "?pic=1&key=" + HttpUtility.UrlEncode("租房")
-            + "&page=" + 2 + "&showsize=20" + "&cid=" + "8" + "&timstamp=" + Tsp;
-        var search = Parse(GetOk(RequestId.ESearch, url), ParseType.SearchResultType).GetSearchResultData();
-        Assert.Equal("000000", search.tresult.llist.infocode);
-        Assert.Equal("1", search.tresult.llist.sResult.p);
-        Assert.Equal(4, search.tresult.llist.sResult.l.Count);
-        Assert.All(search.tresult.llist.sResult.l, row => Assert.Contains("整租", row.t));
+        // Page 1, then page 2 with the category SetSearchResult takes from page 1 (a first row of state "1").
+        var first = Search(RequestId.ESearch, "看房", 1, null);
+        CateItem current = first.tresult.lcate[0].state == "1" ? first.tresult.lcate[0] : null;
+        var second = Search(RequestId.ESearch, "看房", 2, current?.id);
+        var ids = first.tresult.llist.sResult.l.Concat(second.tresult.llist.sResult.l).Select(row => row.i).ToList();
+        Assert.Equal(25, ids.Distinct().Count());
+        Assert.Contains("10000020", ids);
+
+        // PostDetailLoad.DownloadDetail of a hit from another category: "isall" unless a category is current.
+        string url = "http://api.classifieds.example/api/info/infoview/" + "bj" + "/" + (current?.dirName ?? "isall") + "/" + "20000001" + "/?pic=1" + "&tsp=" + Tsp;
+        Assert.Equal("000000", Parse(GetOk(RequestId.EPostDetail, url), ParseType.PostDetailType).GetPostDetailData().infocode);
+
+        // The second level for the chosen category (SearchResultFirstCategory) holds that category's part alone.
+        CateItem chosen = first.tresult.lcate.Single(c => c.dirName == "ershoufang");
+        var part = Search(RequestId.ESearchResult, "看房", 1, chosen.id);
+        Assert.Equal(new[] { "ershoufang:1:1" }, part.tresult.lcate.Select(c => c.dirName + ":" + c.postCount + ":" + c.state));
     }
 
     [Fact]
@@ -266,10 +280,10 @@ public class ApiTests : IClassFixture<ApiServerFixture>
     [Fact]
     public void LoginChecksNameAndPassword()
     {
-        var right = LogIn("zhangsan", "123456");
+        var right = LogIn("zhangsan", "zs8866ab");
         Assert.Equal("1", right.tresult.result);
         Assert.Equal("10001", right.tresult.userid);
-        Assert.NotEqual("1", LogIn("zhangsan", "654321").tresult.result);
+        Assert.NotEqual("1", LogIn("zhangsan", "ls9527cd").tresult.result);
     }
 
     [Fact]
@@ -343,7 +357,7 @@ public class ApiTests : IClassFixture<ApiServerFixture>
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
 
         Assert.Equal(WebExceptionStatus.UnknownError, Get(RequestId.ESearchHotKey, "http://api.classifieds.example/api/info/keyword2/7/1").ErrorCode);
-        var post = Post(HttpPostRequestId.ELogin, LoginUrl, new Dictionary<string, object> { { "name", "zhangsan" }, { "pwd", "123456" } });
+        var post = Post(HttpPostRequestId.ELogin, LoginUrl, new Dictionary<string, object> { { "name", "zhangsan" }, { "pwd", "zs8866ab" } });
         Assert.Equal(WebExceptionStatus.UnknownError, post.ErrorCode);
     }
 }

@@ -112,6 +112,10 @@ public class ImEngineTests : IDisposable
         Data.user.SetID(1);
         Talk.ToConverse("to nobody");
         Assert.Equal(Body.sequence, Wait(CallbackType.SENDMSGFAILED));
+
+        Receives.ImExit();
+        Talk.ToConverse("with no connection");
+        Assert.Equal(Body.sequence, Wait(CallbackType.SENDMSGFAILED));
     }
 
     [Fact]
@@ -146,6 +150,28 @@ public class ImEngineTests : IDisposable
         FriendsData friendIm = SettleIMData.ImSettle.friendIm;
         friendIm.LoadFriends();
         Assert.Equal((bob.Uid, "bob", alice), (friendIm.friendSets.Single().Id, friendIm.friendSets.Single().Name, friendIm.friendSets.Single().ImHostAccountId));
+    }
+
+    [Fact]
+    public void BurstOfLongMessagesArrivesAndIsStoredInOrder()
+    {
+        using Peer bob = new Peer(server.Port, "bob");
+        ulong alice = LogIn("alice");
+        // Each message is longer than one read (Consts.MAX_RECIEVE_BUFFER_SIZE).
+        List<string> sent = Enumerable.Range(1, 12).Select(i => i + ":" + new string('长', 3000)).ToList();
+        foreach (string text in sent) bob.Say(alice, text);
+
+        LastTalkData lastTalk = SettleIMData.ImSettle.lastTalkIm;
+        List<string> shown = new();
+        foreach (string text in sent)
+        {
+            LastTalkSet talk = ((ObservableCollection<LastTalkSet>)Wait(CallbackType.UPDATE_UNREAD)).Single();
+            shown.Add(talk.imRecord);
+            // As MainPage.IMDoNone stores UPDATE_UNREAD.
+            lastTalk.SaveLastTalk(talk);
+        }
+        Assert.Equal(sent, shown);
+        Assert.Equal(sent, lastTalk.GetLastTalkByUid(bob.Uid).Reverse().Select(t => t.imRecord));
     }
 
     [Fact]

@@ -92,6 +92,7 @@ namespace DalsaTor
             }
             DrawUserCenter();
             initHotKey();
+            DownLoadHotKey();
             
             // 清理掉多余的BackEntry
             if (App.RootFrame.BackStack.Count() > 0)
@@ -551,22 +552,18 @@ namespace DalsaTor
 
             THotKeyData HotKeyData = Data.GetHotKeyData();
             // A list is accepted only when infocode is "000000" and it holds at least one item.
-            // Otherwise the previous _defaultSearchContent is kept.
-            if (HotKeyData.infocode == @"000000" && HotKeyData._HotKeyItems != null && HotKeyData._HotKeyItems.Count > 0)
-            {
-                this._defaultSearchContent = HotKeyData._HotKeyItems;
-            }
-            else
+            if (!(HotKeyData.infocode == @"000000" && HotKeyData._HotKeyItems != null && HotKeyData._HotKeyItems.Count > 0))
             {
                 return;
             }
             Dispatcher.BeginInvoke(() =>
             {
-                // The tiles are redrawn only when exactly four items arrive. With any other count,
-                // _defaultSearchContent is still replaced and the tiles keep their current images
-                // and titles.
-                if (_defaultSearchContent.Count == 4)
+                // The tiles are redrawn only when exactly four items arrive, and the taps and pins
+                // search _defaultSearchContent from then on, so they search what the tiles show.
+                // With any other count the tiles and their words stay.
+                if (HotKeyData._HotKeyItems.Count == 4)
                 {
+                    this._defaultSearchContent = HotKeyData._HotKeyItems;
                     cate1.Source = new BitmapImage(new Uri(_defaultSearchContent[0].imagepath));
                     cate1.Title = _defaultSearchContent[0].content;
                     cate2.Source = new BitmapImage(new Uri(_defaultSearchContent[1].imagepath));
@@ -1359,7 +1356,9 @@ namespace DalsaTor
                         if (parameter is uint)
                         {
                             uint id = (uint)parameter;
-                            IMChatPage.instance.UpdateMessageView(id);
+                            // A send refused at once (no connection) is reported before the chat
+                            // page's Draw has mapped its bubble, so the mark waits behind it.
+                            Dispatcher.BeginInvoke(() => IMChatPage.instance.UpdateMessageView(id));
                         }
                         break;
                 }

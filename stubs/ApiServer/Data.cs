@@ -46,7 +46,7 @@ static class Data
         ["程序员", "", "http://pic.example/hot/jisuanji.png", "#FF8C00"], ["朝阳", "", "http://pic.example/hot/chaoyang.png", "#B22222"]];
 
     // name, password, id
-    public static readonly List<string[]> Users = [["zhangsan", "123456", "10001"], ["lisi", "654321", "10002"]];
+    public static readonly List<string[]> Users = [["zhangsan", "zs8866ab", "10001"], ["lisi", "ls9527cd", "10002"]];
 
     // filter controls per top-level category: kind, field, title, then "name:value" options
     public static readonly Dictionary<string, string[][]> Filters = new()
@@ -62,7 +62,8 @@ static class Data
     static readonly string[] Rooms = ["", "一居", "两居", "三居"];
     static readonly string[] BjBuss = ["guomao", "wangjing", "zhongguancun", "wudaokou"];
 
-    // 24 flats to let in Beijing (more than one page of 20), then a few posts of other kinds and cities
+    // 24 flats to let in Beijing (more than one page of 20), then a few posts of other kinds and cities;
+    // the app's built-in and served hot keywords (HotKeys) each find posts in Beijing
     public static readonly List<Post> Posts = [
         .. Enumerable.Range(0, 24).Select(i =>
         {
@@ -70,14 +71,14 @@ static class Data
             string buss = BjBuss[i % 4], name = Areas.First(a => a.Dir == buss).Name;
             return new Post($"{10000001 + i}", buss, "zufang", $"{name} {Rooms[rooms]} 整租 {price}元", ["租金", $"{price}", "元/月"],
                 $"{rooms}室1厅 {size}平米", $"huxing={rooms}&price={price}&agent={i % 2}",
-                $"{name}附近{Rooms[rooms]}，{size}平米，家电齐全，拎包入住，随时看房。", $"1380000{i:D4}", i % 2 == 1 ? "王经理" : "李女士",
+                $"{name}附近{Rooms[rooms]}房屋出租，{size}平米，家电齐全，拎包入住，随时看房。", $"1380000{i:D4}", i % 2 == 1 ? "王经理" : "李女士",
                 Users[i % 2][0], i % 3, $"2012-06-{28 - i:D2}");
         }),
         new("20000001", "wudaokou", "ershoufang", "五道口 两居 满五唯一 急售", ["售价", "420", "万元"], "2室1厅 75平米",
             "huxing=2&price=420&agent=1", string.Join("\n", Enumerable.Range(1, 50).Select(n => $"第{n}条：南北通透，近地铁，学区房，满五唯一，随时看房。")),
             "13900001111", "赵先生", "lisi", 2, "2012-06-20"),
         new("20000002", "guomao", "ershouche", "个人一手 捷达 2010年 5万公里", ["价格", "4.5", "万元"], "2010年 5万公里",
-            "price=4.5&agent=0", "车况良好，无事故，手续齐全。", "13700002222", "孙先生", "zhangsan", 1, "2012-06-25"),
+            "price=4.5&agent=0", "个人二手汽车转让，车况良好，无事故，手续齐全。", "13700002222", "孙先生", "zhangsan", 1, "2012-06-25"),
         new("20000003", "zhongguancun", "jisuanji", "招聘 C#程序员 双休", ["月薪", "8000", "元"], "本科 3年经验",
             "xinzi=8000", "熟悉C#与Windows Phone开发，有客户端经验者优先。", "01062220000", "人事部", "lisi", 0, "2012-06-26"),
         new("20000004", "lujiazui", "zufang", "陆家嘴 一居 精装修 6500元", ["租金", "6500", "元/月"], "1室1厅 50平米",
@@ -87,5 +88,9 @@ static class Data
         new("20000006", "tiyuxilu", "canyin", "招聘 服务员 包吃住", ["月薪", "2500", "元"], "不限经验",
             "xinzi=2500", "天河体育西路餐厅招服务员若干名。", "02038880000", "陈经理", "zhangsan", 0, "2012-06-22"),
         new("20000007", "kejiyuan", "zuche", "科技园 商务车出租 日租", ["日租", "300", "元"], "7座 自动挡",
-            "agent=1", "可带司机，长租优惠。", "13500004444", "吴先生", "lisi", 1, "2012-06-21")];
+            "agent=1", "可带司机，长租优惠。", "13500004444", "吴先生", "lisi", 1, "2012-06-21"),
+        new("20000008", "zhongguancun", "jisuanji", "招聘 手机卖场店员", ["月薪", "4000", "元"], "不限学历",
+            "xinzi=4000", "中关村手机卖场招店员，负责新机及二手手机的回收与销售。", "01062230000", "刘经理", "zhangsan", 0, "2012-06-19"),
+        new("20000009", "wangjing", "canyin", "招聘 餐厅收银员", ["月薪", "3000", "元"], "不限经验",
+            "xinzi=3000", "望京餐厅招收银员，熟悉团购与优惠券核销。", "01064710000", "郑经理", "lisi", 0, "2012-06-18")];
 }

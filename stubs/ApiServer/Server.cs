@@ -63,8 +63,11 @@ public static class Server
         app.MapGet("/api/info/infocount2/{city}", (string city, HttpRequest req) =>
         {
             string key = req.Query["key"], cid = req.Query["cid"];
-            var found = Data.Posts.Where(p => Place(p)[0] == city && (p.Title + p.Content + Category(p.Sub)[3]).Contains(key ?? "")).ToList();
-            var list = found.Where(p => string.IsNullOrEmpty(cid) || Category(p.Sub)[0] == cid);
+            var found = Data.Posts.Where(p => Place(p)[0] == city
+                && (p.Title + p.Content + Category(p.Sub)[3] + Place(p)[3] + Place(p)[4]).Contains(key ?? "")).ToList();
+            // cid narrows the hits to that category and what lies under it; its own row alone is
+            // marked current (state "1")
+            var list = found.Where(p => string.IsNullOrEmpty(cid) || Category(p.Sub)[0] == cid || Category(p.Sub)[1] == cid).ToList();
             int.TryParse(req.Query["page"], out int page);
             int.TryParse(req.Query["showsize"], out int size);
             return Json(new
@@ -73,7 +76,7 @@ public static class Server
                 result = new
                 {
                     keyword = key,
-                    cate = found.GroupBy(p => Category(p.Sub)).Select(g => new[] { g.Key[0], g.Key[3], g.Key[2], $"{g.Count()}", g.Key[5] }),
+                    cate = list.GroupBy(p => Category(p.Sub)).Select(g => new[] { g.Key[0], g.Key[3], g.Key[2], $"{g.Count()}", g.Key[0] == cid ? "1" : "0" }),
                     dislocal = found.Select(p => Place(p).Skip(3).Prepend(City(p)[5]).ToArray()).DistinctBy(string.Concat),
                     list = new { infocode = Ok, infotext = "", result = new { p = Pic(req), l = Page(list, Math.Max(page, 1), size > 0 ? size : 20, req) } },
                 },

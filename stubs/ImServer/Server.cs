@@ -3,7 +3,8 @@
 // 003_IM's own header (IM.Sockets.Header: the 56-byte handshake, steps 1 to 4, and the 48-byte common
 // header) and message classes (the CPBPack envelope, CUserLoginReq/Resp, CMsgPBContent,
 // CFriendGetListResp). Accounts live in memory: the first login of a name sets its password and gives
-// it a uid, a wrong password is refused. msg/send is answered with its result and delivered to the
+// it a uid (a user of the listing API's data set, stubs/ApiServer/Data.cs, gets the id the API gives
+// it, other names ids past those), a wrong password is refused. msg/send is answered with its result and delivered to the
 // peer as msg/notify, kept until the peer acks it (ack_notify) and sent again on get_offline_msg.
 // friend/get_list lists the users one has exchanged messages with; its timestamp (in the login
 // response) counts the changes. Keep-alives are answered. A second login of an account kicks out the
@@ -60,7 +61,7 @@ public sealed class Server : IDisposable
     private readonly List<TcpClient> clients = new();
     private readonly Dictionary<string, Account> accounts = new();
     private readonly object sync = new();
-    private ulong lastUid = 10000;
+    private ulong lastUid = ApiServer.Data.Users.Max(u => ulong.Parse(u[2]));
     private uint lastMsg;
 
     public int Port { get; }
@@ -159,7 +160,9 @@ public sealed class Server : IDisposable
         {
             if (!accounts.TryGetValue(login.Name, out account))
             {
-                accounts[login.Name] = account = new Account { Name = login.Name, Password = login.Password, Uid = ++lastUid };
+                string[] listed = ApiServer.Data.Users.FirstOrDefault(u => u[0] == login.Name);
+                accounts[login.Name] = account = new Account { Name = login.Name, Password = login.Password,
+                    Uid = listed != null ? ulong.Parse(listed[2]) : ++lastUid };
             }
             else if (account.Password != login.Password)
             {

@@ -276,6 +276,9 @@ namespace DalsaTor.UI
                         tmplastTalk.ImChatSource = false;
                         SettleIMData.ImSettle.lastTalkIm.SaveLastTalk(tmplastTalk);
                         SettleIMData.ImSettle.lastTalkIm.LoadLastTalk();
+                        // The reload puts the latest conversation first, so the open peer's group
+                        // is looked up again.
+                        indexOfLastTalkset = GetLastTalkIndexByUid(userid);
                     }
                 }
                 else
@@ -351,6 +354,7 @@ namespace DalsaTor.UI
             // LastSets is reloaded right after saving so that it reflects the new record.
             SettleIMData.ImSettle.lastTalkIm.SaveLastTalk(tmplastTalk);
             SettleIMData.ImSettle.lastTalkIm.LoadLastTalk();
+            indexOfLastTalkset = GetLastTalkIndexByUid(userid);
 
 
             // The new bubble is last in the list, which GroupInTimeExtra requires.

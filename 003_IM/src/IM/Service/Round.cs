@@ -30,11 +30,7 @@ namespace IM.Service
                         {
                             Talk.KeepAlive();
                         }
-                        if (Receives.reading <= 0)
-                        {
-                            Interlocked.Increment(ref Receives.reading);
-                            receive();
-                        }
+                        receive();
                     }
                     Receives.received.WaitOne(Consts.ALIVE_MILLISECONDS / 6);
                 }

@@ -27,13 +27,16 @@ namespace IM.Sockets
         public static int recvBufferSize = Consts.HEADER_RECIEVE_BUFFER_SIZE;
 
         /// <summary>
-        /// Reads armed and not completed on the current socket.
+        /// 1 while a read armed on the current socket has not completed (Sockets.Receive arms one only
+        /// then).
         /// </summary>
         internal static int reading;
         internal static AutoResetEvent received = new AutoResetEvent(false);
         internal static readonly object sync = new object();
 
         private static List<byte> frames = new List<byte>();
+        private static bool dispatching;
+        private static bool ended;
         private static bool firstLogin;
         private static uint friendTimestamp;
 
@@ -46,6 +49,7 @@ namespace IM.Sockets
             {
                 reading = 0;
                 frames.Clear();
+                ended = false;
                 Sockets.flag = false;
                 Data.runningOldStatus = Consts.E_RUNNING_STATUS.HANDSHAKE_FIRST;
             }
@@ -56,28 +60,44 @@ namespace IM.Sockets
             lock (sync)
             {
                 if (sender != Sockets.mySocket || Sockets.SocketClient == null) return;
-                Interlocked.Decrement(ref reading);
+                reading = 0;
                 if (e.SocketError != SocketError.Success || e.BytesTransferred == 0)
                 {
-                    ImExit();
-                    return;
+                    ended = true;
                 }
                 for (int i = 0; i < e.BytesTransferred; i++)
                 {
                     frames.Add(e.Buffer[e.Offset + i]);
                 }
-                while (frames.Count >= 12)
+                // A read that completed at once inside a send of the frame being dispatched leaves
+                // its bytes, or the end of the connection, to the loop below, which takes them after
+                // that frame.
+                if (dispatching) return;
+                dispatching = true;
+                try
                 {
-                    int cmd = ReadInt(8);
-                    int length = cmd == (int)Consts.E_HEADER_CMD.HEADER_CMD_HANDSHAKE
-                        ? (int)Consts.E_HEADER_LENGTH.HANDSHAKE_HEADER_LENGTH : (int)Consts.E_HEADER_LENGTH.COMMON_HEADER_LENGTH;
-                    if (frames.Count < length) break;
-                    if (cmd != (int)Consts.E_HEADER_CMD.HEADER_CMD_HANDSHAKE) length += ReadInt(20);
-                    if (frames.Count < length) break;
-                    byte[] frame = frames.GetRange(0, length).ToArray();
-                    frames.RemoveRange(0, length);
-                    Dispatch((Consts.E_HEADER_CMD)cmd, frame);
-                    if (Sockets.SocketClient == null) return;
+                    while (frames.Count >= 12)
+                    {
+                        int cmd = ReadInt(8);
+                        int length = cmd == (int)Consts.E_HEADER_CMD.HEADER_CMD_HANDSHAKE
+                            ? (int)Consts.E_HEADER_LENGTH.HANDSHAKE_HEADER_LENGTH : (int)Consts.E_HEADER_LENGTH.COMMON_HEADER_LENGTH;
+                        if (frames.Count < length) break;
+                        if (cmd != (int)Consts.E_HEADER_CMD.HEADER_CMD_HANDSHAKE) length += ReadInt(20);
+                        if (frames.Count < length) break;
+                        byte[] frame = frames.GetRange(0, length).ToArray();
+                        frames.RemoveRange(0, length);
+                        Dispatch((Consts.E_HEADER_CMD)cmd, frame);
+                        if (Sockets.SocketClient == null) return;
+                    }
+                }
+                finally
+                {
+                    dispatching = false;
+                }
+                if (ended)
+                {
+                    ImExit();
+                    return;
                 }
                 if (frames.Count > 0)
                 {
@@ -226,7 +246,7 @@ namespace IM.Sockets
             UpdateUnreadCount(true, talks);
         }
 
-        private static void Raise(Consts.E_CALLBACK_TYPE type, object param)
+        internal static void Raise(Consts.E_CALLBACK_TYPE type, object param)
         {
             if (iCallBack != null) iCallBack(type, param);
         }

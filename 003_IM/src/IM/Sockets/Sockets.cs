@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 
 namespace IM.Sockets
 {
@@ -73,8 +74,8 @@ namespace IM.Sockets
                 socketEvent.RemoteEndPoint = mySocket.RemoteEndPoint;
                 socketEvent.UserToken = null;
 
-                // Each successful send arms exactly one receive, so every packet sent is followed
-                // by a read.
+                // Each successful send arms a receive, unless one is still pending (Receive keeps one
+                // at a time).
                 socketEvent.Completed += (s, e) =>
                 {
 
@@ -105,7 +106,8 @@ namespace IM.Sockets
         public bool Receive()
         {
             bool ret = false;
-            if (mySocket != null)
+            // One read at a time, so the bytes are taken in the order the server sent them.
+            if (mySocket != null && Interlocked.CompareExchange(ref Receives.reading, 1, 0) == 0)
             {
                 SocketAsyncEventArgs socketEvent = new SocketAsyncEventArgs();
                 socketEvent.RemoteEndPoint = mySocket.RemoteEndPoint;

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using Google.ProtocolBuffers;
 using IM.Service;
 
@@ -59,7 +58,8 @@ namespace IM.Sockets
         }
 
         /// <summary>
-        /// Sends text from Data.user2 to Data.user; its sequence is then Body.sequence.
+        /// Sends text from Data.user2 to Data.user; its sequence is then Body.sequence. Without a
+        /// connection it is refused at once (SENDMSGFAILED), as the server refuses one.
         /// </summary>
         public static void ToConverse(string text)
         {
@@ -68,6 +68,7 @@ namespace IM.Sockets
                 CMsgPBContent content = CMsgPBContent.CreateBuilder().SetFromUid(Data.user2.id).SetToUid(Data.user.id)
                     .SetMsgid(Body.sequence + 1).SetMsgData(text).SetMsgType((uint)Consts.E_MESSAGE_TYPE.MSG_TYPE_NORMAL).Build();
                 Converse(Body.Request(Consts.BUSINESS_CMD.MSG, Consts.BUSINESS_SUBCMD.MSG_SEND, content));
+                if (Sockets.SocketClient == null) Receives.Raise(Consts.E_CALLBACK_TYPE.SENDMSGFAILED, Body.sequence);
             }
         }
 
@@ -85,7 +86,6 @@ namespace IM.Sockets
                 }
                 else if (Sockets.SocketClient != null)
                 {
-                    Interlocked.Increment(ref Receives.reading);
                     Sockets.SocketClient.Receive();
                 }
             }
@@ -117,7 +117,7 @@ namespace IM.Sockets
         }
 
         /// <summary>
-        /// Each send arms one read (Sockets.Send), counted in Receives.reading.
+        /// Each send arms a read (Sockets.Send) when none is pending.
         /// </summary>
         private static void Send(byte[] frame)
         {
@@ -125,7 +125,6 @@ namespace IM.Sockets
             {
                 if (Sockets.SocketClient == null) return;
                 lastSend = Environment.TickCount;
-                Interlocked.Increment(ref Receives.reading);
                 Sockets.SocketClient.Send(frame);
             }
         }
