@@ -4,8 +4,9 @@
 // header) and message classes (the CPBPack envelope, CUserLoginReq/Resp, CMsgPBContent,
 // CFriendGetListResp). Accounts live in memory: the first login of a name sets its password and gives
 // it a uid (a user of the listing API's data set, stubs/ApiServer/Data.cs, gets the id the API gives
-// it, other names ids past those), a wrong password is refused. msg/send is answered with its result and delivered to the
-// peer as msg/notify, kept until the peer acks it (ack_notify) and sent again on get_offline_msg.
+// it, other names ids past those), a wrong password is refused. msg/send is answered with its result
+// and delivered to the peer as msg/notify, kept until the peer acks it (ack_notify) and sent again on
+// get_offline_msg.
 // friend/get_list lists the users one has exchanged messages with; its timestamp (in the login
 // response) counts the changes. Keep-alives are answered. A second login of an account kicks out the
 // older connection (a KICKOUT header, then the server ends it).
