@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO.IsolatedStorage;
 using Datas.Common;
 using Files;
+using Microsoft.Phone.Shell;
 using Xunit;
 
 public class FilesTests
@@ -86,5 +87,18 @@ public class FilesTests
         Assert.Equal("sh", TCityIndexData.currentCityData.dirname);
         Assert.Equal("全上海", TCityIndexData.currentCityData.name);
         Delete("Config58.txt");
+    }
+
+    [Fact]
+    public void FilterTemplateWithNoItemsIsCachedWithNoVersion()
+    {
+        // FilterDataHandle.OnHandleReceive caches any template that parses, items or none.
+        Delete("FT_ershou", "FTTmp_ershou");
+        PhoneApplicationService.Current.State.Remove("FT_ershou");
+        string body = "{\"infocode\":\"000000\",\"infotext\":\"\",\"result\":[]}";
+        Assert.Equal("", ULFileService.writeFilterTemplateFile(body, "ershou").ToString());
+        Assert.Null(ULFileService.GetFilterTemplateVersionNumber("ershou"));
+        Assert.Equal(body, ULFileService.readFilterTemplateFile("ershou").ToString());
+        Delete("FT_ershou");
     }
 }

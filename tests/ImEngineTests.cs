@@ -143,13 +143,21 @@ public class ImEngineTests : IDisposable
         LastTalkLastSet conversation = lastTalk.LastSets.Single();
         Assert.Equal((bob.Uid, "while you were out", true, "1"),
             (conversation.imUid, conversation.imRecord, conversation.imUnread, conversation.imUnreadCount));
+        // A bound list refreshes a field only on its property's name.
+        List<string> changed = new();
+        conversation.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
         lastTalk.SetUnreadLastTalk(0);
+        Assert.Equal(new[] { "imUnread", "imUnreadCount" }, changed);
         lastTalk.LoadLastTalk();
         Assert.Equal("0", lastTalk.LastSets.Single().imUnreadCount);
 
         FriendsData friendIm = SettleIMData.ImSettle.friendIm;
         friendIm.LoadFriends();
         Assert.Equal((bob.Uid, "bob", alice), (friendIm.friendSets.Single().Id, friendIm.friendSets.Single().Name, friendIm.friendSets.Single().ImHostAccountId));
+        changed.Clear();
+        friendIm.friendSets.Single().PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+        friendIm.friendSets.Single().Name = "Bob";
+        Assert.Equal(new[] { "Name" }, changed);
     }
 
     [Fact]

@@ -395,7 +395,7 @@ namespace Files
 
                 if (tFilterTemplate.tresult != null)
                 {
-                    if (tFilterTemplate.tresult.itemlist != null)
+                    if (tFilterTemplate.tresult.itemlist != null && tFilterTemplate.tresult.itemlist.Count > 0)
                     {
                         if (ftVerNumber == null)
                         {
@@ -409,10 +409,10 @@ namespace Files
                         else
                         {
 
-                            // string.Compare compares the versions as text, so the stored one is
-                            // replaced only when the new one sorts after it; for example, "2"
-                            // replaces "1".
-                            if (string.Compare(ftVerNumber, tFilterTemplate.tresult.itemlist[0].versionnumber) < 0)
+                            // The versions are compared part by part as numbers, so the stored one
+                            // is replaced only when the new one is later; for example, "1.0.0.10"
+                            // replaces "1.0.0.9".
+                            if (new Version(ftVerNumber).CompareTo(new Version(tFilterTemplate.tresult.itemlist[0].versionnumber)) < 0)
                             {
                                 string keyVersion = "FT_";
                                 keyVersion += cateDirName;
@@ -425,8 +425,8 @@ namespace Files
 
             else
             {
-                // Shown only when no template was parsed at all. A template with a null result or
-                // item list is skipped without a message.
+                // Shown only when no template was parsed at all. A template with a null result or a
+                // null or empty item list is skipped without a message.
                 MessageBox.Show("没有筛选数据");
             }
 

@@ -223,9 +223,9 @@ namespace DalsaTor.ViewModels
 
 
             // Only the first item's content is parsed as control XML. If the template or its lists
-            // are null, dataList keeps its previous value. If the XML parse returns null, the
-            // callback receives null.
-            if ((filter != null) && (filter.tresult != null) && (filter.tresult.itemlist != null))
+            // are null, or the item list is empty, dataList keeps its previous value. If the XML
+            // parse returns null, the callback receives null.
+            if ((filter != null) && (filter.tresult != null) && (filter.tresult.itemlist != null) && (filter.tresult.itemlist.Count > 0))
             {
                 ULXmlParser xmlParser = new ULXmlParser();
                 TXmlData xmlData = new TXmlData();

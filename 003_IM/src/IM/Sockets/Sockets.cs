@@ -95,6 +95,7 @@ namespace IM.Sockets
                 {
                     Receive();
                 }
+                ret = socketEvent.SocketError == SocketError.Success;
             }
             else
             {
@@ -120,6 +121,7 @@ namespace IM.Sockets
                 {
                     socketEventArg_Completed(mySocket, socketEvent);
                 }
+                ret = socketEvent.SocketError == SocketError.Success;
             }
             else
             {

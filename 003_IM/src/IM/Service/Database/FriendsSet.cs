@@ -51,9 +51,9 @@ namespace IM.Service.Database
                 {
                     // Changing must fire before the field is written so the tracker can keep the
                     // original value for the update.
-                    NotifyPropertyChanging("seqId");
+                    NotifyPropertyChanging("SeqId");
                     _seqId = value;
-                    NotifyPropertyChanged("seqId");
+                    NotifyPropertyChanged("SeqId");
                 }
             }
         }
@@ -66,9 +66,9 @@ namespace IM.Service.Database
             {
                 if (value != hostAccountId)
                 {
-                    NotifyPropertyChanging("hostAccountId");
+                    NotifyPropertyChanging("ImHostAccountId");
                     hostAccountId = value;
-                    NotifyPropertyChanged("hostAccountId");
+                    NotifyPropertyChanged("ImHostAccountId");
                 }
             }
         }
@@ -84,9 +84,9 @@ namespace IM.Service.Database
             {
                 if (value != id)
                 {
-                    NotifyPropertyChanging("id");
+                    NotifyPropertyChanging("Id");
                     id = value;
-                    NotifyPropertyChanged("id");
+                    NotifyPropertyChanged("Id");
                 }
             }
         }
@@ -99,9 +99,9 @@ namespace IM.Service.Database
             {
                 if (value != status)
                 {
-                    NotifyPropertyChanging("status");
+                    NotifyPropertyChanging("Status");
                     status = value;
-                    NotifyPropertyChanged("status");
+                    NotifyPropertyChanged("Status");
                 }
             }
         }
@@ -117,9 +117,9 @@ namespace IM.Service.Database
             {
                 if (value != mobile_status)
                 {
-                    NotifyPropertyChanging("mobile_status");
+                    NotifyPropertyChanging("MobileStatus");
                     mobile_status = value;
-                    NotifyPropertyChanged("mobile_status");
+                    NotifyPropertyChanged("MobileStatus");
                 }
             }
         }
@@ -132,9 +132,9 @@ namespace IM.Service.Database
             {
                 if (value != isFriend)
                 {
-                    NotifyPropertyChanging("isFriend");
+                    NotifyPropertyChanging("IsFriend");
                     isFriend = value;
-                    NotifyPropertyChanged("isFriend");
+                    NotifyPropertyChanged("IsFriend");
                 }
             }
         }
@@ -148,9 +148,9 @@ namespace IM.Service.Database
             {
                 if (value != name)
                 {
-                    NotifyPropertyChanging("name");
+                    NotifyPropertyChanging("Name");
                     name = value;
-                    NotifyPropertyChanged("name");
+                    NotifyPropertyChanged("Name");
                 }
             }
         }
@@ -163,9 +163,9 @@ namespace IM.Service.Database
             {
                 if (value != nickName)
                 {
-                    NotifyPropertyChanging("nickName");
+                    NotifyPropertyChanging("NickName");
                     nickName = value;
-                    NotifyPropertyChanged("nickName");
+                    NotifyPropertyChanged("NickName");
                 }
             }
         }
@@ -178,9 +178,9 @@ namespace IM.Service.Database
             {
                 if (value != content)
                 {
-                    NotifyPropertyChanging("content");
+                    NotifyPropertyChanging("Content");
                     content = value;
-                    NotifyPropertyChanged("content");
+                    NotifyPropertyChanged("Content");
                 }
             }
         }
@@ -193,9 +193,9 @@ namespace IM.Service.Database
             {
                 if (value != sex)
                 {
-                    NotifyPropertyChanging("sex");
+                    NotifyPropertyChanging("Sex");
                     sex = value;
-                    NotifyPropertyChanged("sex");
+                    NotifyPropertyChanged("Sex");
                 }
             }
         }
@@ -208,9 +208,9 @@ namespace IM.Service.Database
             {
                 if (value != birthday)
                 {
-                    NotifyPropertyChanging("birthday");
+                    NotifyPropertyChanging("Birthday");
                     birthday = value;
-                    NotifyPropertyChanged("birthday");
+                    NotifyPropertyChanged("Birthday");
                 }
             }
         }
@@ -227,9 +227,9 @@ namespace IM.Service.Database
             {
                 if (value != image)
                 {
-                    NotifyPropertyChanging("image");
+                    NotifyPropertyChanging("Image");
                     image = value;
-                    NotifyPropertyChanged("image");
+                    NotifyPropertyChanged("Image");
                 }
             }
         }

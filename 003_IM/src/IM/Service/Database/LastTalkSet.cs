@@ -42,11 +42,10 @@ namespace IM.Service.Database
                 // the same value again marks nothing as edited.
                 if (value != this.seqId)
                 {
-                    // The events carry the backing field name, such as "seqId", not the property
-                    // name. Listeners that filter by name must use these strings.
-                    this.NotifyPropertyChanging("seqId");
+                    // The events carry the property name, so bound lists refresh the field shown.
+                    this.NotifyPropertyChanging("imSeqId");
                     this.seqId = value;
-                    this.NotifyPropertyChanged("seqId");
+                    this.NotifyPropertyChanged("imSeqId");
                 }
             }
         }
@@ -66,9 +65,9 @@ namespace IM.Service.Database
 			{
                 if (value != this.hostAccountId)
 				{
-					this.NotifyPropertyChanging("hostAccountId");
+					this.NotifyPropertyChanging("ImHostAccountId");
                     this.hostAccountId = value;
-					this.NotifyPropertyChanged("hostAccountId");
+					this.NotifyPropertyChanged("ImHostAccountId");
 				}
 			}
 		}
@@ -85,9 +84,9 @@ namespace IM.Service.Database
             {
                 if (value != this.uId)
                 {
-                    this.NotifyPropertyChanging("uId");
+                    this.NotifyPropertyChanging("imUid");
                     this.uId = value;
-                    this.NotifyPropertyChanged("uId");
+                    this.NotifyPropertyChanged("imUid");
                 }
             }
         }
@@ -104,9 +103,9 @@ namespace IM.Service.Database
             {
                 if (value != this.name)
                 {
-                    this.NotifyPropertyChanging("name");
+                    this.NotifyPropertyChanging("imName");
                     this.name = value;
-                    this.NotifyPropertyChanged("name");
+                    this.NotifyPropertyChanged("imName");
                 }
             }
         }
@@ -122,9 +121,9 @@ namespace IM.Service.Database
             {
                 if (value != this.dataTime)
                 {
-                    this.NotifyPropertyChanging("dataTime");
+                    this.NotifyPropertyChanging("imDataTime");
                     this.dataTime = value;
-                    this.NotifyPropertyChanged("dataTime");
+                    this.NotifyPropertyChanged("imDataTime");
                 }
             }
         }
@@ -140,9 +139,9 @@ namespace IM.Service.Database
             {
                 if (value != this.record)
                 {
-                    this.NotifyPropertyChanging("record");
+                    this.NotifyPropertyChanging("imRecord");
                     this.record = value;
-                    this.NotifyPropertyChanged("record");
+                    this.NotifyPropertyChanged("imRecord");
                 }
             }
         }
@@ -157,9 +156,9 @@ namespace IM.Service.Database
             {
                 if (value != this.unRead)
                 {
-                    this.NotifyPropertyChanging("unRead");
+                    this.NotifyPropertyChanging("imUnread");
                     this.unRead = value;
-                    this.NotifyPropertyChanged("unRead");
+                    this.NotifyPropertyChanged("imUnread");
                 }
             }
         }
@@ -178,9 +177,9 @@ namespace IM.Service.Database
             {
                 if (value != this.unreadCount)
                 {
-                    this.NotifyPropertyChanging("unreadCount");
+                    this.NotifyPropertyChanging("imUnreadCount");
                     this.unreadCount = value;
-                    this.NotifyPropertyChanged("unreadCount");
+                    this.NotifyPropertyChanged("imUnreadCount");
                 }
             }
         }
@@ -196,9 +195,9 @@ namespace IM.Service.Database
             {
                 if (value != this.source)
                 {
-                    this.NotifyPropertyChanging("source");
+                    this.NotifyPropertyChanging("imSource");
                     this.source = value;
-                    this.NotifyPropertyChanged("source");
+                    this.NotifyPropertyChanged("imSource");
                 }
             }
         }
@@ -217,9 +216,9 @@ namespace IM.Service.Database
             {
                 if (value != this._imChatSource)
                 {
-                    this.NotifyPropertyChanging("_imChatSource");
+                    this.NotifyPropertyChanging("ImChatSource");
                     this._imChatSource = value;
-                    this.NotifyPropertyChanged("_imChatSource");
+                    this.NotifyPropertyChanged("ImChatSource");
                 }
             }
         }
