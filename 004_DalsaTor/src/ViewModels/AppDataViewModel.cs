@@ -12,7 +12,7 @@ namespace DalsaTor.ViewModels
     /// and "EFavoriteCall". Each DFav collection mirrors that type's database rows, and every add
     /// or delete changes both the collection and the database.
     /// </summary>
-    public class AppDataViewModel
+    public class AppDataViewModel : INotifyPropertyChanged
     {
 
         private const int appDataMaxCount = 100;

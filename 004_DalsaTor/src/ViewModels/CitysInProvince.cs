@@ -23,7 +23,9 @@ namespace DalsaTor.ViewModels
                 case "重庆市":
 
                 case "香港":
+                case "香港特别行政区":
                 case "澳门":
+                case "澳门特别行政区":
                 case "台湾":
 
                 case "广西":

@@ -106,7 +106,7 @@ namespace DalsaTor.ViewModels
             }
             else
             {
-                if (reqId != null)
+                if (!string.IsNullOrEmpty(reqId))
                 {
                     string url = "http://api.listings.example/api/info/screening2/1/";
                     if (ULFileService.GetFilterTemplateVersionNumber(dirName) != null)
@@ -223,9 +223,10 @@ namespace DalsaTor.ViewModels
 
 
             // Only the first item's content is parsed as control XML. If the template or its lists
-            // are null, dataList keeps its previous value. If the XML parse returns null, the
-            // callback receives null.
-            if ((filter != null) && (filter.tresult != null) && (filter.tresult.itemlist != null))
+            // are null, or the item list is empty, dataList keeps its previous value. If the XML
+            // parse returns null, the callback receives null.
+            if ((filter != null) && (filter.tresult != null) && (filter.tresult.itemlist != null)
+                && (filter.tresult.itemlist.Count > 0))
             {
                 ULXmlParser xmlParser = new ULXmlParser();
                 TXmlData xmlData = new TXmlData();

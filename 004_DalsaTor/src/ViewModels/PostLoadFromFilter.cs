@@ -26,6 +26,8 @@ namespace DalsaTor.ViewModels
         private Pages<ObservableCollection<PostListData>, int>.Callback CallBack;
         public System.Windows.Threading.DispatcherTimer timer;
         public bool IsTimerOut;
+        // The list this load's thumbnail downloads index into; a later first load replaces dataList.
+        private ObservableCollection<PostListData> pictureList;
 
         /// <summary>
         /// These fields are static and shared by every instance. Each constructor either resets
@@ -270,6 +272,7 @@ namespace DalsaTor.ViewModels
                 }
                 // Thumbnail downloads are queued only after all items of this page are in
                 // dataList. This keeps the indexes passed as UserState valid.
+                pictureList = PostLoadFromFilter.dataList;
                 this.Dispatcher.BeginInvoke(() =>
                 {
                     for (int i = 0; i < dataItemCount; i++)
@@ -316,7 +319,12 @@ namespace DalsaTor.ViewModels
                 {
                     BitmapImage bitmap = new BitmapImage();
                     bitmap.SetSource(e.Result);
-                    PostLoadFromFilter.dataList[(int)e.UserState].ImagePL = bitmap;
+                    e.Result.Close();
+                    // The index holds only while the list it was taken in is still the one shown.
+                    if (pictureList == PostLoadFromFilter.dataList)
+                    {
+                        PostLoadFromFilter.dataList[(int)e.UserState].ImagePL = bitmap;
+                    }
                 }
             }
             catch (Exception ex)

@@ -47,6 +47,8 @@ namespace DalsaTor.ViewModels
 
         public DispatcherTimer timer;
         public bool IsTimerOut;
+        // The list this load's picture downloads index into; a later first load replaces dataList.
+        private ObservableCollection<PostListData> pictureList;
         #endregion
 
         #region 构造
@@ -290,6 +292,7 @@ namespace DalsaTor.ViewModels
                     }
 
                     //图片网路加载
+                    pictureList = dataList;
                     Dispatcher.BeginInvoke(() =>
                     {
                         //加载图片
@@ -348,7 +351,12 @@ namespace DalsaTor.ViewModels
                 {
                     BitmapImage bitmapImage = new BitmapImage();
                     bitmapImage.SetSource(e.Result);
-                    dataList[(int)(e.UserState)].ImagePL = bitmapImage;
+                    e.Result.Close();
+                    // The index holds only while the list it was taken in is still the one shown.
+                    if (pictureList == dataList)
+                    {
+                        dataList[(int)(e.UserState)].ImagePL = bitmapImage;
+                    }
                 }
             }
             catch (Exception eee)

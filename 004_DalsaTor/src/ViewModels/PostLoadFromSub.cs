@@ -41,6 +41,8 @@ namespace DalsaTor.ViewModels
         private Pages<ObservableCollection<PostListData>, int>.Callback CallBack;
         public DispatcherTimer timer;
         public bool IsTimerOut;
+        // The list this load's picture downloads index into; a later first load replaces dataList.
+        private ObservableCollection<PostListData> pictureList;
         public PostLoadFromSub(Pages<ObservableCollection<PostListData>,int>.Callback callback)
         {
             Debugs.Print("Begin:PostLoadFromSub");
@@ -293,6 +295,7 @@ namespace DalsaTor.ViewModels
 
 
                 //开始下载照片
+                pictureList = dataList;
                 base.Dispatcher.BeginInvoke(() =>
                 {
                     for (int i = 0; i < dataItemCount; i++)
@@ -337,9 +340,14 @@ namespace DalsaTor.ViewModels
                 {
                     BitmapImage bmi = new BitmapImage();
                     bmi.SetSource(e.Result);
+                    e.Result.Close();
 
-                    // UserState carries the dataList index chosen when the download started.
-                    dataList[(int)e.UserState].ImagePL = bmi;
+                    // UserState carries the dataList index chosen when the download started. It
+                    // is used only while that list is still the one shown.
+                    if (pictureList == dataList)
+                    {
+                        dataList[(int)e.UserState].ImagePL = bmi;
+                    }
                 }
             }
             catch(Exception ex)

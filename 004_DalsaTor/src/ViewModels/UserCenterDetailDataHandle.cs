@@ -53,7 +53,7 @@ namespace DalsaTor.ViewModels
                     // "价格|100|元" gives the row "价格:" with "100元".
                     string[] z2 = detail.Z2.Split('|');
 
-                    ShowPrice(z2,null, detail.XInfo.Split('|'));
+                    ShowPrice(z2,null, detail.XInfo != null ? detail.XInfo.Split('|') : new string[0]);
                     ShowCompany(detail.Company);
                     // A bare Line row acts as a divider between the attribute block and the
                     // contact block.

@@ -48,6 +48,11 @@ namespace DalsaTor.UI.Controls
         /// </summary>
         private static PhoneApplicationPage thisPage;
         private static Grid thisGrid;
+        /// <summary>
+        /// The box made last. A toast that a newer box replaced stops its timer on its next tick,
+        /// so it no longer counts down gradualCount, closes the newer box or calls back.
+        /// </summary>
+        private static MessageBoxs shownBox;
         private string title;
         private string content;
         private Style dispStyle;
@@ -60,6 +65,7 @@ namespace DalsaTor.UI.Controls
             // On the very first construction gradualCount is still -10, so Close returns without
             // touching the still-null static page and grid.
             Close();
+            shownBox = this;
 
             thisPage = page;
             thisGrid = grid;
@@ -148,7 +154,8 @@ namespace DalsaTor.UI.Controls
         }
 
         /// <summary>
-        /// Tapping the toast closes it early without invoking the callback.
+        /// Tapping the toast closes it early. Its timer runs on and invokes the callback on the
+        /// next tick, which the pages rest on (Login re-enables its controls there).
         /// </summary>
         private void popup_Tap(object sender, System.Windows.Input.GestureEventArgs e)
         {
@@ -170,6 +177,12 @@ namespace DalsaTor.UI.Controls
         /// </summary>
         private void timer_Tick(object sender, EventArgs e)
         {
+            if (shownBox != this)
+            {
+                timer.Tick -= new EventHandler(timer_Tick);
+                timer.Stop();
+                return;
+            }
             gradualCount--;
             canvas.Opacity = 0.05 * gradualCount;
             if (gradualCount < 10)

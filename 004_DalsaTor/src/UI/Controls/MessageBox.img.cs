@@ -26,6 +26,8 @@ namespace DalsaTor.UI.Controls
         public static void Initial(UIElement element)
         {
             image = element;
+            // A rotation still running drops its Tick handler first, so only one stays attached.
+            Closes();
             Starts();
             count = 0;
         }
