@@ -504,9 +504,12 @@ namespace DalsaTor
                 }
                 else if (e.RequestIndex == RequestId.ECityIndex)
                 {
-                    ULFileService.writeUpdateFile(e.StrReceivedData, 2);  /***  data文件写入接口  key = 1  小类 key = 2 热门 ***/
-                    ULFileService.SetKeyValue("IsInternalCityIndexData", "false");
-                    ULFileService.SetKeyValue("CityIndexVersion", _CityIndexVersion);
+                    if (e.StrReceivedData != null)
+                    {
+                        ULFileService.writeUpdateFile(e.StrReceivedData, 2);  /***  data文件写入接口  key = 1  小类 key = 2 热门 ***/
+                        ULFileService.SetKeyValue("IsInternalCityIndexData", "false");
+                        ULFileService.SetKeyValue("CityIndexVersion", _CityIndexVersion);
+                    }
                 }
                 else if (e.RequestIndex == RequestId.ESearchHotKey)
                 {

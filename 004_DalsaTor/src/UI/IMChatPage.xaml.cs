@@ -227,6 +227,9 @@ namespace DalsaTor.UI
                 }
                 else if (strIMChatOrigin == "IMLastTalkPage")
                 {
+                    // LastSets may have been reloaded since the page was drawn, so the peer's
+                    // group is looked up again.
+                    indexOfLastTalkset = GetLastTalkIndexByUid(userid);
                     if (IsIndexValid())
                     {
                         LastTalkLastSet tmpLastTalkSet = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset];
@@ -382,13 +385,18 @@ namespace DalsaTor.UI
                 if (messageItem != null)
                 {
                     int tmpIndex = -1;
-                    int count = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist.Count;
+                    // An earlier delete or resend changed the stored rows without loading them
+                    // again, so LastSets is reloaded and the peer's group looked up again.
+                    SettleIMData.ImSettle.lastTalkIm.LoadLastTalk();
+                    indexOfLastTalkset = GetLastTalkIndexByUid(userid);
+                    int count = IMViewModel.Instance.Messages.Count;
                     for (int i = 0; i < count; i++)
                     {
                         if (messageItem == IMViewModel.Instance.Messages[i])
                         {
-                            // Bubbles are built in reverse Linklist order, so bubble i matches
-                            // Linklist[count - 1 - i]. With 5 stored entries, the top bubble (0)
+                            // Bubbles are built in reverse Linklist order, and the newest bubble
+                            // is Linklist[0] however many older rows are not shown, so bubble i
+                            // matches Linklist[count - 1 - i]. With 5 bubbles, the top bubble (0)
                             // is Linklist[4].
                             tmpIndex = count - 1 - i;
                             break;
@@ -581,7 +589,8 @@ namespace DalsaTor.UI
                     if (index >= 0 && index < IMViewModel.Instance.Messages.Count)
                     {
                         // A non-empty SendingDate marks the bubble as not sent (SENDMSGFAILED).
-                        // HyperLinkTag holds its index as text, which ReSendBtn_Click parses back.
+                        // HyperLinkTag holds its index as text; ReSendBtn_Click takes a tag as the
+                        // mark and finds the bubble itself, as deletes and resends move it.
                         IMViewModel.Instance.Messages[index].SendingDate = DateTime.Now.ToShortDateString();
                         IMViewModel.Instance.Messages[index].HyperLinkTag = index.ToString();
                     }
@@ -614,7 +623,7 @@ namespace DalsaTor.UI
             {
                 if (!string.IsNullOrEmpty(tag))
                 {
-                    int index = Convert.ToInt32(tag);
+                    int index = IMViewModel.Instance.Messages.IndexOf(button.DataContext as IMItemViewModel);
                     if (index >= 0 && index < IMViewModel.Instance.Messages.Count)
                     {
                         messageItem = new IMItemViewModel();
@@ -634,12 +643,11 @@ namespace DalsaTor.UI
                         }
                         // If userid has no last-talk set, the -1 makes the indexing below throw.
                         // The catch then ends the resend before any bubble or record is removed.
-                        indexOfLastTalkset = GetLastTalkIndexByUid(userid);
                         SettleIMData.ImSettle.lastTalkIm.LoadLastTalk();
-                        // This uses the same reverse mapping as delete. With 8 stored entries,
-                        // bubble 6 is Linklist[1]. A negative result is clamped to the first
-                        // entry.
-                        int index2 = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist.Count - 1 - index;
+                        indexOfLastTalkset = GetLastTalkIndexByUid(userid);
+                        // This uses the same reverse mapping as delete. With 8 bubbles, bubble 6
+                        // is Linklist[1]. A negative result is clamped to the first entry.
+                        int index2 = IMViewModel.Instance.Messages.Count - 1 - index;
                         if (index2 < 0)
                         {
                             index2 = 0;
@@ -689,7 +697,7 @@ namespace DalsaTor.UI
 
         /// <summary>
         /// This works like SendMessages but without Draw, because the caller has already appended
-        /// the new bubble.
+        /// the new bubble, so the send is mapped to that last bubble here.
         /// </summary>
         private void ReSendMessages(string s)
         {
@@ -701,7 +709,7 @@ namespace DalsaTor.UI
                     IM.Service.Data.user.SetID(Convert.ToUInt64(PostDetailLoad.infoDetail.users.userid));
                     IM.Service.Data.user.SetName(PostDetailLoad.infoDetail.users.username);
                     SendMsgAfterTransferChars(s);
-                    IsSendOrRec = true;
+                    MappingSendMsg[Body.sequence] = IMViewModel.Instance.Messages.Count - 1;
                 }
             }
             else if (strIMChatOrigin == "IMListPage")
@@ -713,11 +721,12 @@ namespace DalsaTor.UI
                     IM.Service.Data.user.SetID(SettleIMData.ImSettle.friendIm.friendSets[indexOfFriendset].Id);
                     IM.Service.Data.user.SetName(SettleIMData.ImSettle.friendIm.friendSets[indexOfFriendset].Name);
                     SendMsgAfterTransferChars(s);
-                    IsSendOrRec = true;
+                    MappingSendMsg[Body.sequence] = IMViewModel.Instance.Messages.Count - 1;
                 }
             }
             else if (strIMChatOrigin == "IMLastTalkPage")
             {
+                indexOfLastTalkset = GetLastTalkIndexByUid(userid);
                 if (IsIndexValid())
                 {
                     LastTalkLastSet tmpLastTalkSet = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset];
@@ -725,7 +734,7 @@ namespace DalsaTor.UI
                     IM.Service.Data.user.SetID(tmpLastTalkSet.imUid);
                     IM.Service.Data.user.SetName(PageTitle.Text);
                     SendMsgAfterTransferChars(s);
-                    IsSendOrRec = true;
+                    MappingSendMsg[Body.sequence] = IMViewModel.Instance.Messages.Count - 1;
                 }
             }
         }
@@ -806,11 +815,17 @@ namespace DalsaTor.UI
         }
         private static DateTime ParseDate(string value)
         {
-            // Stamps carry no year, so they are read into the current year. A December stamp read
-            // in January therefore lands almost a year ahead. Any string not in exactly this
-            // format throws FormatException, so every TmpTime and stored imDataTime must follow
-            // it.
-            return DateTime.ParseExact(value, "MM-dd HH:mm:ss", DateTimeFormatInfo.CurrentInfo, DateTimeStyles.AssumeLocal);
+            // Stamps carry no year, so each is read into the latest year that holds its day and
+            // puts it no later than a day ahead: 02-29 into a leap year, a December stamp read in
+            // January into the year before. Any string not in exactly this format throws
+            // FormatException, so every TmpTime and stored imDataTime must follow it.
+            DateTime date = DateTime.ParseExact("2000-" + value, "yyyy-MM-dd HH:mm:ss", DateTimeFormatInfo.CurrentInfo, DateTimeStyles.AssumeLocal);
+            int year = DateTime.Now.Year;
+            while (date.Day > DateTime.DaysInMonth(year, date.Month) || date.AddYears(year - 2000) > DateTime.Now.AddDays(1))
+            {
+                year--;
+            }
+            return date.AddYears(year - 2000);
         }
 
         private string FormatDate(DateTime date)
