@@ -20,6 +20,10 @@ public sealed class ApiServerFixture : IDisposable
 {
     public readonly WebApplication App = ApiServer.Server.Start();
 
+    // The https requests (login, registration) reach the stub's TLS endpoint: its certificate alone is trusted.
+    public ApiServerFixture() => ServicePointManager.ServerCertificateValidationCallback =
+        (sender, cert, chain, errors) => cert != null && cert.GetCertHashString() == ApiServer.Server.Certificate.GetCertHashString();
+
     // Stops at once: HttpWebRequest.Abort here leaves the connection of a cancelled request open.
     public void Dispose() => App.StopAsync(new CancellationToken(true)).Wait();
 }
@@ -271,7 +275,7 @@ public class ApiTests : IClassFixture<ApiServerFixture>
         Assert.Equal("agent", Assert.IsType<TRadioBox>(controls[2]).field);
     }
 
-    const string LoginUrl = "http://api.classifieds.example/api/user/login/";
+    const string LoginUrl = "https://api.classifieds.example/api/user/login/";
 
     static TLogin LogIn(string name, string pwd) =>
         // Login.LogInUser / AutoLogInUser, then resolveLoginData
@@ -290,7 +294,7 @@ public class ApiTests : IClassFixture<ApiServerFixture>
     public void RegisterAddsANewNameAndRefusesATakenOne()
     {
         // Login.SignInUser / resolveSigninData; a new user then logs in (AutoLogInUser)
-        TSigninData Register(string name) => Parse(PostOk(HttpPostRequestId.ESignin, "http://api.classifieds.example/api/user/reg/",
+        TSigninData Register(string name) => Parse(PostOk(HttpPostRequestId.ESignin, "https://api.classifieds.example/api/user/reg/",
             new Dictionary<string, object> { { "name", name }, { "pwd", "secret1" }, { "pwd2", "secret1" } }), ParseType.SigninType).GetSigninData();
         string name = "wp" + Guid.NewGuid().ToString("N").Substring(0, 8);
 

@@ -1,12 +1,21 @@
-// Stand-in for the classifieds listing API that 002_Https calls (http://api.*.example/api/...):
+// Stand-in for the classifieds listing API that 002_Https calls (http(s)://api.*.example/api/...):
 // Kestrel on 127.0.0.1, answering as the HTTP proxy for any of those hosts. Every reply is computed
 // from the request over the data set in Data.cs, in the shapes 005_SyteNia's ULJsonParser reads.
+// The same endpoints are also served over TLS on a free port, with a certificate made at start
+// (Certificate, self-signed for the *.example hosts, printed when run on its own); a CONNECT to the
+// proxy address, which an https request through the proxy sends first, is tunnelled to them.
 // Start: dotnet run --project stubs/ApiServer -- --urls http://127.0.0.1:5080
 // The query parameter delay=<ms> holds any reply back that long (for tests that cancel a request).
+using System.Buffers;
+using System.IO.Pipelines;
 using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
+using Microsoft.AspNetCore.Connections;
 
 namespace ApiServer;
 
@@ -17,9 +26,16 @@ public static class Server
     static readonly List<Dictionary<string, string>> Feedback = [], Reports = [], Statistics = [];
     static readonly object Lock = new();
 
-    public static void Main(string[] args) => Build(args, false).Run();
+    /// <summary>The TLS endpoint's certificate; the stub's clients trust this one alone.</summary>
+    public static readonly X509Certificate2 Certificate = MakeCertificate();
 
-    /// <summary>Builds and starts the server on url (port 0 takes a free one); its address is then in Urls.</summary>
+    public static void Main(string[] args)
+    {
+        Console.WriteLine(Certificate.ExportCertificatePem());
+        Build(args, false).Run();
+    }
+
+    /// <summary>Builds and starts the server on url (port 0 takes a free one); its address is then first in Urls, the TLS one second.</summary>
     public static WebApplication Start(string url = "http://127.0.0.1:0")
     {
         var app = Build(["--urls", url], true);
@@ -31,7 +47,14 @@ public static class Server
     {
         var builder = WebApplication.CreateSlimBuilder(args);
         if (quiet) builder.Logging.ClearProviders();
-        var app = builder.Build();
+        builder.WebHost.UseKestrelHttpsConfiguration().UseUrls((builder.Configuration["urls"] ?? "http://localhost:5000") + ";https://127.0.0.1:0");
+        WebApplication app = null;
+        builder.WebHost.ConfigureKestrel(k =>
+        {
+            k.ConfigureHttpsDefaults(h => h.ServerCertificate = Certificate);
+            k.ConfigureEndpointDefaults(l => l.Use(next => conn => Tunnel(conn, next, app)));
+        });
+        app = builder.Build();
         app.Use(async (ctx, next) =>
         {
             if (int.TryParse(ctx.Request.Query["delay"], out int ms)) await Task.Delay(ms, ctx.RequestAborted);
@@ -132,6 +155,48 @@ public static class Server
         });
         app.MapPost("/api/app/addanalysis", async (HttpRequest req) => { Store(Statistics, await req.ReadFormAsync()); return Results.Text("1"); });
         return app;
+    }
+
+    // A CONNECT is answered "200 Connection established" and its bytes are piped to the TLS endpoint;
+    // any other first request (an absolute-form http one, or a TLS hello) is left to Kestrel as it came.
+    static async Task Tunnel(ConnectionContext conn, ConnectionDelegate next, WebApplication app)
+    {
+        var input = conn.Transport.Input;
+        while (true)
+        {
+            var read = await input.ReadAsync();
+            string head = Encoding.Latin1.GetString(read.Buffer.ToArray());
+            if (read.IsCompleted || !head.StartsWith("CONNECT ", StringComparison.Ordinal) && !"CONNECT ".StartsWith(head, StringComparison.Ordinal))
+            {
+                input.AdvanceTo(read.Buffer.Start);
+                await next(conn);
+                return;
+            }
+            if (head.Contains("\r\n\r\n"))
+            {
+                input.AdvanceTo(read.Buffer.GetPosition(head.IndexOf("\r\n\r\n", StringComparison.Ordinal) + 4));
+                break;
+            }
+            input.AdvanceTo(read.Buffer.Start, read.Buffer.End);
+        }
+        await conn.Transport.Output.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n"));
+        using var tls = new TcpClient();
+        await tls.ConnectAsync(IPAddress.Loopback, new Uri(app.Urls.First(u => u.StartsWith("https:", StringComparison.Ordinal))).Port);
+        var stream = tls.GetStream();
+        await Task.WhenAny(input.CopyToAsync(stream), stream.CopyToAsync(conn.Transport.Output));
+    }
+
+    static X509Certificate2 MakeCertificate()
+    {
+        using var key = ECDsa.Create(ECCurve.NamedCurves.nistP256);
+        var request = new CertificateRequest("CN=api.example", key, HashAlgorithmName.SHA256);
+        var names = new SubjectAlternativeNameBuilder();
+        foreach (string host in new[] { "", "classifieds.", "wap.classifieds.", "mobile.", "listings.", "wap.listings.", "citylife." })
+            names.AddDnsName("*." + host + "example");
+        request.CertificateExtensions.Add(names.Build());
+        using var made = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+        // loaded again from its export, since SslStream on Windows takes no ephemeral key
+        return X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pfx), null);
     }
 
     static IResult Json(object reply) => Results.Text(JsonSerializer.Serialize(reply, Opts), "application/json; charset=utf-8", Encoding.UTF8);

@@ -119,7 +119,7 @@ namespace DalsaTor.UI
                 IMuserPass = passWordTb.Password;
                 // 发送请求
                 _LoginNetMgr = new ULHttpModlePost();
-                string strHttpSendUrl = "http://api.classifieds.example/api/user/login/";
+                string strHttpSendUrl = "https://api.classifieds.example/api/user/login/";
                 _LoginNetMgr.ReceiveEvent += new HttpPostDataReceive(this.OnHandleReceiveExt);
                 _LoginNetMgr.Construct(HttpPostRequestId.ELogin, strHttpSendUrl, dic_post_data, null);
             }
@@ -142,7 +142,7 @@ namespace DalsaTor.UI
             IMuserPass = passWordSignInTb.Password;
             // 发送请求
             _LoginNetMgr = new ULHttpModlePost();
-            string strHttpSendUrl = "http://api.classifieds.example/api/user/login/";
+            string strHttpSendUrl = "https://api.classifieds.example/api/user/login/";
             _LoginNetMgr.ReceiveEvent += new HttpPostDataReceive(this.OnHandleReceiveExt);
             _LoginNetMgr.Construct(HttpPostRequestId.ELogin, strHttpSendUrl, dic_post_data, null);
             IsAutoLogIn = true;
@@ -165,7 +165,7 @@ namespace DalsaTor.UI
 
                 // 发送请求
                 _SigninNetMgr = new ULHttpModlePost();
-                string strHttpSendUrl = "http://api.classifieds.example/api/user/reg/";
+                string strHttpSendUrl = "https://api.classifieds.example/api/user/reg/";
                 _SigninNetMgr.ReceiveEvent += new HttpPostDataReceive(this.OnHandleReceiveExt);
                 _SigninNetMgr.Construct(HttpPostRequestId.ESignin, strHttpSendUrl, dic_post_data, null);
             }

@@ -225,9 +225,9 @@ namespace Datas.Static
         //留言
         public const string uriFeedBack = "http://api.mobile.example/api/user/leaveword/";
         //登录
-        public const string uriLogin = "http://api.mobile.example/api/user/login/";
+        public const string uriLogin = "https://api.mobile.example/api/user/login/";
         //注册
-        public const string uriSignin = "http://api.mobile.example/api/user/reg/";
+        public const string uriSignin = "https://api.mobile.example/api/user/reg/";
         #endregion
     }
 }
