@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.Device.Location;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Text;
 using System.Xml;
+using ICSharpCode.SharpZipLib.Tar;
 using Datas.Common;
 using Datas.Static;
 using SyteNia;
@@ -122,5 +125,67 @@ public class SyteNiaTests
         GeoCoordinateWatcher.DeviceLocation = null;
         service.Start();
         Assert.Equal(new[] { LocationErrorCode.Nodata }, codes);
+    }
+
+    [Fact]
+    public void PerfectKeepsATitleThatFitsAndCutsOneThatDoesNot()
+    {
+        // The stand-in TextBlock gives a Latin letter half the font size and a CJK character all of
+        // it: 12 letters at 20 are 120 wide, 10 CJK characters 200.
+        Assert.Equal("abcdefghijkl", Strings.Perfect("abcdefghijkl", 20, 200));
+        Assert.Equal("朝阳区精装修两居室出...", Strings.Perfect("朝阳区精装修两居室出租家电齐全", 20, 200));
+    }
+
+    [Fact]
+    public void EncryptGivesTextThatDecryptsToTheInput()
+    {
+        string text = ULAes.Encrypt("租房 two rooms");
+        Assert.Equal("租房 two rooms", ULAes.Decrypt(new MemoryStream(Convert.FromBase64String(text))));
+    }
+
+    [Fact]
+    public void DecryptOfACorruptStreamGivesNoText()
+    {
+        // An IV of 16 bytes, then 15 bytes of ciphertext: no whole block.
+        byte[] data = new byte[4 + 16 + 15];
+        data[0] = 16;
+        Assert.Null(ULAes.Decrypt(new MemoryStream(data)));
+    }
+
+    private static byte[] WriteLog()
+    {
+        string log = string.Concat(Enumerable.Repeat("20260101120000|list|zufang,bj&\n", 200));
+        using (var writer = new StreamWriter(Statistic.statistic.OpenFile("logfile.txt", FileMode.Create)))
+            writer.Write(log);
+        return Encoding.UTF8.GetBytes(log);
+    }
+
+    [Fact]
+    public void GzipOfTheLogUnpacksToTheLog()
+    {
+        byte[] log = WriteLog();
+        var zip = new Zip58File();
+        Assert.Equal(log, zip.GotoUnGzip(zip.GotoGZip()));
+    }
+
+    [Fact]
+    public void ZipOfTheLogUnpacksToTheLog()
+    {
+        byte[] log = WriteLog();
+        var zip = new Zip58File();
+        Assert.Equal(log, zip.GotoUnzip(zip.GotoZip()));
+    }
+
+    [Fact]
+    public void TarOfTheLogHoldsTheLog()
+    {
+        byte[] log = WriteLog();
+        using (var tar = new TarInputStream(new MemoryStream(new Zip58File().GotoTar()), Encoding.UTF8))
+        {
+            Assert.Equal(log.Length, tar.GetNextEntry().Size);
+            var read = new MemoryStream();
+            tar.CopyEntryContents(read);
+            Assert.Equal(log, read.ToArray());
+        }
     }
 }

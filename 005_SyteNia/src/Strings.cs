@@ -49,8 +49,9 @@ namespace SyteNia
             string tmp_str = null;
             tmp_str = Encoding.Unicode.GetString(str_array, 0, len);
             // Grows the prefix one byte at a time until its measured width passes maxWidth, then
-            // keeps whichever of the last two prefixes lies closer to maxWidth.
-            while (len < str_array.Length)
+            // keeps whichever of the last two prefixes lies closer to maxWidth. The whole text is
+            // measured too, and returned unchanged when it fits.
+            while (len <= str_array.Length)
             {
                 double l = GetStringWidth(tmp_str);
                 if (l > maxWidth)
@@ -63,6 +64,11 @@ namespace SyteNia
                         tmp_str = tmp_str_minus;
                     }
                     break;
+                }
+                if (len == str_array.Length)
+                {
+                    dest = src;
+                    return;
                 }
                 ++len;
                 tmp_str = Encoding.Unicode.GetString(str_array, 0, len);

@@ -77,9 +77,10 @@ namespace SyteNia
                 {
                     try
                     {
-                        StreamReader readInfo = new StreamReader(readFs, System.Text.Encoding.Unicode);
+                        // The file holds binary IV and ciphertext, so it is given back as Base64.
+                        BinaryReader readInfo = new BinaryReader(readFs);
 
-                        result = readInfo.ReadToEnd();
+                        result = Convert.ToBase64String(readInfo.ReadBytes((int)readFs.Length));
 
                         readInfo.Close();
                     }
@@ -138,7 +139,7 @@ namespace SyteNia
                     return result;
 
                 }
-                catch (Exception ex) { return ex.ToString(); }
+                catch (Exception) { return null; }
             }
 
 

@@ -52,6 +52,13 @@ namespace SyteNia
             // Cleared so coordinates from an earlier run are not read before the new fix arrives.
             ULLocationService.Latitude = null;
             ULLocationService.Longitude = null;
+            // A watcher from an earlier Start is taken off its handlers and stopped first.
+            if (watcher != null)
+            {
+                watcher.PositionChanged -= new EventHandler<GeoPositionChangedEventArgs<GeoCoordinate>>(watcher_PositionChanged);
+                watcher.StatusChanged -= new EventHandler<GeoPositionStatusChangedEventArgs>(watcher_StatusChanged);
+                watcher.Stop();
+            }
             watcher = new GeoCoordinateWatcher(GeoPositionAccuracy.Default);
             // 最小变化距离
             watcher.MovementThreshold = 200;

@@ -38,9 +38,9 @@ namespace SyteNia {
             byte[] tmpbytes = new byte[compressedData.Length];
             int size = 0;
             int reallen = tmpbytes.Length;
-            // Read may return fewer bytes than asked, so keep reading until the buffer is full or
-            // the stream reports its end with 0. The array is returned at its allocated length,
-            // and size holds how many bytes were filled.
+            // Read may return fewer bytes than asked, so keep reading until the stream reports its
+            // end with 0. The text unpacks to more than it packed to, so a full buffer is doubled;
+            // the array is returned cut to the size bytes that were filled.
             while (reallen > 0) {
                 int min = gZipStream.Read(tmpbytes, size, reallen);
                 if (min <= 0) {
@@ -48,7 +48,12 @@ namespace SyteNia {
                 }
                 size += min;
                 reallen -= min;
+                if (reallen == 0) {
+                    System.Array.Resize(ref tmpbytes, size * 2);
+                    reallen = size;
+                }
             }
+            System.Array.Resize(ref tmpbytes, size);
             return tmpbytes;
         }
 
@@ -114,8 +119,16 @@ namespace SyteNia {
                         }
                         pos += ret;
                         size -= ret;
+                        // A full buffer is doubled, so a text that packs better than 3 to 1 is
+                        // read whole.
+                        if (size == 0) {
+                            System.Array.Resize(ref decompressedBytes, pos * 2);
+                            size = pos;
+                        }
                     }
                 }
+                // Cut to the bytes read, without the unfilled tail.
+                System.Array.Resize(ref decompressedBytes, pos);
                 InStream.Close();
             }
             return decompressedBytes;
@@ -222,8 +235,11 @@ namespace SyteNia {
             MemoryStream outstream = new MemoryStream();
             using (TarOutputStream s = new TarOutputStream(outstream)) {
                 using (StreamReader JsonText = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
+                    string CountryInfo = JsonText.ReadToEnd();
+                    int index = Encoding.UTF8.GetByteCount(CountryInfo);
                     TarEntry entry = TarEntry.CreateTarEntry("logfile.txt");
-                    entry.Size = 64 * 1024;
+                    // The header's size must be the number of bytes written below.
+                    entry.Size = index;
                     entry.GroupId = 12;
                     entry.UserId = 14;
                     entry.UserName = "UserName";
@@ -232,8 +248,6 @@ namespace SyteNia {
                     // The header is written before any data, so the entry fields must be set above
                     // this call.
                     s.PutNextEntry(entry);
-                    string CountryInfo = JsonText.ReadToEnd();
-                    int index = Encoding.UTF8.GetByteCount(CountryInfo);
                     byte[] byteArray = new byte[index];
                     byteArray = Encoding.UTF8.GetBytes(CountryInfo);
 
