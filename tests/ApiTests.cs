@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Net;
@@ -53,12 +55,13 @@ public class ApiTests : IClassFixture<ApiServerFixture>
         return e.StrReceivedData;
     }
 
-    static ULHttpPostCompleteEventArgs Post(HttpPostRequestId id, string url, Dictionary<string, object> fields)
+    static ULHttpPostCompleteEventArgs Post(HttpPostRequestId id, string url, Dictionary<string, object> fields, Action<ULHttpModlePost> afterConstruct = null)
     {
         var done = new TaskCompletionSource<ULHttpPostCompleteEventArgs>();
         var post = new ULHttpModlePost();
         post.ReceiveEvent += (s, e) => done.TrySetResult(e);
         Assert.True(post.Construct(id, url, fields, null));
+        afterConstruct?.Invoke(post);
         Assert.True(done.Task.Wait(10000), url);
         Assert.Equal(id, done.Task.Result.RequestIndex);
         return done.Task.Result;
@@ -347,6 +350,48 @@ public class ApiTests : IClassFixture<ApiServerFixture>
     }
 
     [Fact]
+    public void CancellingAPostBeforeItsBodyIsSentReportsRequestCanceled()
+    {
+        // the callers' error branches (FeedBack.OnHandleReceive) when the request is dropped at once;
+        // repeated, since the request stream is obtained on another thread and may come first.
+        // .NET's HttpWebRequest.Abort throws NullReferenceException after running the callback of a
+        // request whose stream is not yet obtained; that is its own fault, not the helper's.
+        for (int i = 0; i < 20; i++)
+        {
+            var e = Post(HttpPostRequestId.EFeedBackReq, "http://api.classifieds.example/api/user/leaveword/",
+                new Dictionary<string, object> { { "content", "取消" } }, post => { try { post.CancelHttpRequest(); } catch (NullReferenceException) { } });
+            Assert.Equal(WebExceptionStatus.RequestCanceled, e.ErrorCode);
+        }
+    }
+
+    [Fact]
+    public void TheTimerReportsAStalledRequestAfterAFinishedOne()
+    {
+        // StartTimer on a helper whose first request has finished still reports the stalled second one
+        var gets = new BlockingCollection<ULHttpCompleteEventArgs>();
+        var get = new ULHttpModleGet();
+        get._httpDataReceiveEvent += (s, e) => gets.Add(e);
+        get.Construct(RequestId.ESearchHotKey, "http://api.classifieds.example/api/info/keyword2/7/1");
+        Assert.True(gets.TryTake(out var first, 10000) && first.ErrorCode == WebExceptionStatus.Success);
+        get.Construct(RequestId.EPostList, SubListUrl(1) + "&delay=10000");
+        get.StartTimer(1);
+        Assert.True(gets.TryTake(out var stalled, 5000));
+        Assert.NotEqual(WebExceptionStatus.Success, stalled.ErrorCode);
+
+        var posts = new BlockingCollection<ULHttpPostCompleteEventArgs>();
+        var post = new ULHttpModlePost();
+        post.ReceiveEvent += (s, e) => posts.Add(e);
+        const string url = "http://api.classifieds.example/api/user/leaveword/";
+        var fields = new Dictionary<string, object> { { "content", "超时" } };
+        post.Construct(HttpPostRequestId.EFeedBackReq, url, fields, null);
+        Assert.True(posts.TryTake(out var sent, 10000) && sent.ErrorCode == WebExceptionStatus.Success);
+        post.Construct(HttpPostRequestId.EFeedBackReq, url + "?delay=10000", fields, null);
+        post.StartTimer(1);
+        Assert.True(posts.TryTake(out var stalledPost, 5000));
+        Assert.NotEqual(WebExceptionStatus.Success, stalledPost.ErrorCode);
+    }
+
+    [Fact]
     public void AnUnreachableServerIsReportedThroughTheEvent()
     {
         // the error branches of the callers' handlers (MainPage.OnHandleReceive, Login.OnHandleReceiveExt)
@@ -359,5 +404,44 @@ public class ApiTests : IClassFixture<ApiServerFixture>
         Assert.Equal(WebExceptionStatus.UnknownError, Get(RequestId.ESearchHotKey, "http://api.classifieds.example/api/info/keyword2/7/1").ErrorCode);
         var post = Post(HttpPostRequestId.ELogin, LoginUrl, new Dictionary<string, object> { { "name", "zhangsan" }, { "pwd", "zs8866ab" } });
         Assert.Equal(WebExceptionStatus.UnknownError, post.ErrorCode);
+    }
+
+    [Fact]
+    public void AReplyCutShortIsReportedThroughTheEvent()
+    {
+        // the callers' error branches (PostLoadFromSub.OnHandleReceive, FeedBack.OnHandleReceive)
+        Assert.Equal(WebExceptionStatus.UnknownError, Get(RequestId.EPostList, SubListUrl(1) + "&cut=1").ErrorCode);
+        var post = Post(HttpPostRequestId.EFeedBackReq, "http://api.classifieds.example/api/user/leaveword/?cut=1",
+            new Dictionary<string, object> { { "content", "断开" } });
+        Assert.Equal(WebExceptionStatus.UnknownError, post.ErrorCode);
+    }
+
+    [Fact]
+    public void AnErrorStatusIsReportedAndItsConnectionLetGo()
+    {
+        // a server answering 500 (Connection: close): the callers' error branches run and the reply is closed
+        var server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
+        Task<bool> ClosedAfterReply() => Task.Run(() =>
+        {
+            using var client = server.AcceptTcpClient();
+            var stream = client.GetStream();
+            stream.ReadTimeout = 3000;
+            var buf = new byte[8192];
+            var request = "";
+            for (int n; !request.Contains("\r\n\r\n") && (n = stream.Read(buf)) > 0;) request += Encoding.ASCII.GetString(buf, 0, n);
+            stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 500 Internal Server Error\r\nContent-Length: 5\r\nConnection: close\r\n\r\nerror"));
+            try { while (stream.Read(buf) > 0) { } return true; } catch (IOException) { return false; }
+        });
+
+        var getClosed = ClosedAfterReply();
+        Assert.Equal(WebExceptionStatus.UnknownError, Get(RequestId.ESearchHotKey, "http://api.classifieds.example/api/info/keyword2/7/1").ErrorCode);
+        Assert.True(getClosed.Result);
+        var postClosed = ClosedAfterReply();
+        var post = Post(HttpPostRequestId.EFeedBackReq, "http://api.classifieds.example/api/user/leaveword/", new Dictionary<string, object> { { "content", "错误" } });
+        Assert.Equal(WebExceptionStatus.UnknownError, post.ErrorCode);
+        Assert.True(postClosed.Result);
+        server.Stop();
     }
 }

@@ -81,8 +81,9 @@ namespace Https
             clientRequest.Method = "GET";
 
             // Stored before BeginGetResponse so CancelHttpRequest and the timer can abort this
-            // request.
+            // request; NetOk is cleared so the timer watches this request, not an earlier one.
             _requestState = reqState;
+            NetOk = false;
 
 
             try
@@ -143,8 +144,8 @@ namespace Https
         }
 
         /// <summary>
-        /// Uses the same error mapping as Construct, but reports a cancellation even when NetOk is
-        /// already true.
+        /// Uses the same error mapping as Construct: a cancellation is not reported when NetOk is
+        /// already true, as the timer has then reported it.
         /// </summary>
         private void HandleRespCallback(IAsyncResult asynchronousResult)
         {
@@ -159,8 +160,14 @@ namespace Https
             }
             catch (Exception e)
             {
+                // True when the timer has already reported this request.
+                bool reported = NetOk;
                 // Marks the request finished so a later timer tick does not cancel or report it.
                 NetOk = true;
+                // An error status such as 404 or 500 brings its response on the exception; the
+                // branches below close it.
+                if (e is WebException && reqState.AsyncResponse == null)
+                    reqState.AsyncResponse = (e as WebException).Response as HttpWebResponse;
 
                 //here we handle tiemout exception and must to cancel the response
                 if (e is WebException)
@@ -174,7 +181,8 @@ namespace Https
                         theerrorargs.StrReceivedData = null;
                         theerrorargs.RequestIndex = reqState._RequestId;
                         theerrorargs.ReceivedStream = null;
-                        this.OnhttpDataReceiveEvent(this, theerrorargs);
+                        if (!reported)
+                            this.OnhttpDataReceiveEvent(this, theerrorargs);
                         if (reqState.AsyncResponse != null)
                             reqState.AsyncResponse.Close();
                         return;
@@ -209,7 +217,15 @@ namespace Https
 
                 //could not get server response or wait for 20 second to receive n
                 // response the event should contain some error data or something like that
-
+                ULHttpCompleteEventArgs othererrorargs = new ULHttpCompleteEventArgs();
+                othererrorargs.ErrorCode = WebExceptionStatus.UnknownError;
+                othererrorargs.StrReceivedData = null;
+                othererrorargs.RequestIndex = reqState._RequestId;
+                othererrorargs.ReceivedStream = null;
+                this.OnhttpDataReceiveEvent(this, othererrorargs);
+                if (reqState.AsyncResponse != null)
+                    reqState.AsyncResponse.Close();
+                return;
             }
             // read every 1024 bytes from HTTP response
             reqState.StreamResponse = streamRead;
@@ -220,10 +236,10 @@ namespace Https
 
         private void HandleReadCallBack(IAsyncResult asyncResult)
         {
+            //Get the RequestState object from AsyncResult.
+            RequestState reqState = (RequestState)asyncResult.AsyncState;
             try
             {
-                //Get the RequestState object from AsyncResult.
-                RequestState reqState = (RequestState)asyncResult.AsyncState;
                 //Get the stream associated with the response.
                 Stream responseStream = reqState.StreamResponse;
                 //Read the response
@@ -258,10 +274,26 @@ namespace Https
                     reqState.AsyncResponse.Close();
                 }
             }
-            catch (WebException e)
+            catch (Exception e)
             {
                 e.ToString();
+                // A failed read is reported unless the timer has reported this request already,
+                // and the response is closed.
+                bool reported = NetOk;
                 NetOk = true;
+                if (!reported)
+                {
+                    ULHttpCompleteEventArgs errorargs = new ULHttpCompleteEventArgs();
+                    // As in HandleRespCallback: a cancellation keeps its code, any other failure is
+                    // UnknownError.
+                    errorargs.ErrorCode = (e is WebException && (e as WebException).Status == WebExceptionStatus.RequestCanceled) ? WebExceptionStatus.RequestCanceled : WebExceptionStatus.UnknownError;
+                    errorargs.StrReceivedData = null;
+                    errorargs.RequestIndex = reqState._RequestId;
+                    errorargs.ReceivedStream = null;
+                    OnhttpDataReceiveEvent(this, errorargs);
+                }
+                reqState.StreamResponse.Close();
+                reqState.AsyncResponse.Close();
             }
         }
 
@@ -354,8 +386,8 @@ namespace Https
             //just ignore this timer process
             if (!NetOk)
             {
-                // HandleRespCallback does not check NetOk for cancellation, so the abort below
-                // also reports RequestCanceled there, separately from this Timeout event.
+                // Set first, so the RequestCanceled that the abort below brings to
+                // HandleRespCallback is not reported besides this Timeout event.
                 NetOk = true;
 
                 // cancel the connection

@@ -97,7 +97,9 @@ namespace Https
 
                 // Stored before BeginGetRequestStream so CancelHttpRequest and the timer can reach
                 // this request at once; _param and _dataFile too, since RequestReady may run at once.
+                // NetOk is cleared so the timer watches this request, not an earlier one.
                 _PostRequestState = postReqState;
+                NetOk = false;
                 _param = param;
                 _dataFile = dataFile;
                 clientRequest.BeginGetRequestStream(new AsyncCallback(RequestReady), postReqState);
@@ -119,10 +121,32 @@ namespace Https
             // response is only requested for a complete body.
             PostRequestState reqState = (PostRequestState)asynchronousResult.AsyncState;
             WebRequest request = reqState.AsyncRequest;
-            Stream postStream = request.EndGetRequestStream(asynchronousResult);
-            CreateBodyStream(reqState._RequestId, postStream, this._param, this._dataFile);
-            postStream.Close();
-            request.BeginGetResponse(new AsyncCallback(HandleRespCallback), reqState);
+            Stream postStream = null;
+            try
+            {
+                postStream = request.EndGetRequestStream(asynchronousResult);
+                CreateBodyStream(reqState._RequestId, postStream, this._param, this._dataFile);
+                postStream.Close();
+                request.BeginGetResponse(new AsyncCallback(HandleRespCallback), reqState);
+            }
+            catch (Exception ex)
+            {
+                // A request aborted or failed before its body is sent is reported as
+                // HandleRespCallback reports it, unless the timer has reported it already.
+                bool reported = NetOk;
+                NetOk = true;
+                if (postStream != null)
+                    postStream.Close();
+                if (!reported)
+                {
+                    ULHttpPostCompleteEventArgs errorargs = new ULHttpPostCompleteEventArgs();
+                    errorargs.ErrorCode = (ex is WebException && (ex as WebException).Status == WebExceptionStatus.RequestCanceled) ? WebExceptionStatus.RequestCanceled : WebExceptionStatus.UnknownError;
+                    errorargs.StrReceivedData = null;
+                    errorargs.RequestIndex = reqState._RequestId;
+                    errorargs.ReceivedStream = null;
+                    this.OnhttpDataReceiveEvent(this, errorargs);
+                }
+            }
         }
 
         /// <summary>
@@ -140,9 +164,15 @@ namespace Https
             }
             catch (Exception ex)
             {
+                // True when the timer has already reported this request.
+                bool reported = NetOk;
                 // Marks the request as finished so a later timer tick does not cancel or report it
                 // again.
                 NetOk = true;
+                // An error status such as 404 or 500 brings its response on the exception; the
+                // branches below close it.
+                if (ex is WebException)
+                    reqState.AsyncResponse = (ex as WebException).Response as HttpWebResponse;
 
                 //here we handle tiemout exception and must to cancel the response
                 if (ex is WebException)
@@ -154,7 +184,8 @@ namespace Https
                         theerrorargs.StrReceivedData = null;
                         theerrorargs.RequestIndex = reqState._RequestId;
                         theerrorargs.ReceivedStream = null;
-                        this.OnhttpDataReceiveEvent(this, theerrorargs);
+                        if (!reported)
+                            this.OnhttpDataReceiveEvent(this, theerrorargs);
                         if (reqState.AsyncResponse != null)
                             reqState.AsyncResponse.Close();
                         return;
@@ -176,7 +207,15 @@ namespace Https
 
                 // could not get server response or wait for 20 second to receive n
                 //response the event should contain some error data or something like that
-
+                ULHttpPostCompleteEventArgs othererrorargs = new ULHttpPostCompleteEventArgs();
+                othererrorargs.ErrorCode = WebExceptionStatus.UnknownError;
+                othererrorargs.StrReceivedData = null;
+                othererrorargs.RequestIndex = reqState._RequestId;
+                othererrorargs.ReceivedStream = null;
+                this.OnhttpDataReceiveEvent(this, othererrorargs);
+                if (reqState.AsyncResponse != null)
+                    reqState.AsyncResponse.Close();
+                return;
             }
             // read every 10240 bytes from HTTP response
             Stream streamRead = reqState.AsyncResponse.GetResponseStream();
@@ -189,10 +228,10 @@ namespace Https
         }
         private void HandleReadCallBack(IAsyncResult asyncResult)
         {
+            //Get the RequestState object from AsyncResult.
+            PostRequestState reqState = (PostRequestState)asyncResult.AsyncState;
             try
             {
-                //Get the RequestState object from AsyncResult.
-                PostRequestState reqState = (PostRequestState)asyncResult.AsyncState;
                 //Get the stream associated with the response.
                 Stream responseStream = reqState.StreamResponse;
                 //Read the response
@@ -226,10 +265,26 @@ namespace Https
                     reqState.AsyncResponse.Close();
                 }
             }
-            catch (WebException e)
+            catch (Exception e)
             {
                 e.ToString();
+                // A failed read is reported unless the timer has reported this request already,
+                // and the response is closed.
+                bool reported = NetOk;
                 NetOk = true;
+                if (!reported)
+                {
+                    ULHttpPostCompleteEventArgs errorargs = new ULHttpPostCompleteEventArgs();
+                    // As in HandleRespCallback: a cancellation keeps its code, any other failure is
+                    // UnknownError.
+                    errorargs.ErrorCode = (e is WebException && (e as WebException).Status == WebExceptionStatus.RequestCanceled) ? WebExceptionStatus.RequestCanceled : WebExceptionStatus.UnknownError;
+                    errorargs.StrReceivedData = null;
+                    errorargs.RequestIndex = reqState._RequestId;
+                    errorargs.ReceivedStream = null;
+                    OnhttpDataReceiveEvent(this, errorargs);
+                }
+                reqState.StreamResponse.Close();
+                reqState.AsyncResponse.Close();
             }
         }
         // set uri to http request

@@ -2,7 +2,8 @@
 // Kestrel on 127.0.0.1, answering as the HTTP proxy for any of those hosts. Every reply is computed
 // from the request over the data set in Data.cs, in the shapes 005_SyteNia's ULJsonParser reads.
 // Start: dotnet run --project stubs/ApiServer -- --urls http://127.0.0.1:5080
-// The query parameter delay=<ms> holds any reply back that long (for tests that cancel a request).
+// The query parameter delay=<ms> holds any reply back that long (for tests that cancel a request);
+// cut=1 sends the start of a reply and then ends the connection (for tests of a failed read).
 using System.Net;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -35,6 +36,12 @@ public static class Server
         app.Use(async (ctx, next) =>
         {
             if (int.TryParse(ctx.Request.Query["delay"], out int ms)) await Task.Delay(ms, ctx.RequestAborted);
+            if (ctx.Request.Query["cut"] == "1")
+            {
+                ctx.Response.ContentLength = 1000;
+                await ctx.Response.WriteAsync("{\"infocode\"");
+                return;
+            }
             await next();
         });
 
