@@ -5,7 +5,8 @@
 // (Certificate, self-signed for the *.example hosts, printed when run on its own); a CONNECT to the
 // proxy address, which an https request through the proxy sends first, is tunnelled to them.
 // Start: dotnet run --project stubs/ApiServer -- --urls http://127.0.0.1:5080
-// The query parameter delay=<ms> holds any reply back that long (for tests that cancel a request).
+// The query parameter delay=<ms> holds any reply back that long (for tests that cancel a request);
+// cut=1 sends the start of a reply and then ends the connection (for tests of a failed read).
 using System.Buffers;
 using System.IO.Pipelines;
 using System.Net;
@@ -58,6 +59,12 @@ public static class Server
         app.Use(async (ctx, next) =>
         {
             if (int.TryParse(ctx.Request.Query["delay"], out int ms)) await Task.Delay(ms, ctx.RequestAborted);
+            if (ctx.Request.Query["cut"] == "1")
+            {
+                ctx.Response.ContentLength = 1000;
+                await ctx.Response.WriteAsync("{\"infocode\"");
+                return;
+            }
             await next();
         });
 
