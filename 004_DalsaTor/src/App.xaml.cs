@@ -204,7 +204,7 @@ namespace DalsaTor
            SyteNia.Debugs.WriteInfo();
             SyteNia.Statistic.WriteInfo();
 
-            MessageBox.Show(e.ToString()+"应用出错需要关闭");
+            MessageBox.Show(e.ExceptionObject.Message+"应用出错需要关闭");
         }
 
         #region 特定于电话的应用程序初始化

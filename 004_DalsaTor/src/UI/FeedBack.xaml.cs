@@ -183,11 +183,10 @@ namespace DalsaTor.UI
 
         public void OnHandleReceive(object sender,ULHttpPostCompleteEventArgs e)
         {
-            // Recorded before ErrorCode is checked, so it also counts responses that failed.
-            Statistic.SetActivePoint("feedback_success");
-
             if (e.ErrorCode == WebExceptionStatus.Success)
             {
+                // Recorded only when the request went through.
+                Statistic.SetActivePoint("feedback_success");
                 Dispatcher.BeginInvoke(() =>
                 {
                     FeedbackProgressBar.Visibility = Visibility.Collapsed;
@@ -204,6 +203,8 @@ namespace DalsaTor.UI
                 //网络异常,应该给予提示
                 Dispatcher.BeginInvoke(() =>
                 {
+                    // Hidden first, so a later submit is not taken as one still in flight.
+                    FeedbackProgressBar.Visibility = Visibility.Collapsed;
                     MessageBoxResult result = MessageBox.Show("网络异常,请重新设置网络", "网络连接失败", MessageBoxButton.OK);
                     if (result == MessageBoxResult.OK && NavigationService.CanGoBack)
                     {
@@ -260,11 +261,10 @@ namespace DalsaTor.UI
                     }
                     else if (iCount > 500)
                     {
-                        // Any text longer than 500 is replaced by the last 500-character snapshot,
-                        // not truncated. Example: typing a 501st character restores the 500 typed
-                        // before it.
+                        // Any text longer than 500 is cut to its first 500 characters. Example:
+                        // pasting 520 characters keeps the first 500.
                         textBlock3.Text = "500/500";
-                        feedbackTxt.Text = saves;
+                        feedbackTxt.Text = tbtext.Text.Substring(0, 500);
                         feedbackTxt.SelectionStart = 500;
                     }
                 }               

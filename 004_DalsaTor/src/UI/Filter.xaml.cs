@@ -226,8 +226,8 @@ namespace DalsaTor.UI {
 
                         if (dataCount > FilterDataHandle.fieldIndex) {
                             item.Text = dispContent[FilterDataHandle.fieldIndex];
-                            longlistDispContent = dispContent[FilterDataHandle.fieldIndex];
-                            longlistContent = uriContent[FilterDataHandle.fieldIndex];
+                            // Each list keeps its own URI value in its TextBlock's Tag.
+                            item.Tag = uriContent[FilterDataHandle.fieldIndex];
                         }
 
                         Border border = FilterDataHandle.SetBorder();
@@ -367,11 +367,12 @@ namespace DalsaTor.UI {
         public void Redraw() {
             Debugs.Print("Begin:filter_Redraw");
 
-            // Writes the picked multi-choice text into the TextBlock of the list that was last
-            // tapped.
+            // Writes the picked multi-choice text and value into the TextBlock of the list that
+            // was last tapped.
             if (!string.IsNullOrEmpty(longlistDispContent) && FilterPickLonglistByMain.multiCombox.textBlock != null) {
                 TextBlock tb = FilterPickLonglistByMain.multiCombox.textBlock;
                 tb.Text = longlistDispContent;
+                tb.Tag = longlistContent;
             }
 
             if (!string.IsNullOrEmpty(areaDispContent)) {
@@ -498,9 +499,9 @@ namespace DalsaTor.UI {
                     else if (border.Child is TextBlock) {
                         TextBlock item = border.Child as TextBlock;
 
-                        if (!string.IsNullOrEmpty(longlistContent)) {
-                            FilterDataHandle.SetDispText(longlistDispContent);
-                            FilterDataHandle.SetURI(longlistContent);
+                        if (!string.IsNullOrEmpty(item.Tag as string)) {
+                            FilterDataHandle.SetDispText(item.Text);
+                            FilterDataHandle.SetURI(item.Tag as string);
                         }
                         else {
                             FilterDataHandle.SetDispText("不限");

@@ -73,9 +73,9 @@ namespace DalsaTor.UI
 
 
         /// <summary>
-        /// Drops one back-stack entry if any entry's URI exactly equals the login URI with
-        /// imori=MainPage. Extra or reordered query parameters will not match. At most one entry is
-        /// removed.
+        /// Drops the newest back-stack entry if its URI exactly equals the login URI with
+        /// imori=MainPage. Extra or reordered query parameters will not match. RemoveBackEntry can
+        /// only remove the newest entry, so a login entry deeper in the stack is left.
         /// </summary>
         public IMListPage()
         {
@@ -86,7 +86,7 @@ namespace DalsaTor.UI
 
             string BackStackName="";
             
-                foreach (var item in App.RootFrame.BackStack.Reverse())
+                foreach (var item in App.RootFrame.BackStack.Take(1))
                 { 
                     BackStackName=item.Source.ToString();
                     if (BackStackName == "/UI/Login.xaml?imori=MainPage")

@@ -212,13 +212,19 @@ namespace DalsaTor.UI
                 {
                     BitmapImage image = new BitmapImage();
                     image.SetSource(e.Result);
+                    // The picture is read in by now, so its stream is closed.
+                    e.Result.Close();
                     int startIndex = 0;
                     startIndex = (int)e.UserState;
                     // Marks the entry as loaded, so later visits to this index take the direct URL
                     // path.
                     SetDefaultPicturesList(false, startIndex);
-                    ImageData.BigImageVI = image;                   
-                    BigImage.Source = ImageData.BigImageVI;
+                    // A picture the user has already moved away from is not shown.
+                    if (startIndex == ImageData.IndexVI)
+                    {
+                        ImageData.BigImageVI = image;                   
+                        BigImage.Source = ImageData.BigImageVI;
+                    }
                 }
             }
             catch (Exception ex)

@@ -388,7 +388,8 @@ namespace DalsaTor.UI
         /// <param name="inputStr"></param>
         protected bool CheckUser(string inputStr)
         {
-            string cond = @"[\w|\u4E00-\u9FA5]+|\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*";
+            // Anchored, so the whole name must be word characters or an e-mail address.
+            string cond = @"^([\w\u4E00-\u9FA5]+|\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*)$";
             Regex rex = new Regex(cond, RegexOptions.IgnoreCase);
             if (rex.IsMatch(inputStr))
             {
@@ -458,7 +459,7 @@ namespace DalsaTor.UI
                 {
                     errorMsg = "密码不应超过16个字符。";
                 }
-                else if (CheckPassword(password, "[0-9a-zA-Z_]+") == false)
+                else if (CheckPassword(password, "^[0-9a-zA-Z_]+$") == false)
                 {
                     errorMsg = "密码只能由数字,字母和下划线组成!";
                 }
@@ -654,7 +655,7 @@ namespace DalsaTor.UI
                 {
                     errorMsg = "用户名或密码输入错误！";
                 }
-                else if (CheckPassword(password, "[0-9a-zA-Z_]+") == false)
+                else if (CheckPassword(password, "^[0-9a-zA-Z_]+$") == false)
                 {
                     errorMsg = "密码只能由数字,字母和下划线组成!";
                 }

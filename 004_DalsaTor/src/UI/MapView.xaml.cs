@@ -72,8 +72,10 @@ namespace DalsaTor.UI
                 Opacity = 0.9
             };
             layher.TileSources.Add(tileSource);
-            // Switching to MercatorMode makes the added tile layer the map imagery.
+            // Switching to MercatorMode makes the added tile layer the map imagery. The layer and
+            // pin of an earlier visit are removed first, as this runs on every navigation here.
             mapPD.Mode = new MercatorMode();
+            mapPD.Children.Clear();
             mapPD.Children.Add(layher);
 
             Pushpin pinTest = new Pushpin();

@@ -516,8 +516,8 @@ namespace DalsaTor.UI
         /// </summary>
         private void DrawAnonymousAppBar()
         {
-            // Indexes here refer to the buttons left by DrawIMBar. With chat kept, this branch
-            // disables chat and call. With chat removed, it disables call and SMS.
+            // Indexes here refer to the buttons left by DrawIMBar. With chat kept, the anonymous
+            // branch disables chat and call. With chat removed, it disables call and SMS.
             if (string.IsNullOrEmpty(PostDetailLoad.infoDetail.app.phone) && PostDetailLoad.infoDetail.app.people == "匿名用户")
             {
                 if (this.ApplicationBar.Buttons[0] != null)
@@ -531,13 +531,15 @@ namespace DalsaTor.UI
             }
             else if (string.IsNullOrEmpty(PostDetailLoad.infoDetail.app.phone))
             {
-                if (this.ApplicationBar.Buttons[1] != null)
+                // Call and SMS are the last two buttons, whether or not chat was removed.
+                int callIndex = this.ApplicationBar.Buttons.Count - 2;
+                if (this.ApplicationBar.Buttons[callIndex] != null)
                 {
-                    ((ApplicationBarIconButton)this.ApplicationBar.Buttons[1]).IsEnabled = false;
+                    ((ApplicationBarIconButton)this.ApplicationBar.Buttons[callIndex]).IsEnabled = false;
                 }
-                if (this.ApplicationBar.Buttons[2] != null)
+                if (this.ApplicationBar.Buttons[callIndex + 1] != null)
                 {
-                    ((ApplicationBarIconButton)this.ApplicationBar.Buttons[2]).IsEnabled = false;
+                    ((ApplicationBarIconButton)this.ApplicationBar.Buttons[callIndex + 1]).IsEnabled = false;
                 }
             }
         }
@@ -623,6 +625,8 @@ namespace DalsaTor.UI
                 {
                     BitmapImage bi = new BitmapImage();
                     bi.SetSource(e.Result);
+                    // The picture is read in by now, so its stream is closed.
+                    e.Result.Close();
                     int curimageindex = (int)e.UserState;
                     ImageView.SetDefaultPicturesList(false, curimageindex);
                     // Child index equals picture index because DrawImage adds exactly one Border
@@ -831,7 +835,7 @@ namespace DalsaTor.UI
                 {
                     address = "this";
                 }
-                this.NavigationService.Navigate(new System.Uri("/UI/MapView.xaml?longtude=" + PostDetailLoad.infoDetail.app.longtude + "&latitude=" + PostDetailLoad.infoDetail.app.latitude + "&loateAddress=" + address, System.UriKind.Relative));
+                this.NavigationService.Navigate(new System.Uri("/UI/MapView.xaml?longtude=" + PostDetailLoad.infoDetail.app.longtude + "&latitude=" + PostDetailLoad.infoDetail.app.latitude + "&loateAddress=" + Uri.EscapeDataString(address), System.UriKind.Relative));
             }
             else
             {

@@ -473,6 +473,8 @@ namespace DalsaTor.UI
                     else
                     {
                         Debugs.Print("sub-NextBtn_Click=>NetIconCount is not 0=" + PostLoadFromSub.getNetIconCount);
+                        // No load starts, so the busy flag is released here.
+                        FinishNetworkApp();
                     }
                     break;
                 case ComeFrom.Search:
@@ -481,11 +483,13 @@ namespace DalsaTor.UI
                         Debugs.Print("search-NextBtn_Click=>NetIconCount=0");
                         Progressing();
                         nextBtn.Content = "正在加载中...";
-                        new PostLoadFromSearch(this.Draw, 1);
+                        netManager = new PostLoadFromSearch(this.Draw, 1).PostListNetMgr;
                     }
                     else
                     {
                         Debugs.Print("search-NextBtn_Click=>NetIconCount is not 0=" + PostLoadFromSearch.getNetIconCount);
+                        // No load starts, so the busy flag is released here.
+                        FinishNetworkApp();
                     }
                     break;
                 case ComeFrom.SubCategoryByFilter:
@@ -499,6 +503,8 @@ namespace DalsaTor.UI
                     else
                     {
                         Debugs.Print("filter-NextBtn_Click=>NetIconCount is not 0=" + PostLoadFromFilter.getNetIconCount);
+                        // No load starts, so the busy flag is released here.
+                        FinishNetworkApp();
                     }
                     break;
                 case ComeFrom.SearchByFilter:
@@ -512,6 +518,8 @@ namespace DalsaTor.UI
                     else
                     {
                         Debugs.Print("filter-NextBtn_Click=>NetIconCount is not 0=" + PostLoadFromFilter.getNetIconCount);
+                        // No load starts, so the busy flag is released here.
+                        FinishNetworkApp();
                     }
                     break;
                 case ComeFrom.SearchBySelectCategory:
@@ -520,11 +528,13 @@ namespace DalsaTor.UI
                         Debugs.Print("search-NextBtn_Click=>NetIconCount=0");
                         Progressing();
                         nextBtn.Content = "正在加载中...";
-                        new PostLoadFromSearch(this.Draw, 1);
+                        netManager = new PostLoadFromSearch(this.Draw, 1).PostListNetMgr;
                     }
                     else
                     {
                         Debugs.Print("search-NextBtn_Click=>NetIconCount is not 0=" + PostLoadFromSearch.getNetIconCount);
+                        // No load starts, so the busy flag is released here.
+                        FinishNetworkApp();
                     }
                     break;
                 case ComeFrom.SearchBySecondaryTile:
@@ -533,11 +543,13 @@ namespace DalsaTor.UI
                         Debugs.Print("search-NextBtn_Click=>NetIconCount=0");
                         Progressing();
                         nextBtn.Content = "正在加载中...";
-                        new PostLoadFromSearch(this.Draw, 1);
+                        netManager = new PostLoadFromSearch(this.Draw, 1).PostListNetMgr;
                     }
                     else
                     {
                         Debugs.Print("search-NextBtn_Click=>NetIconCount is not 0=" + PostLoadFromSearch.getNetIconCount);
+                        // No load starts, so the busy flag is released here.
+                        FinishNetworkApp();
                     }
                     break;
             }
@@ -613,13 +625,13 @@ namespace DalsaTor.UI
                     new PostLoadFromFilter(this.Draw, 0);
                     break;
                 case ComeFrom.Search:
-                    new PostLoadFromSearch(this.Draw, 0);
+                    netManager = new PostLoadFromSearch(this.Draw, 0).PostListNetMgr;
                     break;
                 case ComeFrom.SearchBySelectCategory:
-                    new PostLoadFromSearch(this.Draw, 0);
+                    netManager = new PostLoadFromSearch(this.Draw, 0).PostListNetMgr;
                     break;
                 case ComeFrom.SearchBySecondaryTile:
-                    new PostLoadFromSearch(this.Draw, 0);
+                    netManager = new PostLoadFromSearch(this.Draw, 0).PostListNetMgr;
                     break;
             }
             Debugs.Print("End:Fresh_Click");

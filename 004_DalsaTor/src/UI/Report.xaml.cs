@@ -41,7 +41,7 @@ namespace DalsaTor.UI
         /// <summary>
         /// On a match, voteIndex ends as that entry's position in Vote.data, because it starts at
         /// -1 and goes up once per entry before the compare. Submit_Click reads
-        /// Vote.data[voteIndex] with it.
+        /// Vote.data[voteIndex] with it. Without a match it is set back to -1.
         /// </summary>
         void Draw()
         {
@@ -95,6 +95,7 @@ namespace DalsaTor.UI
                         return;
                     }
                 }
+                voteIndex = -1;
                 return;
             }
 
@@ -144,6 +145,7 @@ namespace DalsaTor.UI
                         return;
                     }
                 }
+                voteIndex = -1;
             }
         }
 
@@ -336,7 +338,9 @@ namespace DalsaTor.UI
 
             Inputs.Add("userID", AppConfig.UserId);
 
-            string voteType = Vote.data[voteIndex].types[voteTypesIndex].id;
+            // A listing whose category has no vote entry is sent without a vote type; a null
+            // value is left out of the request.
+            string voteType = voteIndex < 0 ? null : Vote.data[voteIndex].types[voteTypesIndex].id;
             Inputs.Add("voteTypeId", voteType);
 
             //phone 举报人手机号 

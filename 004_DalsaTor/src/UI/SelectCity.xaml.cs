@@ -93,8 +93,8 @@ namespace DalsaTor.UI
             CitysDataHandle.wrapPanel = cityPanel;
 
             new CitysDataHandle(this.DownloadArea);
-            // The locate starts whether or not IsLocationOn is set; only the title and border
-            // differ.
+            // With IsLocationOn off, Location starts no lookup and never calls back, so the
+            // title set below stays.
             new Location(this.LocateCallback);
 
             if (Files.AppConfig.IsLocationOn == false)
@@ -251,7 +251,14 @@ namespace DalsaTor.UI
                     }
                     else
                     {
+                        // The city picked for this download is dropped, and the page takes input
+                        // again.
+                        Files.ULFileService.ReadConfigFile();
                         theCurCityName = ULFileService.GetValueFromKey("CurCityName") as string;
+                        Dispatcher.BeginInvoke(() =>
+                        {
+                            HideProgressBar();
+                        });
                     }
                 }
             }
@@ -259,6 +266,12 @@ namespace DalsaTor.UI
             {
                 Files.ULFileService.ReadConfigFile();
                 theCurCityName = Files.ULFileService.GetValueFromKey("CurCityName") as string;
+                // A cancel by the timer leaves the page waiting otherwise; after a cancel by the
+                // back key the bar is already hidden.
+                Dispatcher.BeginInvoke(() =>
+                {
+                    HideProgressBar();
+                });
             }
             else //网络连接出现错误
             {

@@ -143,9 +143,9 @@ namespace DalsaTor.UI
             List<SubCatItem> ItemData = new List<SubCatItem>();
 
             int sIndex = 0;
-            // Only the first element's type is checked; the foreach then casts every element to
-            // TData.
-            if(SubCategoryList.Count >0 && SubCategoryList[0] is TData)
+            // Only the first non-null element's type is checked; the foreach then casts every
+            // element to TData.
+            if(SubCategoryList.Count >0 && SubCategoryList.Find(o => o != null) is TData)
             {
                 foreach (Datas.Common.TData item in SubCategoryList)
                 {
@@ -165,7 +165,8 @@ namespace DalsaTor.UI
                         sd.id = item.id;
                         subCategory.Add(sd);
 
-                        AddItem(sIndex, item.name, item.dirname);
+                        // The tile records its entry's position in subCategory, which skips nulls.
+                        AddItem(subCategory.Count - 1, item.name, item.dirname);
                     }
 
                     // Counts null positions too, so the panel height reserves rows for them.

@@ -531,6 +531,8 @@ namespace DalsaTor.UI
                 {
                     BitmapImage bi = new BitmapImage();
                     bi.SetSource(e.Result);
+                    // The picture is read in by now, so its stream is closed.
+                    e.Result.Close();
 
                     // UserState is the picture index passed to OpenReadAsync, so it selects both
                     // the frame and the picture's flag.
@@ -750,7 +752,7 @@ namespace DalsaTor.UI
                 #region 和UCenterPage统一使用地图传地址等参数
                 
                 NavigationService.Navigate(new Uri("/UI/MapView.xaml?longtude=" + UserCenterDetailDataHandle.app.longtude + "&latitude=" + UserCenterDetailDataHandle.app.latitude
-                                                    + "&loateAddress="+ loateAdress, UriKind.Relative));
+                                                    + "&loateAddress="+ Uri.EscapeDataString(loateAdress), UriKind.Relative));
                 #endregion
             }
             else
