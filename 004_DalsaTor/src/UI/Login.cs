@@ -655,7 +655,7 @@ namespace DalsaTor.UI
                 {
                     errorMsg = "用户名或密码输入错误！";
                 }
-                else if (CheckPassword(password, "^[0-9a-zA-Z_]+$") == false)
+                else if (CheckPassword(password, "[0-9a-zA-Z_]+") == false)
                 {
                     errorMsg = "密码只能由数字,字母和下划线组成!";
                 }
