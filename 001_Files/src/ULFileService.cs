@@ -410,9 +410,9 @@ namespace Files
                         {
 
                             // The versions are compared part by part as numbers, so the stored one
-                            // is replaced only when the new one is later; for example, "1.0.0.10"
-                            // replaces "1.0.0.9".
-                            if (new Version(ftVerNumber).CompareTo(new Version(tFilterTemplate.tresult.itemlist[0].versionnumber)) < 0)
+                            // is replaced only when the new one is later; for example, "10"
+                            // replaces "9" and "1.0.0.10" replaces "1.0.0.9".
+                            if (CompareVersion(ftVerNumber, tFilterTemplate.tresult.itemlist[0].versionnumber) < 0)
                             {
                                 string keyVersion = "FT_";
                                 keyVersion += cateDirName;
@@ -842,6 +842,24 @@ namespace Files
             }
 
             return strBuilder;
+        }
+
+        /// <summary>
+        /// Compares two dotted versions part by part as numbers: below 0 when a is earlier than b.
+        /// </summary>
+        private static int CompareVersion(string a, string b)
+        {
+            string[] partsA = a.Split('.');
+            string[] partsB = b.Split('.');
+            for (int i = 0; i < partsA.Length && i < partsB.Length; i++)
+            {
+                int result = long.Parse(partsA[i]).CompareTo(long.Parse(partsB[i]));
+                if (result != 0)
+                {
+                    return result;
+                }
+            }
+            return partsA.Length.CompareTo(partsB.Length);
         }
 
     }
