@@ -214,10 +214,6 @@ namespace DalsaTor.UI
             }
         }
 
-        /// <summary>
-        /// Static, so the saved 500-character text is shared by every FeedBack instance.
-        /// </summary>
-        static string saves = string.Empty;
         private void feedbackTxt_TextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox tbtext = sender as TextBox;
@@ -254,9 +250,6 @@ namespace DalsaTor.UI
                     {
                         textBlock3.Text = "500/500";
                         feedbackTxt.Text = string.Copy(tbtext.Text);
-                        // Keeps a snapshot of the text at exactly 500 characters. Reassigning Text
-                        // raises this handler again with the same length.
-                        saves = string.Copy(tbtext.Text);
                         feedbackTxt.SelectionStart = 500;
                     }
                     else if (iCount > 500)
