@@ -106,7 +106,7 @@ namespace DalsaTor.ViewModels
             }
             else
             {
-                if (reqId != null)
+                if (!string.IsNullOrEmpty(reqId))
                 {
                     string url = "http://api.listings.example/api/info/screening2/1/";
                     if (ULFileService.GetFilterTemplateVersionNumber(dirName) != null)
