@@ -51,7 +51,7 @@ namespace Datas.Static
         {
             // The literal opens with a line break right after @", so the first piece is empty and
             // RemoveEmptyEntries drops it, along with truly blank lines. A line holding only
-            // spaces is not dropped, and it then fails at tempList[1].
+            // spaces is not dropped, and it then fails at lineParts[1].
             var list = voteData.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);//分类
             // One Data per line, in text order. Nothing is sorted, so finding a category means
             // scanning for its cateId.
@@ -60,29 +60,29 @@ namespace Datas.Static
             {
                 // Only spaces are trimmed, so indenting a line with tabs would leave them in
                 // cateId. Splitting on '^' gives the category id and the reason list. A row
-                // without '^' throws IndexOutOfRangeException at tempList[1], and anything after a
+                // without '^' throws IndexOutOfRangeException at lineParts[1], and anything after a
                 // second '^' is ignored.
-                var tempList = list[i].TrimStart(' ').Split('^');
+                var lineParts = list[i].TrimStart(' ').Split('^');
                 data[i] = new Data();
                 // Kept as text, e.g. "8" or "13901". It is not parsed, and duplicates are not
                 // checked.
-                data[i].cateId = tempList[0];
+                data[i].cateId = lineParts[0];
                 // '#' separates reasons, and the count varies per row: two for category 35 and
                 // four for category 42.
-                var tempList1 = tempList[1].Split('#');
+                var reasons = lineParts[1].Split('#');
                 // Sized from the split, so each category's array holds exactly the reasons written
                 // on its line.
-                data[i].types = new Types[tempList1.Length];
-                for (int j = 0; j < tempList1.Length; j++)
+                data[i].types = new Types[reasons.Length];
+                for (int j = 0; j < reasons.Length; j++)
                 {
-                    // Each reason is "id|label". A reason without '|' throws at tempList2[1], and
+                    // Each reason is "id|label". A reason without '|' throws at idAndLabel[1], and
                     // a label containing '|' would be cut short there.
-                    var tempList2 = tempList1[j].Split('|');
+                    var idAndLabel = reasons[j].Split('|');
                     // New Types objects are made for every row, so categories listing the same ids
                     // still get separate instances.
                     data[i].types[j] = new Types();
-                    data[i].types[j].id = tempList2[0];
-                    data[i].types[j].content = tempList2[1];
+                    data[i].types[j].id = idAndLabel[0];
+                    data[i].types[j].content = idAndLabel[1];
                 }
             }
         }
