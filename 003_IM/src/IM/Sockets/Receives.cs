@@ -50,7 +50,7 @@ namespace IM.Sockets
                 reading = 0;
                 frames.Clear();
                 ended = false;
-                Sockets.flag = false;
+                Sockets.roundStarted = false;
                 Data.runningOldStatus = Consts.E_RUNNING_STATUS.HANDSHAKE_FIRST;
             }
         }

@@ -15,7 +15,7 @@ namespace IM.Sockets
 
         public static Sockets SocketClient;
 
-        public static bool flag = false;
+        public static bool roundStarted = false;
         public Sockets() { }
         /// <summary>
         /// The returned text is set only inside the Completed handler, which normally runs after
@@ -132,11 +132,11 @@ namespace IM.Sockets
         }
         void socketEventArg_Completed(object sender, SocketAsyncEventArgs e)
         {
-            // The flag lets Round start only once, on the first completed read while
+            // roundStarted lets Round start only once, on the first completed read while
             // runningOldStatus is LOGIN. Nothing in this class sets it back to false.
-            if (Service.Data.runningOldStatus == Service.Consts.E_RUNNING_STATUS.LOGIN && !flag)
+            if (Service.Data.runningOldStatus == Service.Consts.E_RUNNING_STATUS.LOGIN && !roundStarted)
             {
-                flag = true;
+                roundStarted = true;
                 new IM.Service.Round(Receive);
             }
 
