@@ -54,7 +54,7 @@ namespace IM.Sockets
                 // then nine ints (20-55). The index ends at exactly 56.
                 HeaderData = new byte[56];
                 SetIntBuffer(HeaderData, ref index, 1);
-                SetIntBuffer(HeaderData, ref index, 537986824);
+                SetIntBuffer(HeaderData, ref index, Consts.CS_HEADER_MAGIC);
                 SetIntBuffer(HeaderData, ref index, (int)this.GetHeaderCommond());
                 ///key size or data size
                 SetIntBuffer(HeaderData, ref index, 0x1);
@@ -91,7 +91,7 @@ namespace IM.Sockets
                 // The index ends at exactly 48.
                 HeaderData = new byte[48];
                 SetIntBuffer(HeaderData, ref index, 1);
-                SetIntBuffer(HeaderData, ref index, 537986824);
+                SetIntBuffer(HeaderData, ref index, Consts.CS_HEADER_MAGIC);
                 SetIntBuffer(HeaderData, ref index, (int)this.GetHeaderCommond());
                 ///key size or data size
                 SetIntBuffer(HeaderData, ref index, 0);
