@@ -126,10 +126,9 @@ namespace IM.Sockets
         /// </summary>
         private void SetIntBuffer(byte[] buffer, ref int index, int value)
         {
-            int host;
             // On a little-endian host this swaps the bytes, so GetBytes then yields network order.
-            host = System.Net.IPAddress.HostToNetworkOrder(value);
-            byte[] outter = BitConverter.GetBytes(host);
+            int network = System.Net.IPAddress.HostToNetworkOrder(value);
+            byte[] outter = BitConverter.GetBytes(network);
             Buffer.BlockCopy(outter, 0, buffer, index, 4);
             index += 4;
         }
