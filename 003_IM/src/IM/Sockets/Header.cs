@@ -54,7 +54,7 @@ namespace IM.Sockets
                 // then nine ints (20-55). The index ends at exactly 56.
                 HeaderData = new byte[56];
                 SetIntBuffer(HeaderData, ref index, 1);
-                SetIntBuffer(HeaderData, ref index, 537986824);
+                SetIntBuffer(HeaderData, ref index, Consts.CS_HEADER_MAGIC);
                 SetIntBuffer(HeaderData, ref index, (int)this.GetHeaderCommond());
                 ///key size or data size
                 SetIntBuffer(HeaderData, ref index, 0x1);
@@ -91,7 +91,7 @@ namespace IM.Sockets
                 // The index ends at exactly 48.
                 HeaderData = new byte[48];
                 SetIntBuffer(HeaderData, ref index, 1);
-                SetIntBuffer(HeaderData, ref index, 537986824);
+                SetIntBuffer(HeaderData, ref index, Consts.CS_HEADER_MAGIC);
                 SetIntBuffer(HeaderData, ref index, (int)this.GetHeaderCommond());
                 ///key size or data size
                 SetIntBuffer(HeaderData, ref index, 0);
@@ -126,10 +126,9 @@ namespace IM.Sockets
         /// </summary>
         private void SetIntBuffer(byte[] buffer, ref int index, int value)
         {
-            int host;
             // On a little-endian host this swaps the bytes, so GetBytes then yields network order.
-            host = System.Net.IPAddress.HostToNetworkOrder(value);
-            byte[] outter = BitConverter.GetBytes(host);
+            int network = System.Net.IPAddress.HostToNetworkOrder(value);
+            byte[] outter = BitConverter.GetBytes(network);
             Buffer.BlockCopy(outter, 0, buffer, index, 4);
             index += 4;
         }
