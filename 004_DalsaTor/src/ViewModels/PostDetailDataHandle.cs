@@ -69,7 +69,7 @@ namespace DalsaTor.ViewModels
         /// <summary>
         /// 根据条件设置每行信息重载函数
         /// </summary>
-        public static void SetKeyandValue(string key, string value, bool flag)
+        public static void SetKeyandValue(string key, string value, bool valueForeground)
         {
 
             Debugs.Print("Begin:SetKeyandValue_forCommon");
@@ -83,9 +83,9 @@ namespace DalsaTor.ViewModels
             dt.KeyPD = dt.KeyPD + ":";
             dt.ValuePD = value;
             dt.ValueWidthPD = 410;
-            // flag goes straight to ValueForegroundPD; the two-argument overload always passes
-            // false.
-            dt.ValueForegroundPD = flag;
+            // valueForeground goes straight to ValueForegroundPD; the two-argument overload always
+            // passes false.
+            dt.ValueForegroundPD = valueForeground;
             //线是否可见
             dt.LinePD = Visibility.Collapsed;
             //电话图片是否显示
@@ -313,9 +313,9 @@ namespace DalsaTor.ViewModels
 
             // xKey and xValue must be at least as long as sArray. An entry without a key/value
             // pair leaves that slot unchanged.
-            for (int num = 0; num < sArray.Length; num++)
+            for (int i = 0; i < sArray.Length; i++)
             {
-                GetXInfoS(sArray[num], ref xKey[num], ref xValue[num]);
+                GetXInfoS(sArray[i], ref xKey[i], ref xValue[i]);
             }
 
             Debugs.Print("End:GetXInfoA");
