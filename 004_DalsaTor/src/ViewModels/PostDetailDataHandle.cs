@@ -284,10 +284,9 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:GetZ3");
 
-            string _z3 = z3;
             // Input looks like "面积#80|楼层#5", which adds 面积 and 楼层 to key and 80 and 5 to value.
             // Results are appended to the lists, not replacing them.
-            string[] z3Array = _z3.Split(new Char[] { '|' });
+            string[] z3Array = z3.Split(new Char[] { '|' });
             foreach (string s in z3Array)
             {
                 // Listing '#' twice is the same as one separator. Empty entries are dropped, so
@@ -369,15 +368,12 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:GetFavriteDateTime");
 
-            string postListOtherRight = null;
-            string nowTimeStr = null;
-
             DateTime dt = System.DateTime.Now;
             // Two spaces separate the date from the time. The action word follows the minutes
             // directly, with no space.
-            nowTimeStr = dt.ToString("yyyy/MM/dd  HH:mm");
+            string nowTimeStr = dt.ToString("yyyy/MM/dd  HH:mm");
             postListDispTime.Split(new char[] { ' ' });
-            postListOtherRight = nowTimeStr;
+            string postListOtherRight = nowTimeStr;
 
             // An unknown type gets the time alone, with no action word.
             switch (type)
@@ -431,9 +427,7 @@ namespace DalsaTor.ViewModels
             Debugs.Print("Begin:SetFavoriteInfo");
 
             //信息的电话和图片地址
-            string phoneMobile = null;
-
-            phoneMobile = PostDetailLoad.infoDetail.app.phone;
+            string phoneMobile = PostDetailLoad.infoDetail.app.phone;
             //将所有信息组成AppDataItem类型
             AppDataItem dataItem = new AppDataItem
             {
@@ -470,8 +464,7 @@ namespace DalsaTor.ViewModels
             Debugs.Print("End:SetFavoriteInfo");
             // The database result is returned to the caller, but only SetFavoriteContent passes it
             // on; the browse and call wrappers discard it.
-            Boolean result = App.DatabaseViewModel.AddToDoItem(dataItem, type);
-            return result;
+            return App.DatabaseViewModel.AddToDoItem(dataItem, type);
         }
 
     }
