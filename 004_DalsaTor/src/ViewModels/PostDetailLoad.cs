@@ -347,16 +347,14 @@ namespace DalsaTor.ViewModels
             }
             if (qq != null && qq.Length > 0)
             {
-                string str = qq;
                 haveContact = true;
-                PostDetailDataHandle.SetKeyandValue("QQ", str);
+                PostDetailDataHandle.SetKeyandValue("QQ", qq);
                 infoDetail.app.qq = qq;
             }
             if (!string.IsNullOrEmpty(people))
             {
-                string str = people;
                 haveContact = true;
-                PostDetailDataHandle.SetKeyandValue("联系人", str);
+                PostDetailDataHandle.SetKeyandValue("联系人", people);
                 infoDetail.app.people = people;
             }
             // The contact section is shown only when at least one of phone, QQ or contact name was

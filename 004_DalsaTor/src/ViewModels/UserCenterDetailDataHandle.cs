@@ -163,26 +163,23 @@ namespace DalsaTor.ViewModels
             bool haveContact = false;
             if (phone != null && phone.Length > 0)
             {
-                string glassPhone = phone;
                 haveContact = true;
                 // The phone row uses ValueWithLink, so its value lands in ValueWithLinkPD instead
                 // of ValuePD.
-                SetKeyandValue("电话", glassPhone, VisibleType.ValueWithLink);
+                SetKeyandValue("电话", phone, VisibleType.ValueWithLink);
                 app.phone = phone;
             }
 
             if (qq != null && qq.Length > 0)
             {
-                string glassQQ = qq;
                 haveContact = true;
-                SetKeyandValue("QQ", glassQQ, VisibleType.None);
+                SetKeyandValue("QQ", qq, VisibleType.None);
 
             }
             if (!String.IsNullOrEmpty(people))
             {
-                string glassPeople = people;
                 haveContact = true;
-                SetKeyandValue("联系人", glassPeople, VisibleType.None);
+                SetKeyandValue("联系人", people, VisibleType.None);
                 app.people = people;
             }
             if (haveContact)
