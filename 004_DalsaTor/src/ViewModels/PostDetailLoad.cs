@@ -271,12 +271,12 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:ShowPrice");
             // For z2 of {"Price","300","/month"}, the key is "Price" and the value is "300/month".
-            string keyTemp = z2[1];
+            string priceValue = z2[1];
             if (z2.Length == 3 && !string.IsNullOrEmpty(z2[2]))
             {
-                keyTemp += z2[2];
+                priceValue += z2[2];
             }
-            PostDetailDataHandle.SetKeyandValue(z2[0], keyTemp, true); // z2[0] -> z2[1] + z2[2]
+            PostDetailDataHandle.SetKeyandValue(z2[0], priceValue, true); // z2[0] -> z2[1] + z2[2]
             // px takes precedence, and x is used only when px is empty. house stores px as given,
             // or x joined with "|".
             if (!string.IsNullOrEmpty(px))
