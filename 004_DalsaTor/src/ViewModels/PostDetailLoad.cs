@@ -603,7 +603,7 @@ namespace DalsaTor.ViewModels
             timer.Tick += new EventHandler(TimerProc);
             // TimeSpan ticks are 100 ns, so one second is 10,000,000 ticks and dueTime 30 gives 30
             // seconds.
-            timer.Interval = new TimeSpan(10000000L * dueTime);
+            timer.Interval = new TimeSpan(TimeSpan.TicksPerSecond * dueTime);
             timer.Start();
         }
 

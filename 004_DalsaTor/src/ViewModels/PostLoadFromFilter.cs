@@ -339,7 +339,7 @@ namespace DalsaTor.ViewModels
             timer = new System.Windows.Threading.DispatcherTimer();
             timer.Tick += TimerProc;
             // One second is 10,000,000 ticks, so a dueTime of 30 gives 30 seconds.
-            timer.Interval = new System.TimeSpan(10000000L * dueTime);
+            timer.Interval = new System.TimeSpan(TimeSpan.TicksPerSecond * dueTime);
             timer.Start();
         }
 

@@ -364,7 +364,7 @@ namespace DalsaTor.ViewModels
             this.timer = new System.Windows.Threading.DispatcherTimer();
             timer.Tick += new EventHandler(TimerProc);
             // TimeSpan ticks are 100 ns, so 10,000,000 ticks are 1 s, and 30 gives 30 s.
-            timer.Interval = new TimeSpan(10000000L * dueTime);
+            timer.Interval = new TimeSpan(TimeSpan.TicksPerSecond * dueTime);
             timer.Start();
         }
 
