@@ -271,7 +271,7 @@ namespace DalsaTor.ViewModels
                         // listPostion is the last index of the previous page; for example, page 3
                         // gives 20×2−1 = 39. Its "load next" marker is hidden because more items
                         // now follow. Page 1 gives −1 and is skipped.
-                        if (listPostion > 0 && listPostion < ((ObservableCollection<PostListData>)dataList).Count)
+                        if (listPostion > 0 && listPostion < dataList.Count)
                         {//上次加载的信息列表
                             dataList[listPostion].NextPL = Visibility.Collapsed;
                         }
@@ -288,7 +288,7 @@ namespace DalsaTor.ViewModels
                         {
                             postListData.NextPL = Visibility.Collapsed;
                         }
-                        ((ObservableCollection<PostListData>)dataList).Add(postListData);
+                        dataList.Add(postListData);
                     }
 
                     //图片网路加载
