@@ -67,9 +67,9 @@ namespace DalsaTor.ViewModels
                         case "天津":
                         case "上海":
                         case "重庆":
-                            List<TCityIndexData> tempddd = CreateCitys(provinceTemp.name);
-                            if (tempddd == null) continue;
-                            foreach (TCityIndexData t in tempddd)
+                            List<TCityIndexData> municipalityCitys = CreateCitys(provinceTemp.name);
+                            if (municipalityCitys == null) continue;
+                            foreach (TCityIndexData t in municipalityCitys)
                             {
                                 cityList.Add(t);
                             }

@@ -128,18 +128,18 @@ namespace DalsaTor.ViewModels
                 jcityData = parser.Parse(AppInternalData._jCityData, ParseType.CityType);
             }
 
-            List<Object> _file = jcityData.GetHotCity();
+            List<Object> hotCitys = jcityData.GetHotCity();
             Debugs.Print("End:GetAllHotcity");
 
             // An empty list is turned into null, so Update adds no tiles and callers only need to
             // check for null.
-            if (_file.Count == 0)
+            if (hotCitys.Count == 0)
             {
                 return null;
             }
             else
             {
-                return _file;
+                return hotCitys;
             }
         }
     }

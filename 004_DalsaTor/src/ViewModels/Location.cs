@@ -123,8 +123,8 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:SetLocationInfo");
 
-          ULJsonParser parver = new ULJsonParser();
-          TJsonData data=parver.Parse(s,ParseType.LocationType);
+          ULJsonParser parser = new ULJsonParser();
+          TJsonData data=parser.Parse(s,ParseType.LocationType);
 
           if (data != null)
           {
