@@ -27,28 +27,27 @@ namespace DalsaTor.ViewModels
                 fieldList.Add(item);
             }
 
-            foreach (ComboBoxFieldItem item0 in fieldList)
+            foreach (ComboBoxFieldItem fieldItem in fieldList)
             {
-                FilterPickLonglistInMain totals = new FilterPickLonglistInMain(item0.name);
-                List<ComboBoxFieldItem> childlist = item0.subfieldlist;
+                FilterPickLonglistInMain group = new FilterPickLonglistInMain(fieldItem.name);
+                List<ComboBoxFieldItem> childlist = fieldItem.subfieldlist;
                 if (childlist != null)
                 {
                     // With no sub-items the item itself becomes the group's only entry. A null
                     // sub-list leaves the group empty.
                     if (childlist.Count == 0)
                     {
-                        ComboBoxFieldItem item = item0;
-                        totals.Add(item);
+                        group.Add(fieldItem);
                     }
                     else
                     {
-                        foreach (ComboBoxFieldItem item1 in childlist)
+                        foreach (ComboBoxFieldItem childItem in childlist)
                         {
-                            totals.Add(item1);
+                            group.Add(childItem);
                         }
                     }
                 }
-                Add(totals);
+                Add(group);
             }
             Debugs.Print("End:FilterPickLonglistByMain");
         }
