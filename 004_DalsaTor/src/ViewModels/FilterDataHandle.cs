@@ -228,9 +228,7 @@ namespace DalsaTor.ViewModels
             if ((filter != null) && (filter.tresult != null) && (filter.tresult.itemlist != null) && (filter.tresult.itemlist.Count > 0))
             {
                 ULXmlParser xmlParser = new ULXmlParser();
-                TXmlData xmlData = new TXmlData();
-
-                xmlData = xmlParser.ParseControlExt(filter.tresult.itemlist[0].content);
+                TXmlData xmlData = xmlParser.ParseControlExt(filter.tresult.itemlist[0].content);
 
                 if (xmlData != null)
                 {
