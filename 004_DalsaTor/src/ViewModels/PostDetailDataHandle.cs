@@ -69,7 +69,7 @@ namespace DalsaTor.ViewModels
         /// <summary>
         /// 根据条件设置每行信息重载函数
         /// </summary>
-        public static void SetKeyandValue(string key, string value, bool flag)
+        public static void SetKeyandValue(string key, string value, bool valueForeground)
         {
 
             Debugs.Print("Begin:SetKeyandValue_forCommon");
@@ -83,9 +83,9 @@ namespace DalsaTor.ViewModels
             dt.KeyPD = dt.KeyPD + ":";
             dt.ValuePD = value;
             dt.ValueWidthPD = 410;
-            // flag goes straight to ValueForegroundPD; the two-argument overload always passes
-            // false.
-            dt.ValueForegroundPD = flag;
+            // valueForeground goes straight to ValueForegroundPD; the two-argument overload always
+            // passes false.
+            dt.ValueForegroundPD = valueForeground;
             //线是否可见
             dt.LinePD = Visibility.Collapsed;
             //电话图片是否显示
@@ -284,10 +284,9 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:GetZ3");
 
-            string _z3 = z3;
             // Input looks like "面积#80|楼层#5", which adds 面积 and 楼层 to key and 80 and 5 to value.
             // Results are appended to the lists, not replacing them.
-            string[] z3Array = _z3.Split(new Char[] { '|' });
+            string[] z3Array = z3.Split(new Char[] { '|' });
             foreach (string s in z3Array)
             {
                 // Listing '#' twice is the same as one separator. Empty entries are dropped, so
@@ -313,9 +312,9 @@ namespace DalsaTor.ViewModels
 
             // xKey and xValue must be at least as long as sArray. An entry without a key/value
             // pair leaves that slot unchanged.
-            for (int num = 0; num < sArray.Length; num++)
+            for (int i = 0; i < sArray.Length; i++)
             {
-                GetXInfoS(sArray[num], ref xKey[num], ref xValue[num]);
+                GetXInfoS(sArray[i], ref xKey[i], ref xValue[i]);
             }
 
             Debugs.Print("End:GetXInfoA");
@@ -369,15 +368,12 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:GetFavriteDateTime");
 
-            string postListOtherRight = null;
-            string nowTimeStr = null;
-
             DateTime dt = System.DateTime.Now;
             // Two spaces separate the date from the time. The action word follows the minutes
             // directly, with no space.
-            nowTimeStr = dt.ToString("yyyy/MM/dd  HH:mm");
+            string nowTimeStr = dt.ToString("yyyy/MM/dd  HH:mm");
             postListDispTime.Split(new char[] { ' ' });
-            postListOtherRight = nowTimeStr;
+            string postListOtherRight = nowTimeStr;
 
             // An unknown type gets the time alone, with no action word.
             switch (type)
@@ -431,9 +427,7 @@ namespace DalsaTor.ViewModels
             Debugs.Print("Begin:SetFavoriteInfo");
 
             //信息的电话和图片地址
-            string phoneMobile = null;
-
-            phoneMobile = PostDetailLoad.infoDetail.app.phone;
+            string phoneMobile = PostDetailLoad.infoDetail.app.phone;
             //将所有信息组成AppDataItem类型
             AppDataItem dataItem = new AppDataItem
             {
@@ -470,8 +464,7 @@ namespace DalsaTor.ViewModels
             Debugs.Print("End:SetFavoriteInfo");
             // The database result is returned to the caller, but only SetFavoriteContent passes it
             // on; the browse and call wrappers discard it.
-            Boolean result = App.DatabaseViewModel.AddToDoItem(dataItem, type);
-            return result;
+            return App.DatabaseViewModel.AddToDoItem(dataItem, type);
         }
 
     }

@@ -271,12 +271,12 @@ namespace DalsaTor.ViewModels
         {
             Debugs.Print("Begin:ShowPrice");
             // For z2 of {"Price","300","/month"}, the key is "Price" and the value is "300/month".
-            string keyTemp = z2[1];
+            string priceValue = z2[1];
             if (z2.Length == 3 && !string.IsNullOrEmpty(z2[2]))
             {
-                keyTemp += z2[2];
+                priceValue += z2[2];
             }
-            PostDetailDataHandle.SetKeyandValue(z2[0], keyTemp, true); // z2[0] -> z2[1] + z2[2]
+            PostDetailDataHandle.SetKeyandValue(z2[0], priceValue, true); // z2[0] -> z2[1] + z2[2]
             // px takes precedence, and x is used only when px is empty. house stores px as given,
             // or x joined with "|".
             if (!string.IsNullOrEmpty(px))
@@ -347,16 +347,14 @@ namespace DalsaTor.ViewModels
             }
             if (qq != null && qq.Length > 0)
             {
-                string str = qq;
                 haveContact = true;
-                PostDetailDataHandle.SetKeyandValue("QQ", str);
+                PostDetailDataHandle.SetKeyandValue("QQ", qq);
                 infoDetail.app.qq = qq;
             }
             if (!string.IsNullOrEmpty(people))
             {
-                string str = people;
                 haveContact = true;
-                PostDetailDataHandle.SetKeyandValue("联系人", str);
+                PostDetailDataHandle.SetKeyandValue("联系人", people);
                 infoDetail.app.people = people;
             }
             // The contact section is shown only when at least one of phone, QQ or contact name was
@@ -605,7 +603,7 @@ namespace DalsaTor.ViewModels
             timer.Tick += new EventHandler(TimerProc);
             // TimeSpan ticks are 100 ns, so one second is 10,000,000 ticks and dueTime 30 gives 30
             // seconds.
-            timer.Interval = new TimeSpan(10000000L * dueTime);
+            timer.Interval = new TimeSpan(TimeSpan.TicksPerSecond * dueTime);
             timer.Start();
         }
 
