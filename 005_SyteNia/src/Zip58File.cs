@@ -42,12 +42,12 @@ namespace SyteNia {
             // end with 0. The text unpacks to more than it packed to, so a full buffer is doubled;
             // the array is returned cut to the size bytes that were filled.
             while (reallen > 0) {
-                int min = gZipStream.Read(tmpbytes, size, reallen);
-                if (min <= 0) {
+                int read = gZipStream.Read(tmpbytes, size, reallen);
+                if (read <= 0) {
                     break;
                 }
-                size += min;
-                reallen -= min;
+                size += read;
+                reallen -= read;
                 if (reallen == 0) {
                     System.Array.Resize(ref tmpbytes, size * 2);
                     reallen = size;
@@ -64,12 +64,12 @@ namespace SyteNia {
         protected byte[] MakeInGzip() {
             MemoryStream outstream = new MemoryStream(); //内存中压缩的数据 
             GZipOutputStream gZipStream= new GZipOutputStream(outstream);
-            using (StreamReader JsonText = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
-                string CountryInfo = JsonText.ReadToEnd();
-                int index = Encoding.UTF8.GetByteCount(CountryInfo);
-                byte[] byteArray = new byte[index];
-                byteArray = Encoding.UTF8.GetBytes(CountryInfo);
-                gZipStream.Write(byteArray, 0, index);
+            using (StreamReader logReader = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
+                string logText = logReader.ReadToEnd();
+                int byteCount = Encoding.UTF8.GetByteCount(logText);
+                byte[] byteArray = new byte[byteCount];
+                byteArray = Encoding.UTF8.GetBytes(logText);
+                gZipStream.Write(byteArray, 0, byteCount);
             }
             // Finish writes the gzip trailer without closing outstream. ToArray taken before it
             // would return an incomplete stream.
@@ -157,12 +157,12 @@ namespace SyteNia {
                 entry.CompressionMethod = method;
                 s.PutNextEntry(entry);
                 //record texts
-                using (StreamReader JsonText = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
-                    string CountryInfo = JsonText.ReadToEnd();
-                    int index = Encoding.UTF8.GetByteCount(CountryInfo);
-                    byte[] byteArray = new byte[index];
-                    byteArray = Encoding.UTF8.GetBytes(CountryInfo);
-                    s.Write(byteArray, 0, index);//将byteArray数组的数据压缩到内存中
+                using (StreamReader logReader = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
+                    string logText = logReader.ReadToEnd();
+                    int byteCount = Encoding.UTF8.GetByteCount(logText);
+                    byte[] byteArray = new byte[byteCount];
+                    byteArray = Encoding.UTF8.GetBytes(logText);
+                    s.Write(byteArray, 0, byteCount);//将byteArray数组的数据压缩到内存中
                 }
             }
             // Disposing ZipOutputStream writes the central directory and closes outstream.
@@ -214,12 +214,12 @@ namespace SyteNia {
                 entry.CompressionMethod = method;
                 s.PutNextEntry(entry);
                 //record texts
-                using (StreamReader JsonText = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
-                    string CountryInfo = JsonText.ReadToEnd();
-                    int index = Encoding.UTF8.GetByteCount(CountryInfo);
-                    byte[] byteArray = new byte[index];
-                    byteArray = Encoding.UTF8.GetBytes(CountryInfo);
-                    s.Write(byteArray, 0, index);//将byteArray数组的数据压缩到内存中
+                using (StreamReader logReader = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
+                    string logText = logReader.ReadToEnd();
+                    int byteCount = Encoding.UTF8.GetByteCount(logText);
+                    byte[] byteArray = new byte[byteCount];
+                    byteArray = Encoding.UTF8.GetBytes(logText);
+                    s.Write(byteArray, 0, byteCount);//将byteArray数组的数据压缩到内存中
                 }
             }
             // This stream is already closed by the disposed ZipOutputStream. Only ToArray and
@@ -234,12 +234,12 @@ namespace SyteNia {
         public byte[] GotoTar() {
             MemoryStream outstream = new MemoryStream();
             using (TarOutputStream s = new TarOutputStream(outstream)) {
-                using (StreamReader JsonText = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
-                    string CountryInfo = JsonText.ReadToEnd();
-                    int index = Encoding.UTF8.GetByteCount(CountryInfo);
+                using (StreamReader logReader = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
+                    string logText = logReader.ReadToEnd();
+                    int byteCount = Encoding.UTF8.GetByteCount(logText);
                     TarEntry entry = TarEntry.CreateTarEntry("logfile.txt");
                     // The header's size must be the number of bytes written below.
-                    entry.Size = index;
+                    entry.Size = byteCount;
                     entry.GroupId = 12;
                     entry.UserId = 14;
                     entry.UserName = "UserName";
@@ -248,10 +248,10 @@ namespace SyteNia {
                     // The header is written before any data, so the entry fields must be set above
                     // this call.
                     s.PutNextEntry(entry);
-                    byte[] byteArray = new byte[index];
-                    byteArray = Encoding.UTF8.GetBytes(CountryInfo);
+                    byte[] byteArray = new byte[byteCount];
+                    byteArray = Encoding.UTF8.GetBytes(logText);
 
-                    s.Write(byteArray, 0, index);//将byteArray数组的数据写入内存中
+                    s.Write(byteArray, 0, byteCount);//将byteArray数组的数据写入内存中
                 }
             }
             // Disposing TarOutputStream writes the end-of-archive blocks, so the array is taken
