@@ -21,8 +21,7 @@ namespace SyteNia {
         /// </summary>
         /// <returns></returns>
         public byte[] GotoGZip() {
-            byte[] compressData = MakeInGzip();
-            return compressData;
+            return MakeInGzip();
         }
 
         /// <summary>
@@ -67,8 +66,7 @@ namespace SyteNia {
             using (StreamReader logReader = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
                 string logText = logReader.ReadToEnd();
                 int byteCount = Encoding.UTF8.GetByteCount(logText);
-                byte[] byteArray = new byte[byteCount];
-                byteArray = Encoding.UTF8.GetBytes(logText);
+                byte[] byteArray = Encoding.UTF8.GetBytes(logText);
                 gZipStream.Write(byteArray, 0, byteCount);
             }
             // Finish writes the gzip trailer without closing outstream. ToArray taken before it
@@ -86,8 +84,7 @@ namespace SyteNia {
             string password = null;
             byte[] original = null;
             // Deflate at level 6. A null password writes the entry without encryption.
-            byte[] compressData=MakeInMemoryZip(ref original, CompressionMethod.Deflated, 6, password);
-            return compressData;
+            return MakeInMemoryZip(ref original, CompressionMethod.Deflated, 6, password);
         }
 
         /// <summary>
@@ -160,8 +157,7 @@ namespace SyteNia {
                 using (StreamReader logReader = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
                     string logText = logReader.ReadToEnd();
                     int byteCount = Encoding.UTF8.GetByteCount(logText);
-                    byte[] byteArray = new byte[byteCount];
-                    byteArray = Encoding.UTF8.GetBytes(logText);
+                    byte[] byteArray = Encoding.UTF8.GetBytes(logText);
                     s.Write(byteArray, 0, byteCount);//将byteArray数组的数据压缩到内存中
                 }
             }
@@ -217,8 +213,7 @@ namespace SyteNia {
                 using (StreamReader logReader = new StreamReader(Statistic.statistic.OpenFile("logfile.txt", FileMode.Open, FileAccess.Read))) {
                     string logText = logReader.ReadToEnd();
                     int byteCount = Encoding.UTF8.GetByteCount(logText);
-                    byte[] byteArray = new byte[byteCount];
-                    byteArray = Encoding.UTF8.GetBytes(logText);
+                    byte[] byteArray = Encoding.UTF8.GetBytes(logText);
                     s.Write(byteArray, 0, byteCount);//将byteArray数组的数据压缩到内存中
                 }
             }
@@ -248,8 +243,7 @@ namespace SyteNia {
                     // The header is written before any data, so the entry fields must be set above
                     // this call.
                     s.PutNextEntry(entry);
-                    byte[] byteArray = new byte[byteCount];
-                    byteArray = Encoding.UTF8.GetBytes(logText);
+                    byte[] byteArray = Encoding.UTF8.GetBytes(logText);
 
                     s.Write(byteArray, 0, byteCount);//将byteArray数组的数据写入内存中
                 }
