@@ -104,8 +104,7 @@ namespace SyteNia
         //返回当前时间
         private static string GetCurrentTime()
         {
-            string time = DateTime.Now.ToString("yyyy.MM.dd-HH:mm:ss>>{");
-            return time;
+            return DateTime.Now.ToString("yyyy.MM.dd-HH:mm:ss>>{");
         }
        
 

@@ -23,12 +23,10 @@ namespace SyteNia {
         /// </summary>
         /// <returns></returns>
         public static string GetTimeStamp() {
-            string result = null;
             DateTime time = new DateTime(1970, 1, 1);
             // Ticks count 100 ns, so dividing by 10,000,000 gives whole seconds since the epoch
             // above, with any fraction dropped.
-            result = ((DateTime.UtcNow.Ticks - time.Ticks) / 10000000).ToString();
-            return result;
+            return ((DateTime.UtcNow.Ticks - time.Ticks) / 10000000).ToString();
         }
         public delegate void Callback(T ret);
     }

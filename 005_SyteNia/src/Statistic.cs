@@ -30,23 +30,19 @@ namespace SyteNia {
         private static string GetCurrentTime() {
             // Fourteen digits of local time, year first on a 24-hour clock, so these strings
             // compare in time order within one time zone.
-            string ret = DateTime.Now.ToString("yyyyMMddHHmmss");
-            return ret;
+            return DateTime.Now.ToString("yyyyMMddHHmmss");
         }
 
         public static System.Text.StringBuilder ReadInfo() {
-            System.Text.StringBuilder JsonInfo = new System.Text.StringBuilder();
-            return JsonInfo;
+            return new System.Text.StringBuilder();
         }
 
         public static System.Text.StringBuilder WriteInfo() {
-            System.Text.StringBuilder JsonInfo = new System.Text.StringBuilder();
-            return JsonInfo;
+            return new System.Text.StringBuilder();
         }
 
         public static System.Text.StringBuilder ClearInfo() {
-            System.Text.StringBuilder JsonInfo = new System.Text.StringBuilder();
-            return JsonInfo;
+            return new System.Text.StringBuilder();
         }
 
         public static void DeleteStatFile() {

@@ -46,8 +46,7 @@ namespace SyteNia
                 dest = src;
                 return;
             }
-            string tmp_str = null;
-            tmp_str = Encoding.Unicode.GetString(str_array, 0, len);
+            string tmp_str = Encoding.Unicode.GetString(str_array, 0, len);
             // Grows the prefix one byte at a time until its measured width passes maxWidth, then
             // keeps whichever of the last two prefixes lies closer to maxWidth. The whole text is
             // measured too, and returned unchanged when it fits.
@@ -101,12 +100,10 @@ namespace SyteNia
         /// </summary>
         public static double GetStringWidth(string text)
         {
-            double width = 0;
             TextBlock tb = new TextBlock();
             tb.Text = text;
             tb.FontSize = fontSize;
-            width = tb.ActualWidth;
-            return width;
+            return tb.ActualWidth;
         }
 
         /// <summary>

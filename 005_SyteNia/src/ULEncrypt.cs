@@ -120,16 +120,13 @@ namespace SyteNia
         public string GetDecodeString()
         {
             string tempStr = null;
-            string dStr = null;
             if (decodedStr.Length > 0)
             {
                 // The whole 255-byte buffer is decoded; the NUL removal below drops zero bytes,
                 // such as unused slots of a fresh buffer.
                 tempStr = Encoding.UTF8.GetString(decodedStr, 0, decodedStr.Length);
             }          
-            dStr = tempStr.Replace("\0", "");
-
-            return dStr;
+            return tempStr.Replace("\0", "");
         }
     }
 }
