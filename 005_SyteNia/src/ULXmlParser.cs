@@ -35,8 +35,8 @@ namespace SyteNia
                     cbItem.field = (string)comboboxelement.Attribute("field");
                     cbItem.frontOrder = (string)comboboxelement.Attribute("frontOrder");
 
-                    XElement fieldelement = comboboxelement.Descendants("datatext").First();
-                    foreach (XElement fieldElement in fieldelement.Elements("field"))
+                    XElement datatextElement = comboboxelement.Descendants("datatext").First();
+                    foreach (XElement fieldElement in datatextElement.Elements("field"))
                     {
                         ComboBoxFieldItem item = new ComboBoxFieldItem();
                         item.name = (string)fieldElement.Attribute("name");
@@ -93,8 +93,8 @@ namespace SyteNia
                     rbItem.field = (string)radioboxelement.Attribute("field");
                     rbItem.frontOrder = (string)radioboxelement.Attribute("frontOrder");
 
-                    XElement fieldelement = radioboxelement.Descendants("datatext").First();
-                    foreach (XElement fieldElement in fieldelement.Elements("field"))
+                    XElement datatextElement = radioboxelement.Descendants("datatext").First();
+                    foreach (XElement fieldElement in datatextElement.Elements("field"))
                     {
                         RadioBoxFieldItem item = new RadioBoxFieldItem();
                         item.name = (string)fieldElement.Attribute("name");
@@ -168,8 +168,8 @@ namespace SyteNia
                             cbItem.oneOrMutil = "one";
 
 
-                            XElement fieldelement = element.Descendants("datatext").First();
-                            foreach (XElement fieldElement in fieldelement.Elements("field"))
+                            XElement datatextElement = element.Descendants("datatext").First();
+                            foreach (XElement fieldElement in datatextElement.Elements("field"))
                             {
                                 ComboBoxFieldItem item = new ComboBoxFieldItem();
                                 item.name = (string)fieldElement.Attribute("name");
@@ -220,8 +220,8 @@ namespace SyteNia
                             rbItem.field = (string)element.Attribute("field");
                             rbItem.frontOrder = (string)element.Attribute("frontOrder");
 
-                            XElement fieldelement = element.Descendants("datatext").First();
-                            foreach (XElement fieldElement in fieldelement.Elements("field"))
+                            XElement datatextElement = element.Descendants("datatext").First();
+                            foreach (XElement fieldElement in datatextElement.Elements("field"))
                             {
                                 RadioBoxFieldItem item = new RadioBoxFieldItem();
                                 item.name = (string)fieldElement.Attribute("name");
