@@ -792,8 +792,7 @@ namespace SyteNia
                                     case (2):
                                         // The content field is URL-decoded before it is stored.
                                         // The other fields are kept as sent.
-                                        string tmp_ctent = HttpUtility.UrlDecode(tmp);
-                                        ft.content = tmp_ctent;
+                                        ft.content = HttpUtility.UrlDecode(tmp);
                                         break;
                                     case (3):
                                         ft.versionnumber = tmp;
