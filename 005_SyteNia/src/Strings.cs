@@ -119,9 +119,9 @@ namespace SyteNia
             string dest = string.Empty;
             // Characters per line by integer division, e.g. 200/24 gives 8 before widening to
             // double.
-            double fzoSize = max_width / font_size;
+            double lineLength = max_width / font_size;
             // Total budget across all lines less a 0.7 margin: 200*3/24 - 0.7 = 24.3.
-            double ftmp = ((double)(max_width * line_number)) / font_size - 0.7;
+            double maxLength = ((double)(max_width * line_number)) / font_size - 0.7;
             double tmp_len = 0.0d; //  单挑这句字符串的长度
 
             byte[] str_array = Encoding.Unicode.GetBytes(text);
@@ -143,10 +143,10 @@ namespace SyteNia
                         case '\n':   //  换行字符，识别换行字符，识别之后内存加一行
                             {
                                 // A line break rounds up to the start of the next line: with
-                                // fzoSize 8 and tmp_len 5.3, 5/8 is 0, so tmp_len becomes 8.
-                                int tmp_num = (int)tmp_len / (int)fzoSize;
+                                // lineLength 8 and tmp_len 5.3, 5/8 is 0, so tmp_len becomes 8.
+                                int tmp_num = (int)tmp_len / (int)lineLength;
                                 tmp_num = tmp_num + 1;
-                                tmp_len = tmp_num * fzoSize;
+                                tmp_len = tmp_num * lineLength;
                                 break;
                             }
                         case ',':
@@ -305,7 +305,7 @@ namespace SyteNia
 
                 // Stops at the first character that reaches the budget; that character is not
                 // added.
-                if (ftmp <= tmp_len)
+                if (maxLength <= tmp_len)
                 {
                     // 超出长度限制，并且这一个字符不是换行符
                     if (tmp_len > 1.0)
