@@ -92,11 +92,11 @@ namespace SyteNia {
         /// </summary>
         /// <returns></returns>
         public byte[] GotoUnzip(byte[] compressedData) {
-            int avaluelen = compressedData.Length;
+            int compressedLength = compressedData.Length;
             string password = null;
             MemoryStream streamToDecompress = new MemoryStream(compressedData);
             streamToDecompress.Seek(0, SeekOrigin.Begin);
-            byte[] decompressedBytes = new byte[avaluelen * 3];
+            byte[] decompressedBytes = new byte[compressedLength * 3];
             using (ZipInputStream InStream = new ZipInputStream(streamToDecompress)) {
                 if (password != null)
                     InStream.Password = password;
