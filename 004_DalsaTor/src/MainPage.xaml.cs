@@ -366,11 +366,11 @@ namespace DalsaTor
             configSubCategoryVer = (string)ULFileService.GetValueFromKey("SubCatVersion");
             if (!String.IsNullOrEmpty(configSubCategoryVer) && configSubCategoryVer != "No Text")
             {
-                url += (String)configSubCategoryVer;
+                url += configSubCategoryVer;
             }
             else
             {
-                url += (String)@"0.9.9.9";
+                url += @"0.9.9.9";
             }
             url += @";city,";
             configCityIndexVer = (string)ULFileService.GetValueFromKey("CityIndexVersion");
@@ -380,10 +380,10 @@ namespace DalsaTor
             }
             else
             {
-                url += (String)@"0.9.9.9";
+                url += @"0.9.9.9";
             }
-            url += (String)@"/1";
-            url += (String)@"?tsp=";
+            url += @"/1";
+            url += @"?tsp=";
             url += GetTimeStamp();
             _CheckVerNetMgr.Construct(RequestId.EVersionCheck, url);
             _CheckVerNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
@@ -1541,7 +1541,7 @@ namespace DalsaTor
             string deviceName = (string)ULFileService.GetValueFromKey("DeviceName");
             if (!String.IsNullOrEmpty(deviceName))
             {
-                body.Add(@"ua", (String)deviceName);
+                body.Add(@"ua", deviceName);
             }
             else
             {
@@ -1551,7 +1551,7 @@ namespace DalsaTor
             string uniqueId = (string)ULFileService.GetValueFromKey("DeviceUniqueId");
             if (!String.IsNullOrEmpty(uniqueId))
             {
-                body.Add(@"imei", (String)uniqueId);
+                body.Add(@"imei", uniqueId);
             }
             else
             {
@@ -1561,7 +1561,7 @@ namespace DalsaTor
             string realUniqueId = (string)ULFileService.GetValueFromKey("DeviceUniqueId");
             if (!String.IsNullOrEmpty(realUniqueId))
             {
-                body.Add(@"m", (String)realUniqueId);
+                body.Add(@"m", realUniqueId);
             }
             else
             {
