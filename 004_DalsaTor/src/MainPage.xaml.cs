@@ -465,13 +465,11 @@ namespace DalsaTor
         }
         public String GetTimeStamp()
         {
-            String timeStamp = null;
             DateTime dateTimeStamp = new DateTime(1970, 1, 1);
             // Ticks are 100 ns units, and 10,000,000 of them make one second, so this gives whole
             // seconds since the Unix epoch, rounded down. A tick difference of 25,000,000 gives
             // "2". The tsp parameter makes each request URL differ.
-            timeStamp = (((DateTime.UtcNow.Ticks - dateTimeStamp.Ticks) / 10000000)).ToString();
-            return timeStamp;
+            return (((DateTime.UtcNow.Ticks - dateTimeStamp.Ticks) / 10000000)).ToString();
         }
         public void OnHandleReceive(Object sender, Https.ULHttpCompleteEventArgs e)
         {
@@ -604,8 +602,7 @@ namespace DalsaTor
 
         private void GotoSearch(string keyword)
         {
-            string Keyword = keyword;
-            Search _SearchPage = new Search(Keyword);
+            Search _SearchPage = new Search(keyword);
             NavigationService.Navigate(new Uri(@"/UI/PostList.xaml", UriKind.Relative));
         }
         // 以下4个函数皆为对应响应的按钮所要做的动作（当点击某个按钮后进入搜索页面并且自动搜索当前按钮的关键词）
@@ -1176,8 +1173,7 @@ namespace DalsaTor
         */
         private void GotoHistoryList(string historyType)
         {
-            string HistroyType = historyType;
-            switch (HistroyType)
+            switch (historyType)
             {
                 case @"EFavoritePhone":
                     NavigationService.Navigate(new Uri(@"/UI/FavoritePhone.xaml", UriKind.Relative));
@@ -1429,8 +1425,7 @@ namespace DalsaTor
         /// </summary>
         public void GotoExtra(int index)
         {
-            int IndexExtra = index;
-            switch (IndexExtra)
+            switch (index)
             {
                 case 0:
                     NavigationService.Navigate(new Uri(@"/UI/FeedBack.xaml", UriKind.Relative));
