@@ -36,7 +36,7 @@ public class ImEngineTests : IDisposable
         Data.imStatusPage = CallbackType.OTHER;
         Receives.iCallBack = (type, param) =>
         {
-            // As MainPage.IMDoNone does.
+            // As MainPage.OnIMCallback does.
             if (type == CallbackType.SOCKET_RECEIVE_BIG_MESSAGE) Talk.Converse(null);
             lock (events)
             {
@@ -137,7 +137,7 @@ public class ImEngineTests : IDisposable
         Assert.Equal((bob.Uid, "bob"), (friends.Single().Id, friends.Single().Name));
 
         LastTalkData lastTalk = SettleIMData.ImSettle.lastTalkIm;
-        // As MainPage.IMDoNone stores UPDATE_UNREAD.
+        // As MainPage.OnIMCallback stores UPDATE_UNREAD.
         foreach (LastTalkSet talk in talks) lastTalk.SaveLastTalk(talk);
         lastTalk.LoadLastTalk();
         LastTalkLastSet conversation = lastTalk.LastSets.Single();
@@ -175,7 +175,7 @@ public class ImEngineTests : IDisposable
         {
             LastTalkSet talk = ((ObservableCollection<LastTalkSet>)Wait(CallbackType.UPDATE_UNREAD)).Single();
             shown.Add(talk.imRecord);
-            // As MainPage.IMDoNone stores UPDATE_UNREAD.
+            // As MainPage.OnIMCallback stores UPDATE_UNREAD.
             lastTalk.SaveLastTalk(talk);
         }
         Assert.Equal(sent, shown);

@@ -109,7 +109,7 @@ namespace DalsaTor
             ContentVersionCheck();
 
             // 开始登录引擎
-            IM.Sockets.Receives.iCallBack = new IM.Sockets.Receives.ICallback(IMDoNone);
+            IM.Sockets.Receives.iCallBack = new IM.Sockets.Receives.ICallback(OnIMCallback);
 
             // The IM login starts only for a signed-in user. An empty IMUserId becomes ID 0, and a
             // non-numeric one makes UInt64.Parse throw.
@@ -1202,7 +1202,7 @@ namespace DalsaTor
         /// 这是一个回调函数，SocketCilent发出任何事情将调用这里返回结果，
         /// 在作登录连接时，当连接返回结果的时候，将走完作登录请求的操作。
         /// </summary>
-        private void IMDoNone(IM.Service.Consts.E_CALLBACK_TYPE type, Object parameter)
+        private void OnIMCallback(IM.Service.Consts.E_CALLBACK_TYPE type, Object parameter)
         {
             // Socket callbacks arrive off the UI thread. Every case runs through the dispatcher
             // because each may touch UI, pages or MessageBox.
