@@ -120,8 +120,8 @@ namespace DalsaTor
                 else IM.Service.Data.user2.SetID(UInt64.Parse(AppConfig.IMUserId));
                 IM.Service.Database.SettleIMData.ImSettle.SetHostAcount(IM.Service.Data.user2.id);
                 // Connect runs on its own thread, so the constructor does not wait for the socket.
-                Thread S = new Thread(SocketConnect);
-                S.Start();
+                Thread connectThread = new Thread(SocketConnect);
+                connectThread.Start();
                 // Set to E_LOGPROCESS right after the thread starts. userCenterClick already lets this
                 // state open the IM list.
                 IM.Service.Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.E_LOGPROCESS;
@@ -1004,9 +1004,9 @@ namespace DalsaTor
                 // Changing the order in DrawUserCenter would put the badge on another tile.
                 if (userCenter.Children[0] is Button)
                 {
-                    Button temp2 = userCenter.Children[0] as Button;
-                    TextBlock _UnreadMessageCount = temp2.FindVisualChild("UnreadMessageCount") as TextBlock;
-                    Button _unreadBack = temp2.FindVisualChild("unreadBack") as Button;
+                    Button imTile = userCenter.Children[0] as Button;
+                    TextBlock _UnreadMessageCount = imTile.FindVisualChild("UnreadMessageCount") as TextBlock;
+                    Button _unreadBack = imTile.FindVisualChild("unreadBack") as Button;
                     if (_UnreadMessageCount != null)
                     {
                         _UnreadMessageCount.Text = "";
@@ -1020,10 +1020,10 @@ namespace DalsaTor
             else
             {
                 if (userCenter.Children[0] is Button)
-                {ImageBrush temp2;
-                    Button temp1 = userCenter.Children[0] as Button;
-                    TextBlock _UnreadMessageCount = temp1.FindVisualChild("UnreadMessageCount") as TextBlock;
-                    Button _unreadBack = temp1.FindVisualChild("unreadBack") as Button;
+                {ImageBrush unreadBrush;
+                    Button imTile = userCenter.Children[0] as Button;
+                    TextBlock _UnreadMessageCount = imTile.FindVisualChild("UnreadMessageCount") as TextBlock;
+                    Button _unreadBack = imTile.FindVisualChild("unreadBack") as Button;
                     if (_UnreadMessageCount != null )
                     {
                         // The badge shows at most two digits, so any larger count is shown as 99.
@@ -1060,10 +1060,10 @@ namespace DalsaTor
                             _UnreadMessageCount.Text = count.ToString();
                             if (_unreadBack != null)
                             {
-                                temp2 = new ImageBrush();
-                                temp2.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"/Images/UserCenter/IMunRead.png", UriKind.Relative));
-                                temp2.Stretch = Stretch.Fill;
-                                _unreadBack.Background = temp2;
+                                unreadBrush = new ImageBrush();
+                                unreadBrush.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"/Images/UserCenter/IMunRead.png", UriKind.Relative));
+                                unreadBrush.Stretch = Stretch.Fill;
+                                _unreadBack.Background = unreadBrush;
                             }
                         }
                     }
