@@ -39,9 +39,9 @@ namespace DalsaTor.UI
             this.Loaded -= new RoutedEventHandler(FavoriteBrowse_Loaded);
             // Index of the last history item. This expects at least one record; an empty history
             // gives -1.
-            int count = App.DatabaseViewModel.GetHistoryListItem("EBrowser").Count-1;
+            int lastIndex = App.DatabaseViewModel.GetHistoryListItem("EBrowser").Count-1;
             // Only the last row shows its 72-pixel spacer Border.
-            App.DatabaseViewModel.GetHistoryListItem("EBrowser")[count].BlankSpaceVisble = Visibility.Visible;
+            App.DatabaseViewModel.GetHistoryListItem("EBrowser")[lastIndex].BlankSpaceVisble = Visibility.Visible;
             this.BrowselistBox.ItemsSource = App.DatabaseViewModel.GetHistoryListItem("EBrowser");
         }
 

@@ -27,9 +27,9 @@ namespace DalsaTor.UI
             this.Loaded -= new RoutedEventHandler(FavoriteCall_Loaded);
 
             // Assumes at least one call record. An empty list gives index -1 and throws.
-            int listboxCount = App.DatabaseViewModel.GetHistoryListItem("EFavoriteCall").Count - 1;
+            int lastIndex = App.DatabaseViewModel.GetHistoryListItem("EFavoriteCall").Count - 1;
             // Only the last row shows its blank spacer.
-            App.DatabaseViewModel.GetHistoryListItem("EFavoriteCall")[listboxCount].BlankSpaceVisble = Visibility.Visible;
+            App.DatabaseViewModel.GetHistoryListItem("EFavoriteCall")[lastIndex].BlankSpaceVisble = Visibility.Visible;
             CalllistBox.ItemsSource = App.DatabaseViewModel.GetHistoryListItem("EFavoriteCall");
         }
 
