@@ -158,8 +158,7 @@ namespace DalsaTor.UI
 
             Debugs.Print("End:SetFavoriteCallInfo");
 
-            var result = App.DatabaseViewModel.AddToDoItem(item, type);
-            return result;
+            return App.DatabaseViewModel.AddToDoItem(item, type);
         }
 
         private void ContextMenu_Closed(object sender, RoutedEventArgs e)
