@@ -255,9 +255,8 @@ namespace DalsaTor
             // inside Navigating.
             if (e.Uri.ToString() == "/Splash.xaml")
             {
-                Uri newuri = null;
                 // AppConfig.StartPage must be a relative page URI.
-                newuri = new Uri(AppConfig.StartPage, UriKind.Relative); //定制项目将页面写在Start里
+                Uri newuri = new Uri(AppConfig.StartPage, UriKind.Relative); //定制项目将页面写在Start里
                 RootFrame.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     RootFrame.Navigate(newuri);

@@ -598,8 +598,7 @@ namespace DalsaTor.UI {
             int year = time.Year;
             int month = time.Month;
             int day = time.Day;
-            string date = null;
-            date = year.ToString();
+            string date = year.ToString();
             date += "-";
             date += month.ToString();
             date += "-";
