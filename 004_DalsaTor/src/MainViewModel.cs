@@ -75,19 +75,19 @@ namespace DalsaTor
                 if (it.name.Length > 0)
                 {
                     #region 准备负类的Dispname
-                    List<object> sta = jd.GetSubCategory(it.id);
+                    List<object> subCategories = jd.GetSubCategory(it.id);
                     int i = 0;
                     String subCateDispName = null;
                     // A category with no subcategories shows a fixed placeholder preview instead
                     // of names.
-                    if (sta.Count == 0)//该类目下没有子类目
+                    if (subCategories.Count == 0)//该类目下没有子类目
                     {
                         subCateDispName = "Demotuangou,团购Demo！！！";
                     }
-                    else if(sta.Count > 0)//子目录数目大于一个
+                    else if(subCategories.Count > 0)//子目录数目大于一个
                     {
                         String s = null;
-                        foreach (TData t in sta)//子类目的基本资料:id,name...
+                        foreach (TData t in subCategories)//子类目的基本资料:id,name...
                         {
                             // At most nine subcategory names are joined, separated by single
                             // spaces. With 12 subcategories, only the first nine appear.
