@@ -109,7 +109,7 @@ namespace DalsaTor
             ContentVersionCheck();
 
             // 开始登录引擎
-            IM.Sockets.Receives.iCallBack = new IM.Sockets.Receives.ICallback(IMDoNone);
+            IM.Sockets.Receives.iCallBack = new IM.Sockets.Receives.ICallback(OnIMCallback);
 
             // The IM login starts only for a signed-in user. An empty IMUserId becomes ID 0, and a
             // non-numeric one makes UInt64.Parse throw.
@@ -120,8 +120,8 @@ namespace DalsaTor
                 else IM.Service.Data.user2.SetID(UInt64.Parse(AppConfig.IMUserId));
                 IM.Service.Database.SettleIMData.ImSettle.SetHostAcount(IM.Service.Data.user2.id);
                 // Connect runs on its own thread, so the constructor does not wait for the socket.
-                Thread S = new Thread(SocketConnect);
-                S.Start();
+                Thread connectThread = new Thread(SocketConnect);
+                connectThread.Start();
                 // Set to E_LOGPROCESS right after the thread starts. userCenterClick already lets this
                 // state open the IM list.
                 IM.Service.Data.imStatusLogin = IM.Service.Consts.E_LOGIN_STATUS.E_LOGPROCESS;
@@ -366,11 +366,11 @@ namespace DalsaTor
             configSubCategoryVer = (string)ULFileService.GetValueFromKey("SubCatVersion");
             if (!String.IsNullOrEmpty(configSubCategoryVer) && configSubCategoryVer != "No Text")
             {
-                url += (String)configSubCategoryVer;
+                url += configSubCategoryVer;
             }
             else
             {
-                url += (String)@"0.9.9.9";
+                url += @"0.9.9.9";
             }
             url += @";city,";
             configCityIndexVer = (string)ULFileService.GetValueFromKey("CityIndexVersion");
@@ -380,10 +380,10 @@ namespace DalsaTor
             }
             else
             {
-                url += (String)@"0.9.9.9";
+                url += @"0.9.9.9";
             }
-            url += (String)@"/1";
-            url += (String)@"?tsp=";
+            url += @"/1";
+            url += @"?tsp=";
             url += GetTimeStamp();
             _CheckVerNetMgr.Construct(RequestId.EVersionCheck, url);
             _CheckVerNetMgr._httpDataReceiveEvent += new HttpGetDataReceive(OnHandleReceive);
@@ -465,13 +465,11 @@ namespace DalsaTor
         }
         public String GetTimeStamp()
         {
-            String timeStamp = null;
             DateTime dateTimeStamp = new DateTime(1970, 1, 1);
             // Ticks are 100 ns units, and 10,000,000 of them make one second, so this gives whole
             // seconds since the Unix epoch, rounded down. A tick difference of 25,000,000 gives
             // "2". The tsp parameter makes each request URL differ.
-            timeStamp = (((DateTime.UtcNow.Ticks - dateTimeStamp.Ticks) / 10000000)).ToString();
-            return timeStamp;
+            return (((DateTime.UtcNow.Ticks - dateTimeStamp.Ticks) / 10000000)).ToString();
         }
         public void OnHandleReceive(Object sender, Https.ULHttpCompleteEventArgs e)
         {
@@ -604,8 +602,7 @@ namespace DalsaTor
 
         private void GotoSearch(string keyword)
         {
-            string Keyword = keyword;
-            Search _SearchPage = new Search(Keyword);
+            Search _SearchPage = new Search(keyword);
             NavigationService.Navigate(new Uri(@"/UI/PostList.xaml", UriKind.Relative));
         }
         // 以下4个函数皆为对应响应的按钮所要做的动作（当点击某个按钮后进入搜索页面并且自动搜索当前按钮的关键词）
@@ -1007,9 +1004,9 @@ namespace DalsaTor
                 // Changing the order in DrawUserCenter would put the badge on another tile.
                 if (userCenter.Children[0] is Button)
                 {
-                    Button temp2 = userCenter.Children[0] as Button;
-                    TextBlock _UnreadMessageCount = temp2.FindVisualChild("UnreadMessageCount") as TextBlock;
-                    Button _unreadBack = temp2.FindVisualChild("unreadBack") as Button;
+                    Button imTile = userCenter.Children[0] as Button;
+                    TextBlock _UnreadMessageCount = imTile.FindVisualChild("UnreadMessageCount") as TextBlock;
+                    Button _unreadBack = imTile.FindVisualChild("unreadBack") as Button;
                     if (_UnreadMessageCount != null)
                     {
                         _UnreadMessageCount.Text = "";
@@ -1023,10 +1020,10 @@ namespace DalsaTor
             else
             {
                 if (userCenter.Children[0] is Button)
-                {ImageBrush temp2;
-                    Button temp1 = userCenter.Children[0] as Button;
-                    TextBlock _UnreadMessageCount = temp1.FindVisualChild("UnreadMessageCount") as TextBlock;
-                    Button _unreadBack = temp1.FindVisualChild("unreadBack") as Button;
+                {ImageBrush unreadBrush;
+                    Button imTile = userCenter.Children[0] as Button;
+                    TextBlock _UnreadMessageCount = imTile.FindVisualChild("UnreadMessageCount") as TextBlock;
+                    Button _unreadBack = imTile.FindVisualChild("unreadBack") as Button;
                     if (_UnreadMessageCount != null )
                     {
                         // The badge shows at most two digits, so any larger count is shown as 99.
@@ -1063,10 +1060,10 @@ namespace DalsaTor
                             _UnreadMessageCount.Text = count.ToString();
                             if (_unreadBack != null)
                             {
-                                temp2 = new ImageBrush();
-                                temp2.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"/Images/UserCenter/IMunRead.png", UriKind.Relative));
-                                temp2.Stretch = Stretch.Fill;
-                                _unreadBack.Background = temp2;
+                                unreadBrush = new ImageBrush();
+                                unreadBrush.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"/Images/UserCenter/IMunRead.png", UriKind.Relative));
+                                unreadBrush.Stretch = Stretch.Fill;
+                                _unreadBack.Background = unreadBrush;
                             }
                         }
                     }
@@ -1176,8 +1173,7 @@ namespace DalsaTor
         */
         private void GotoHistoryList(string historyType)
         {
-            string HistroyType = historyType;
-            switch (HistroyType)
+            switch (historyType)
             {
                 case @"EFavoritePhone":
                     NavigationService.Navigate(new Uri(@"/UI/FavoritePhone.xaml", UriKind.Relative));
@@ -1206,7 +1202,7 @@ namespace DalsaTor
         /// 这是一个回调函数，SocketCilent发出任何事情将调用这里返回结果，
         /// 在作登录连接时，当连接返回结果的时候，将走完作登录请求的操作。
         /// </summary>
-        private void IMDoNone(IM.Service.Consts.E_CALLBACK_TYPE type, Object parameter)
+        private void OnIMCallback(IM.Service.Consts.E_CALLBACK_TYPE type, Object parameter)
         {
             // Socket callbacks arrive off the UI thread. Every case runs through the dispatcher
             // because each may touch UI, pages or MessageBox.
@@ -1429,8 +1425,7 @@ namespace DalsaTor
         /// </summary>
         public void GotoExtra(int index)
         {
-            int IndexExtra = index;
-            switch (IndexExtra)
+            switch (index)
             {
                 case 0:
                     NavigationService.Navigate(new Uri(@"/UI/FeedBack.xaml", UriKind.Relative));
@@ -1541,7 +1536,7 @@ namespace DalsaTor
             string deviceName = (string)ULFileService.GetValueFromKey("DeviceName");
             if (!String.IsNullOrEmpty(deviceName))
             {
-                body.Add(@"ua", (String)deviceName);
+                body.Add(@"ua", deviceName);
             }
             else
             {
@@ -1551,7 +1546,7 @@ namespace DalsaTor
             string uniqueId = (string)ULFileService.GetValueFromKey("DeviceUniqueId");
             if (!String.IsNullOrEmpty(uniqueId))
             {
-                body.Add(@"imei", (String)uniqueId);
+                body.Add(@"imei", uniqueId);
             }
             else
             {
@@ -1561,7 +1556,7 @@ namespace DalsaTor
             string realUniqueId = (string)ULFileService.GetValueFromKey("DeviceUniqueId");
             if (!String.IsNullOrEmpty(realUniqueId))
             {
-                body.Add(@"m", (String)realUniqueId);
+                body.Add(@"m", realUniqueId);
             }
             else
             {
