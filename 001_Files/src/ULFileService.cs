@@ -232,7 +232,7 @@ namespace Files
                 }
                 catch (IsolatedStorageException ex)
                 {
-                    string okkk = ex.Message;
+                    string message = ex.Message;
 
                 }
 
@@ -263,7 +263,7 @@ namespace Files
             }
             catch (IsolatedStorageException ex)
             {
-                string okkk = ex.Message;
+                string message = ex.Message;
 
                 return ValueisNone;
 
@@ -556,7 +556,7 @@ namespace Files
             }
             catch (IsolatedStorageException ex)
             {
-                string okkk = ex.Message;
+                string message = ex.Message;
 
 
             }
