@@ -247,14 +247,14 @@ namespace Files
         /// </summary>
         public static object GetValueFromKey(string key)
         {
-            string obj = string.Empty;
+            string value = string.Empty;
 
             try
             {
                 var settings = IsolatedStorageSettings.ApplicationSettings;
-                if (settings.TryGetValue<string>(key, out obj))
+                if (settings.TryGetValue<string>(key, out value))
                 {
-                    return obj;
+                    return value;
                 }
                 else
                 {
