@@ -379,16 +379,16 @@ namespace Files
         /// "FT_" plus cateDirName. That state survives tombstoning but is empty on a fresh launch,
         /// so the first save after launch always records the version.
         /// </summary>
-        public static void SaveFilterTemplateVersionNumber(string s, string cateDirName)
+        public static void SaveFilterTemplateVersionNumber(string strFilter, string cateDirName)
         {
 
             string ftVerNumber = GetFilterTemplateVersionNumber(cateDirName);
 
             ULJsonParser jsonParser = new ULJsonParser();
-            TJsonData decodedCity = jsonParser.Parse(s, ParseType.FilterTemplateType);
+            TJsonData decodedTemplate = jsonParser.Parse(strFilter, ParseType.FilterTemplateType);
 
 
-            TFilterTemplate tFilterTemplate = decodedCity.GetFilterTemplateData();
+            TFilterTemplate tFilterTemplate = decodedTemplate.GetFilterTemplateData();
 
             if (tFilterTemplate != null)
             {
