@@ -469,11 +469,10 @@ namespace Files
             try
             {
                 // get key of Search History
-                List<string> keys = new List<string>();
                 // The existing lines are read before the file is truncated below. The new entry is
                 // written first and the old lines follow in file order, so the history runs newest
                 // first.
-                keys = readSearchHistoryFile();
+                List<string> keys = readSearchHistoryFile();
                 bool sameValue = false;
 
                 string[] values = new string[keys.Count];                
