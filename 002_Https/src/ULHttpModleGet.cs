@@ -71,8 +71,7 @@ namespace Https
                 return false;
             }
 
-            HttpWebRequest clientRequest;
-            clientRequest = WebRequest.Create(_uri) as HttpWebRequest;
+            HttpWebRequest clientRequest = WebRequest.Create(_uri) as HttpWebRequest;
 
             this.SetHttpHeaders(requestId, clientRequest);
             RequestState reqState = new RequestState();
@@ -95,8 +94,7 @@ namespace Https
                 //here we handle tiemout exception and must to cancel the response
                 if (e is WebException)
                 {
-                    WebExceptionStatus NetEeror = WebExceptionStatus.Success;
-                    NetEeror = (e as WebException).Status;
+                    WebExceptionStatus NetEeror = (e as WebException).Status;
                     
                     if (NetEeror == WebExceptionStatus.RequestCanceled)
                     {
@@ -172,8 +170,7 @@ namespace Https
                 //here we handle tiemout exception and must to cancel the response
                 if (e is WebException)
                 {
-                    WebExceptionStatus NetEeror = WebExceptionStatus.Success;
-                    NetEeror = (e as WebException).Status;
+                    WebExceptionStatus NetEeror = (e as WebException).Status;
                     if (NetEeror == WebExceptionStatus.RequestCanceled)
                     {
                         ULHttpCompleteEventArgs theerrorargs = new ULHttpCompleteEventArgs();

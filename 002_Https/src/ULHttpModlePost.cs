@@ -84,8 +84,7 @@ namespace Https
                     return false;
                 }
 
-                HttpWebRequest clientRequest;
-                clientRequest = WebRequest.Create(_uri) as HttpWebRequest;
+                HttpWebRequest clientRequest = WebRequest.Create(_uri) as HttpWebRequest;
 
                 PostRequestState postReqState = new PostRequestState();
                 postReqState.AsyncRequest = clientRequest;
