@@ -509,8 +509,7 @@ namespace Https
             strBuilder.Append(fieldValue);
             strBuilder.Append("\r\n");
 
-            byte[] convertedFinalStr = Encoding.UTF8.GetBytes(strBuilder.ToString());
-            return convertedFinalStr;
+            return Encoding.UTF8.GetBytes(strBuilder.ToString());
         }
 
         // helper method to convert data in a stream into byte array
@@ -572,12 +571,10 @@ namespace Https
         private static byte[] CreateEndField()
         {
             StringBuilder strBuilder = new StringBuilder();
-            byte[] convertedFinalByte = null;
             strBuilder.Append("-----------7d4a6d158c9--");
             strBuilder.Append("\r\n");
 
-            convertedFinalByte = Encoding.UTF8.GetBytes(strBuilder.ToString());
-            return convertedFinalByte;
+            return Encoding.UTF8.GetBytes(strBuilder.ToString());
         }
 
         /// <summary>
