@@ -555,12 +555,12 @@ namespace Https
             strBuilder.Append("\r\n");
             strBuilder.Append("\r\n");
 
-            byte[] floatFieldBegin = Encoding.UTF8.GetBytes(strBuilder.ToString());
+            byte[] fileFieldHeader = Encoding.UTF8.GetBytes(strBuilder.ToString());
             byte[] changeRowField = Encoding.UTF8.GetBytes("\r\n");
-            byte[] convertedFinalArray = new byte[floatFieldBegin.Length + dataFile.Length + changeRowField.Length];
-            floatFieldBegin.CopyTo(convertedFinalArray, 0);
-            dataFile.CopyTo(convertedFinalArray, floatFieldBegin.Length);
-            changeRowField.CopyTo(convertedFinalArray, floatFieldBegin.Length + dataFile.Length);
+            byte[] convertedFinalArray = new byte[fileFieldHeader.Length + dataFile.Length + changeRowField.Length];
+            fileFieldHeader.CopyTo(convertedFinalArray, 0);
+            dataFile.CopyTo(convertedFinalArray, fileFieldHeader.Length);
+            changeRowField.CopyTo(convertedFinalArray, fileFieldHeader.Length + dataFile.Length);
 
             return convertedFinalArray;
         }
