@@ -219,7 +219,6 @@ namespace Https
             // read every 10240 bytes from HTTP response
             Stream streamRead = reqState.AsyncResponse.GetResponseStream();
             reqState.StreamResponse = streamRead;
-            reqState.StreamResponse = streamRead;
             // Reads in chunks of BUFFER_SIZE. HandleReadCallBack keeps reading until a read
             // returns 0.
             streamRead.BeginRead(reqState.BufferRead, 0, BUFFER_SIZE, new AsyncCallback(HandleReadCallBack), reqState);
