@@ -232,7 +232,7 @@ namespace Files
                 }
                 catch (IsolatedStorageException ex)
                 {
-                    string okkk = ex.Message;
+                    string message = ex.Message;
 
                 }
 
@@ -247,14 +247,14 @@ namespace Files
         /// </summary>
         public static object GetValueFromKey(string key)
         {
-            string obj = string.Empty;
+            string value = string.Empty;
 
             try
             {
                 var settings = IsolatedStorageSettings.ApplicationSettings;
-                if (settings.TryGetValue<string>(key, out obj))
+                if (settings.TryGetValue<string>(key, out value))
                 {
-                    return obj;
+                    return value;
                 }
                 else
                 {
@@ -263,7 +263,7 @@ namespace Files
             }
             catch (IsolatedStorageException ex)
             {
-                string okkk = ex.Message;
+                string message = ex.Message;
 
                 return ValueisNone;
 
@@ -379,16 +379,16 @@ namespace Files
         /// "FT_" plus cateDirName. That state survives tombstoning but is empty on a fresh launch,
         /// so the first save after launch always records the version.
         /// </summary>
-        public static void SaveFilterTemplateVersionNumber(string s, string cateDirName)
+        public static void SaveFilterTemplateVersionNumber(string strFilter, string cateDirName)
         {
 
             string ftVerNumber = GetFilterTemplateVersionNumber(cateDirName);
 
             ULJsonParser jsonParser = new ULJsonParser();
-            TJsonData decodedCity = jsonParser.Parse(s, ParseType.FilterTemplateType);
+            TJsonData decodedTemplate = jsonParser.Parse(strFilter, ParseType.FilterTemplateType);
 
 
-            TFilterTemplate tFilterTemplate = decodedCity.GetFilterTemplateData();
+            TFilterTemplate tFilterTemplate = decodedTemplate.GetFilterTemplateData();
 
             if (tFilterTemplate != null)
             {
@@ -469,11 +469,10 @@ namespace Files
             try
             {
                 // get key of Search History
-                List<string> keys = new List<string>();
                 // The existing lines are read before the file is truncated below. The new entry is
                 // written first and the old lines follow in file order, so the history runs newest
                 // first.
-                keys = readSearchHistoryFile();
+                List<string> keys = readSearchHistoryFile();
                 bool sameValue = false;
 
                 string[] values = new string[keys.Count];                
@@ -556,7 +555,7 @@ namespace Files
             }
             catch (IsolatedStorageException ex)
             {
-                string okkk = ex.Message;
+                string message = ex.Message;
 
 
             }

@@ -84,8 +84,7 @@ namespace Https
                     return false;
                 }
 
-                HttpWebRequest clientRequest;
-                clientRequest = WebRequest.Create(_uri) as HttpWebRequest;
+                HttpWebRequest clientRequest = WebRequest.Create(_uri) as HttpWebRequest;
 
                 PostRequestState postReqState = new PostRequestState();
                 postReqState.AsyncRequest = clientRequest;
@@ -219,7 +218,6 @@ namespace Https
             }
             // read every 10240 bytes from HTTP response
             Stream streamRead = reqState.AsyncResponse.GetResponseStream();
-            reqState.StreamResponse = streamRead;
             reqState.StreamResponse = streamRead;
             // Reads in chunks of BUFFER_SIZE. HandleReadCallBack keeps reading until a read
             // returns 0.
@@ -510,8 +508,7 @@ namespace Https
             strBuilder.Append(fieldValue);
             strBuilder.Append("\r\n");
 
-            byte[] convertedFinalStr = Encoding.UTF8.GetBytes(strBuilder.ToString());
-            return convertedFinalStr;
+            return Encoding.UTF8.GetBytes(strBuilder.ToString());
         }
 
         // helper method to convert data in a stream into byte array
@@ -557,12 +554,12 @@ namespace Https
             strBuilder.Append("\r\n");
             strBuilder.Append("\r\n");
 
-            byte[] floatFieldBegin = Encoding.UTF8.GetBytes(strBuilder.ToString());
+            byte[] fileFieldHeader = Encoding.UTF8.GetBytes(strBuilder.ToString());
             byte[] changeRowField = Encoding.UTF8.GetBytes("\r\n");
-            byte[] convertedFinalArray = new byte[floatFieldBegin.Length + dataFile.Length + changeRowField.Length];
-            floatFieldBegin.CopyTo(convertedFinalArray, 0);
-            dataFile.CopyTo(convertedFinalArray, floatFieldBegin.Length);
-            changeRowField.CopyTo(convertedFinalArray, floatFieldBegin.Length + dataFile.Length);
+            byte[] convertedFinalArray = new byte[fileFieldHeader.Length + dataFile.Length + changeRowField.Length];
+            fileFieldHeader.CopyTo(convertedFinalArray, 0);
+            dataFile.CopyTo(convertedFinalArray, fileFieldHeader.Length);
+            changeRowField.CopyTo(convertedFinalArray, fileFieldHeader.Length + dataFile.Length);
 
             return convertedFinalArray;
         }
@@ -573,12 +570,10 @@ namespace Https
         private static byte[] CreateEndField()
         {
             StringBuilder strBuilder = new StringBuilder();
-            byte[] convertedFinalByte = null;
             strBuilder.Append("-----------7d4a6d158c9--");
             strBuilder.Append("\r\n");
 
-            convertedFinalByte = Encoding.UTF8.GetBytes(strBuilder.ToString());
-            return convertedFinalByte;
+            return Encoding.UTF8.GetBytes(strBuilder.ToString());
         }
 
         /// <summary>
