@@ -329,7 +329,7 @@ namespace DalsaTor.UI
             tb.Margin = new Thickness(100, 200, 0, 0);
             tb.FontSize = 24;
             tb.Foreground = new SolidColorBrush(Color.FromArgb(255, 0, 0, 0));
-            bool flag = false;
+            bool noticeShown = false;
             foreach (UIElement u in LastTalkGrid.Children)
             {
                 if (u is TextBlock)
@@ -337,11 +337,11 @@ namespace DalsaTor.UI
                     TextBlock t = u as TextBlock;
                     if (t.Name == "NoLastTalk")
                     {
-                        flag = true;
+                        noticeShown = true;
                     }
                 }
             }
-            if (!flag)
+            if (!noticeShown)
             {
                 LastTalkGrid.Children.Add(tb);
             }
@@ -355,7 +355,7 @@ namespace DalsaTor.UI
             tb.Margin = new Thickness(100, 200, 0, 0);
             tb.FontSize = 24;
             tb.Foreground = new SolidColorBrush(Color.FromArgb(255, 0, 0, 0));
-            bool flag = false;
+            bool noticeShown = false;
             foreach (UIElement u in FriendsGrid.Children)
             {
                 if (u is TextBlock)
@@ -363,11 +363,11 @@ namespace DalsaTor.UI
                     TextBlock t = u as TextBlock;
                     if (t.Name == "NoFriends")
                     {
-                        flag = true;
+                        noticeShown = true;
                     }
                 }
             }
-            if (!flag)
+            if (!noticeShown)
             {
                 FriendsGrid.Children.Add(tb);
             }
