@@ -126,9 +126,9 @@ namespace DalsaTor.UI
                 // ImageWrapPanelPD.Children. That panel must hold only these borders, in picList
                 // order, so nothing else may be added to it first.
                 DrawImage();
-                PostListData reulst = PostDetailLoad.infoDetail.list;
+                PostListData listEntry = PostDetailLoad.infoDetail.list;
                 // Swapping this icon marks the listing as read wherever this list entry is shown.
-                reulst.UnreadPL = new BitmapImage(new Uri("/Images/read.png", UriKind.Relative));
+                listEntry.UnreadPL = new BitmapImage(new Uri("/Images/read.png", UriKind.Relative));
                 DrawIMBar();
                 DrawAnonymousAppBar(); 
                 // The app bar is hidden in XAML until content and button states are ready.
@@ -239,7 +239,7 @@ namespace DalsaTor.UI
             // 3.2.2.220 地图：
             Image map;
             GestureListener glMap;
-            double jscaddvalue = 0;
+            double mapLeftMargin = 0;
             if (dataList.MapImage == System.Windows.Visibility.Visible)
             {
                 string tempstr = dataList.KeyPD + dataList.ValuePD;
@@ -253,16 +253,16 @@ namespace DalsaTor.UI
                 //
                 if (temptbsize < 74)
                 {
-                    jscaddvalue = -50;
+                    mapLeftMargin = -50;
                 }
                 else
                 {
-                    jscaddvalue = 0 - temptbsize;
+                    mapLeftMargin = 0 - temptbsize;
                 }
             }
             map = new Image()
             {
-                Margin = new Thickness(jscaddvalue, 5, 0, 0),
+                Margin = new Thickness(mapLeftMargin, 5, 0, 0),
                 Width = 26, Height = 21,
                 Source = new BitmapImage(new Uri("/Images/map.png", UriKind.Relative)),
                 HorizontalAlignment = System.Windows.HorizontalAlignment.Left,
@@ -685,13 +685,13 @@ namespace DalsaTor.UI
         private void ContentReloaded(object sender, RoutedEventArgs e)
         {
             Debugs.Print("Begin:ContentReloaded");
-            HyperlinkButton obj = this.hyperblink;
+            HyperlinkButton expandLink = this.hyperblink;
             // The state is read from the link's own text. LinkContentPD must therefore start as
             // exactly "展开全部" or "收起", and any other text is treated as expanded. Collapsing shows
             // the shortened content and empties the extra block.
-            if (string.Compare(obj.Content.ToString(), "展开全部") == 0)
+            if (string.Compare(expandLink.Content.ToString(), "展开全部") == 0)
             {
-                obj.Content = "收起";
+                expandLink.Content = "收起";
                 if (!string.IsNullOrEmpty(PostDetailLoad.infoDetail.app.contentExt))
                 {
                     description.Text = PostDetailLoad.infoDetail.app.content;
@@ -705,7 +705,7 @@ namespace DalsaTor.UI
             }
             else
             {
-                obj.Content = "展开全部";
+                expandLink.Content = "展开全部";
                 string content = PostDetailLoad.infoDetail.app.content;
                 string str = SyteNia.Strings.PerfectExt(content,20,430,2);
                 if (!string.IsNullOrEmpty(PostDetailLoad.infoDetail.app.contentExt))
