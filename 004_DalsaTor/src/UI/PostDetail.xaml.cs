@@ -318,9 +318,8 @@ namespace DalsaTor.UI
                 bd0.Margin = new Thickness(0, 0, 0, 0);
                 bd0.Width = tbsize;
 
-                Border bd1 = bd0;
-                bd1.Child = hb;
-                sp.Children.Add(bd1);
+                bd0.Child = hb;
+                sp.Children.Add(bd0);
             }
             //
             // 3.2.2.330 （装载关键字与内容） 与 地图：
@@ -368,7 +367,6 @@ namespace DalsaTor.UI
                 bd0.Margin = new Thickness(0, 0, 0, 0);
                 bd0.Width = 110;
 
-                Border bd1 = bd0;
                 //
                 // 3.2.3.100 展开详细：
                 HyperlinkButton hyperlink = new HyperlinkButton()
@@ -397,9 +395,9 @@ namespace DalsaTor.UI
                     Margin = new Thickness(260, 0, 0, 10),
                     Width = 160
                 };
-                sphb.Children.Add(bd1);
+                sphb.Children.Add(bd0);
                 //
-                bd1.Child = hyperlink;
+                bd0.Child = hyperlink;
                 //
                 sphb.Children.Add(HyperlinkImage); //管理这两个id // 3.2.3.200
                 //
@@ -553,12 +551,11 @@ namespace DalsaTor.UI
             // later.
             for (int j = 0; j < PostDetailLoad.picList.Count; ++j)
             {
-                Image imagedefault = new Image()
+                Image image = new Image()
                 {
                     Source = new BitmapImage(new Uri("/Images/default_listicon.png", UriKind.Relative)),
                     Tag = j
                 };
-                Image image = imagedefault;
                 //
                 SetImage(j);
                 //
@@ -570,12 +567,11 @@ namespace DalsaTor.UI
                 bd0.BorderThickness = new Thickness(2);
                 bd0.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 182, 192, 201));
 
-                Border bd1 = bd0;
-                bd1.Child = image;
+                bd0.Child = image;
                 //            
-                ImageWrapPanelPD.Children.Add(bd1);
+                ImageWrapPanelPD.Children.Add(bd0);
                 //添加事件
-                GestureListener rightflip = GestureService.GetGestureListener(bd1);
+                GestureListener rightflip = GestureService.GetGestureListener(bd0);
                 rightflip.Tap += new EventHandler<Microsoft.Phone.Controls.GestureEventArgs>(this.DetailImageTap);
             }
             Debugs.Print("End:DrawImage");
