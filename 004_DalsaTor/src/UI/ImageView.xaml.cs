@@ -214,13 +214,12 @@ namespace DalsaTor.UI
                     image.SetSource(e.Result);
                     // The picture is read in by now, so its stream is closed.
                     e.Result.Close();
-                    int startIndex = 0;
-                    startIndex = (int)e.UserState;
+                    int pictureIndex = (int)e.UserState;
                     // Marks the entry as loaded, so later visits to this index take the direct URL
                     // path.
-                    SetDefaultPicturesList(false, startIndex);
+                    SetDefaultPicturesList(false, pictureIndex);
                     // A picture the user has already moved away from is not shown.
-                    if (startIndex == ImageData.IndexVI)
+                    if (pictureIndex == ImageData.IndexVI)
                     {
                         ImageData.BigImageVI = image;                   
                         BigImage.Source = ImageData.BigImageVI;
