@@ -55,11 +55,11 @@ namespace DalsaTor.UI
                     voteIndex++;
                     if (item.cateId == PostDetailLoad.infoDetail.subcategory.id)
                     {
-                        int iRet = item.types.Length;
+                        int typeCount = item.types.Length;
                         // There are only four option buttons. With one type, or more than four,
                         // only the first option is shown. Every button starts collapsed in the
                         // XAML, so unused ones stay hidden.
-                        switch (iRet)
+                        switch (typeCount)
                         {
                             case 2:
                                 FirstRR.Content = item.types[0].content;
@@ -108,8 +108,8 @@ namespace DalsaTor.UI
                     voteIndex++;
                     if (item.cateId == PostDetailLoad.infoDetail.app.realcate)
                     {
-                        int iRet = item.types.Length;
-                        switch (iRet)
+                        int typeCount = item.types.Length;
+                        switch (typeCount)
                         {
                             case 2:                                
                                 FirstRR.Content = item.types[0].content;
