@@ -148,8 +148,8 @@ namespace DalsaTor.UI
                 case ComeFrom.Search:
                     // The search loader's network manager is kept and connectState set to 1, so a
                     // back press can cancel the request.
-                    PostLoadFromSearch ps = new PostLoadFromSearch(this.Draw);
-                    netManager = ps.PostListNetMgr;
+                    PostLoadFromSearch searchLoader = new PostLoadFromSearch(this.Draw);
+                    netManager = searchLoader.PostListNetMgr;
                     this.connectState = 1;
                     PostListTitle.Text = PostLoadFromSearch.searchKey;
                     PostListTitle.FontSize = 30;
@@ -167,16 +167,16 @@ namespace DalsaTor.UI
                     PostListTitle.FontSize = 30;
                     break;
                 case ComeFrom.SearchBySelectCategory:
-                    PostLoadFromSearch ps2 = new PostLoadFromSearch(this.Draw);
-                    netManager = ps2.PostListNetMgr;
+                    PostLoadFromSearch categorySearchLoader = new PostLoadFromSearch(this.Draw);
+                    netManager = categorySearchLoader.PostListNetMgr;
                     this.connectState = 1;
 
                     PostListTitle.Text = PostLoadFromSearch.searchKey;
                     PostListTitle.FontSize = 30;
                     break;
                 case ComeFrom.SearchBySecondaryTile:
-                    PostLoadFromSearch ps3 = new PostLoadFromSearch(this.Draw);
-                    netManager = ps3.PostListNetMgr;
+                    PostLoadFromSearch tileSearchLoader = new PostLoadFromSearch(this.Draw);
+                    netManager = tileSearchLoader.PostListNetMgr;
                     this.connectState = 1;
 
                     PostListTitle.Text = PostLoadFromSearch.searchKey;
