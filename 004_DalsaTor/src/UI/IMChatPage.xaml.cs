@@ -647,26 +647,26 @@ namespace DalsaTor.UI
                         indexOfLastTalkset = GetLastTalkIndexByUid(userid);
                         // This uses the same reverse mapping as delete. With 8 bubbles, bubble 6
                         // is Linklist[1]. A negative result is clamped to the first entry.
-                        int index2 = IMViewModel.Instance.Messages.Count - 1 - index;
-                        if (index2 < 0)
+                        int linkIndex = IMViewModel.Instance.Messages.Count - 1 - index;
+                        if (linkIndex < 0)
                         {
-                            index2 = 0;
+                            linkIndex = 0;
                         }
                         // The stored entry is copied before it is deleted below, so the record
                         // saved again differs only in its timestamp.
                         tmplastTalk = new LastTalkSet();
-                        tmplastTalk.ImChatSource = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[index2].ImChatSource;
+                        tmplastTalk.ImChatSource = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[linkIndex].ImChatSource;
                         tmplastTalk.imDataTime = NowTimeStamp();
-                        tmplastTalk.imName = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[index2].imName;
-                        tmplastTalk.imRecord = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[index2].imRecord;
-                        tmplastTalk.imSeqId = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[index2].imSeqId;
-                        tmplastTalk.imSource = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[index2].imSource;
-                        tmplastTalk.imUid = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[index2].imUid;
-                        tmplastTalk.imUnread = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[index2].imUnread;
-                        tmplastTalk.imUnreadCount = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[index2].imUnreadCount;
+                        tmplastTalk.imName = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[linkIndex].imName;
+                        tmplastTalk.imRecord = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[linkIndex].imRecord;
+                        tmplastTalk.imSeqId = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[linkIndex].imSeqId;
+                        tmplastTalk.imSource = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[linkIndex].imSource;
+                        tmplastTalk.imUid = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[linkIndex].imUid;
+                        tmplastTalk.imUnread = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[linkIndex].imUnread;
+                        tmplastTalk.imUnreadCount = SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[linkIndex].imUnreadCount;
 
                         IMViewModel.Instance.Messages.RemoveAt(index);
-                        SettleIMData.ImSettle.lastTalkIm.DeteleLastTalk(SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[index2]);
+                        SettleIMData.ImSettle.lastTalkIm.DeteleLastTalk(SettleIMData.ImSettle.lastTalkIm.LastSets[indexOfLastTalkset].Linklist[linkIndex]);
 
                         IMViewModel.Instance.Messages.Add(messageItem);
                         SettleIMData.ImSettle.lastTalkIm.UpdateLastTalk(tmplastTalk);
