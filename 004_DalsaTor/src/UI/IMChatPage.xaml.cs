@@ -295,14 +295,12 @@ namespace DalsaTor.UI
         }
         public string NowTimeStamp()
         {
-            string nowTimeStamp = null;
             DateTime tmpDataTime = DateTime.Now;
             // Milliseconds are dropped. The year comes from the first DateTime.Now read and the
             // other fields from later reads. The output has no year; 14:05:09 yields "MM-dd
             // 14:05:09".
             tmpDataTime = new DateTime(tmpDataTime.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
-            nowTimeStamp = tmpDataTime.ToString("MM-dd HH:mm:ss");
-            return nowTimeStamp;
+            return tmpDataTime.ToString("MM-dd HH:mm:ss");
         }
         /// <summary>
         /// meOrOther is 1 for a bubble the user sent and 2 for a received one. The received branch
