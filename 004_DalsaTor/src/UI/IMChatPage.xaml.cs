@@ -155,7 +155,7 @@ namespace DalsaTor.UI
                 if (indexOfFriendset < SettleIMData.ImSettle.friendIm.friendSets.Count && indexOfFriendset >= 0)
                 {
                     PageTitle.Text = SettleIMData.ImSettle.friendIm.friendSets[indexOfFriendset].Name;
-                    ulong tmpUid = (ulong)SettleIMData.ImSettle.friendIm.friendSets[indexOfFriendset].Id;
+                    ulong tmpUid = SettleIMData.ImSettle.friendIm.friendSets[indexOfFriendset].Id;
                     DrawTalkList("IMListPage", tmpUid);
                 }
             }
