@@ -598,9 +598,9 @@ namespace DalsaTor.UI
                 wc.OpenReadAsync(new System.Uri(iosurl), index);
                 wc.OpenReadCompleted += new OpenReadCompletedEventHandler(OpenReadCompleted);
             }
-            catch (Exception ioue)
+            catch (Exception ex)
             {
-                String str = ioue.Message;
+                String str = ex.Message;
             }
             Debugs.Print("End:SetImage");
         }
@@ -632,9 +632,9 @@ namespace DalsaTor.UI
                     image.Source = bi;
                 }
             }
-            catch (Exception oropre)
+            catch (Exception ex)
             {
-                String str = "postdetailimage" + oropre.Message;
+                String str = "postdetailimage" + ex.Message;
             }
             Debugs.Print("End:PostDetail_OpenReadCompleted");
         }
