@@ -126,9 +126,9 @@ namespace DalsaTor.UI
                 // ImageWrapPanelPD.Children. That panel must hold only these borders, in picList
                 // order, so nothing else may be added to it first.
                 DrawImage();
-                PostListData reulst = PostDetailLoad.infoDetail.list;
+                PostListData listEntry = PostDetailLoad.infoDetail.list;
                 // Swapping this icon marks the listing as read wherever this list entry is shown.
-                reulst.UnreadPL = new BitmapImage(new Uri("/Images/read.png", UriKind.Relative));
+                listEntry.UnreadPL = new BitmapImage(new Uri("/Images/read.png", UriKind.Relative));
                 DrawIMBar();
                 DrawAnonymousAppBar(); 
                 // The app bar is hidden in XAML until content and button states are ready.
@@ -239,7 +239,7 @@ namespace DalsaTor.UI
             // 3.2.2.220 地图：
             Image map;
             GestureListener glMap;
-            double jscaddvalue = 0;
+            double mapLeftMargin = 0;
             if (dataList.MapImage == System.Windows.Visibility.Visible)
             {
                 string tempstr = dataList.KeyPD + dataList.ValuePD;
@@ -253,16 +253,16 @@ namespace DalsaTor.UI
                 //
                 if (temptbsize < 74)
                 {
-                    jscaddvalue = -50;
+                    mapLeftMargin = -50;
                 }
                 else
                 {
-                    jscaddvalue = 0 - temptbsize;
+                    mapLeftMargin = 0 - temptbsize;
                 }
             }
             map = new Image()
             {
-                Margin = new Thickness(jscaddvalue, 5, 0, 0),
+                Margin = new Thickness(mapLeftMargin, 5, 0, 0),
                 Width = 26, Height = 21,
                 Source = new BitmapImage(new Uri("/Images/map.png", UriKind.Relative)),
                 HorizontalAlignment = System.Windows.HorizontalAlignment.Left,
@@ -318,9 +318,8 @@ namespace DalsaTor.UI
                 bd0.Margin = new Thickness(0, 0, 0, 0);
                 bd0.Width = tbsize;
 
-                Border bd1 = bd0;
-                bd1.Child = hb;
-                sp.Children.Add(bd1);
+                bd0.Child = hb;
+                sp.Children.Add(bd0);
             }
             //
             // 3.2.2.330 （装载关键字与内容） 与 地图：
@@ -368,7 +367,6 @@ namespace DalsaTor.UI
                 bd0.Margin = new Thickness(0, 0, 0, 0);
                 bd0.Width = 110;
 
-                Border bd1 = bd0;
                 //
                 // 3.2.3.100 展开详细：
                 HyperlinkButton hyperlink = new HyperlinkButton()
@@ -397,9 +395,9 @@ namespace DalsaTor.UI
                     Margin = new Thickness(260, 0, 0, 10),
                     Width = 160
                 };
-                sphb.Children.Add(bd1);
+                sphb.Children.Add(bd0);
                 //
-                bd1.Child = hyperlink;
+                bd0.Child = hyperlink;
                 //
                 sphb.Children.Add(HyperlinkImage); //管理这两个id // 3.2.3.200
                 //
@@ -553,12 +551,11 @@ namespace DalsaTor.UI
             // later.
             for (int j = 0; j < PostDetailLoad.picList.Count; ++j)
             {
-                Image imagedefault = new Image()
+                Image image = new Image()
                 {
                     Source = new BitmapImage(new Uri("/Images/default_listicon.png", UriKind.Relative)),
                     Tag = j
                 };
-                Image image = imagedefault;
                 //
                 SetImage(j);
                 //
@@ -570,12 +567,11 @@ namespace DalsaTor.UI
                 bd0.BorderThickness = new Thickness(2);
                 bd0.BorderBrush = new SolidColorBrush(Color.FromArgb(255, 182, 192, 201));
 
-                Border bd1 = bd0;
-                bd1.Child = image;
+                bd0.Child = image;
                 //            
-                ImageWrapPanelPD.Children.Add(bd1);
+                ImageWrapPanelPD.Children.Add(bd0);
                 //添加事件
-                GestureListener rightflip = GestureService.GetGestureListener(bd1);
+                GestureListener rightflip = GestureService.GetGestureListener(bd0);
                 rightflip.Tap += new EventHandler<Microsoft.Phone.Controls.GestureEventArgs>(this.DetailImageTap);
             }
             Debugs.Print("End:DrawImage");
@@ -602,9 +598,9 @@ namespace DalsaTor.UI
                 wc.OpenReadAsync(new System.Uri(iosurl), index);
                 wc.OpenReadCompleted += new OpenReadCompletedEventHandler(OpenReadCompleted);
             }
-            catch (Exception ioue)
+            catch (Exception ex)
             {
-                String str = ioue.Message;
+                String str = ex.Message;
             }
             Debugs.Print("End:SetImage");
         }
@@ -636,9 +632,9 @@ namespace DalsaTor.UI
                     image.Source = bi;
                 }
             }
-            catch (Exception oropre)
+            catch (Exception ex)
             {
-                String str = "postdetailimage" + oropre.Message;
+                String str = "postdetailimage" + ex.Message;
             }
             Debugs.Print("End:PostDetail_OpenReadCompleted");
         }
@@ -685,13 +681,13 @@ namespace DalsaTor.UI
         private void ContentReloaded(object sender, RoutedEventArgs e)
         {
             Debugs.Print("Begin:ContentReloaded");
-            HyperlinkButton obj = this.hyperblink;
+            HyperlinkButton expandLink = this.hyperblink;
             // The state is read from the link's own text. LinkContentPD must therefore start as
             // exactly "展开全部" or "收起", and any other text is treated as expanded. Collapsing shows
             // the shortened content and empties the extra block.
-            if (string.Compare(obj.Content.ToString(), "展开全部") == 0)
+            if (string.Compare(expandLink.Content.ToString(), "展开全部") == 0)
             {
-                obj.Content = "收起";
+                expandLink.Content = "收起";
                 if (!string.IsNullOrEmpty(PostDetailLoad.infoDetail.app.contentExt))
                 {
                     description.Text = PostDetailLoad.infoDetail.app.content;
@@ -705,7 +701,7 @@ namespace DalsaTor.UI
             }
             else
             {
-                obj.Content = "展开全部";
+                expandLink.Content = "展开全部";
                 string content = PostDetailLoad.infoDetail.app.content;
                 string str = SyteNia.Strings.PerfectExt(content,20,430,2);
                 if (!string.IsNullOrEmpty(PostDetailLoad.infoDetail.app.contentExt))
