@@ -17,7 +17,7 @@ public class SyteNiaTests
     [Fact]
     public void BuiltInCategoriesGiveMainAndSubCategories()
     {
-        // MainViewModel.LoadData and SubCategroyPage read the built-in categories so.
+        // MainViewModel.LoadData and SubCategoryPage read the built-in categories so.
         TJsonData data = new ULJsonParser().Parse(AppInternalData._jCategoryData, ParseType.CategoryType);
         List<TData> main = data.GetMainCategory();
         Assert.Equal(new[] { "房产", "车辆", "招聘" }, main.Select(c => c.name));

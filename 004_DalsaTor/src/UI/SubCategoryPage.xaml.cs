@@ -47,7 +47,7 @@ namespace DalsaTor.UI
         }
 
         /// <summary>
-        ///  Navigated到SubCategroyPage方法
+        ///  Navigated到SubCategoryPage方法
         /// </summary>
         /// <param name="e"></param>
         protected override void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)
@@ -59,7 +59,7 @@ namespace DalsaTor.UI
         }
 
         /// <summary>
-        /// Navigated离开SubCategroyPage
+        /// Navigated离开SubCategoryPage
         /// </summary>
         /// <param name="e"></param>
         protected override void OnNavigatedFrom(System.Windows.Navigation.NavigationEventArgs e)
