@@ -109,14 +109,14 @@ namespace DalsaTor.UI
                 List<String> historys = ULFileService.readSearchHistoryFile();
                 //最后一个数值代表【清除历史记录】
                 searchHistoryListCount = historys.Count;
-                int flag = 0;
+                int rowNumber = 0;
                 foreach (String key in historys)
                 {
                     SearchHistory history = new SearchHistory();
-                    flag++;
+                    rowNumber++;
                     // The last entry is always shown as the orange clear row, whatever text is
                     // stored for it.
-                    if (flag == searchHistoryListCount)
+                    if (rowNumber == searchHistoryListCount)
                     {
                         history.TextSH = SearchHistory.lastItem;
                         history.ColorSH = new SolidColorBrush(Color.FromArgb(255, 255, 137, 21));
