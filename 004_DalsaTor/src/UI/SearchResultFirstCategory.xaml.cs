@@ -32,8 +32,8 @@ namespace DalsaTor.UI
         {
             SyteNia.Debugs.Print("Begin:SearchResultFirstCategory_draw");
             ObservableCollection<SearchResult.ItemSRF> itemSRF = new ObservableCollection<SearchResult.ItemSRF>();
-            // p counts rows built and i indexes categories; after the spacer they differ by one.
-            int p = 0; 
+            // rowIndex counts rows built and i indexes categories; after the spacer they differ by one.
+            int rowIndex = 0; 
             for (int i = 0; i < SearchResult.listSR.Count; i++)
             {
                 SearchResult.ItemSRF item = new SearchResult.ItemSRF();
@@ -45,7 +45,7 @@ namespace DalsaTor.UI
                 // Only element 0's state decides the layout of every row.
                 if(SearchResult.listSR[0].state == "1")
                 {
-                    switch (p)
+                    switch (rowIndex)
                     {
                         case 0:
                             item.TitleSRF = "当前类别";
@@ -90,7 +90,7 @@ namespace DalsaTor.UI
                 {
                     // Without state "1", rows match categories one to one and the prompt heading
                     // sits on row 0.
-                    switch (p)
+                    switch (rowIndex)
                     {
                         case 0:
                             item.TitleSRF = "选择要切换的类别";
@@ -111,7 +111,7 @@ namespace DalsaTor.UI
                 }
 
                 itemSRF.Add(item);
-                p++;
+                rowIndex++;
             }
 
             ListSRF.ItemsSource = itemSRF;
@@ -124,59 +124,59 @@ namespace DalsaTor.UI
         private void ListSRF_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             SyteNia.Debugs.Print("Begin:ListSRF_SelectionChanged");
-            ListBox l = sender as ListBox;
+            ListBox listBox = sender as ListBox;
             // -1 arrives when the selection is reset below. With state "1", row 1 is the spacer
             // and opens nothing.
-            if (l.SelectedIndex == -1 ||
-                (l.SelectedIndex == 1 && SearchResult.listSR[0].state == "1"))
+            if (listBox.SelectedIndex == -1 ||
+                (listBox.SelectedIndex == 1 && SearchResult.listSR[0].state == "1"))
             {
                 return;
             }
-            else if (l.SelectedIndex < 0)
+            else if (listBox.SelectedIndex < 0)
             {
                 SyteNia.Debugs.Print("End:ListSRF_SelectionChanged");
                 return;
             }
-            int p=0;
+            int categoryIndex=0;
             // Skips the spacer: with state "1", row 2 maps to listSR[1] and row 0 stays 0.
-            if (SearchResult.listSR[0].state == "1" && l.SelectedIndex > 0)
+            if (SearchResult.listSR[0].state == "1" && listBox.SelectedIndex > 0)
             {
-                p = l.SelectedIndex - 1;
+                categoryIndex = listBox.SelectedIndex - 1;
             }
             else
             {
-                p = l.SelectedIndex;
+                categoryIndex = listBox.SelectedIndex;
             }
 
 
             // Row 0 or a lone category opens that category's posts when state is "1", and
             // otherwise its subcategories. All other rows open subcategories.
-            if (SearchResult.listSR.Count == 1 || l.SelectedIndex == 0)
+            if (SearchResult.listSR.Count == 1 || listBox.SelectedIndex == 0)
             {
                 if (SearchResult.listSR[0].state == "1")
                 {
                     // The chosen category is handed to the next page through a static field set
                     // before navigating.
                     PostLoadFromSearch.subCategoryData = new SubCategoryData();
-                    PostLoadFromSearch.subCategoryData = SearchResult.listSR[p];
+                    PostLoadFromSearch.subCategoryData = SearchResult.listSR[categoryIndex];
                     NavigationService.Navigate(new Uri("/UI/PostList.xaml", UriKind.Relative));
                 }
                 else
                 {
                     SearchResultSecondCategory.subCategoryData = new SubCategoryData();
-                    SearchResultSecondCategory.subCategoryData = SearchResult.listSR[p];
+                    SearchResultSecondCategory.subCategoryData = SearchResult.listSR[categoryIndex];
                     NavigationService.Navigate(new Uri("/UI/SearchResultSecondCategory.xaml", UriKind.Relative));
                 }
             }
             else 
             {
                 SearchResultSecondCategory.subCategoryData = new SubCategoryData();
-                SearchResultSecondCategory.subCategoryData = SearchResult.listSR[p];
+                SearchResultSecondCategory.subCategoryData = SearchResult.listSR[categoryIndex];
                 NavigationService.Navigate(new Uri("/UI/SearchResultSecondCategory.xaml", UriKind.Relative));
             }
             // Clears the selection so the same row can be tapped again. This still runs after
             // Navigate, fires the handler once more, and that call returns at the -1 check.
-            l.SelectedIndex = -1;
+            listBox.SelectedIndex = -1;
             SyteNia.Debugs.Print("End:ListSRF_SelectionChanged");
         }
 
