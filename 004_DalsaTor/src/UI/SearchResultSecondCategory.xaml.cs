@@ -118,11 +118,11 @@ namespace DalsaTor.UI
             this.Progress.Visibility = Visibility.Collapsed;
         }
 
-        private void Draw(string s)
+        private void Draw(string json)
         {
             Debugs.Print("Begin:SearchResultSecondCategory_Draw");
             ULJsonParser parser = new ULJsonParser();
-            TJsonData jsonData = parser.Parse(s, ParseType.SearchResultType);
+            TJsonData jsonData = parser.Parse(json, ParseType.SearchResultType);
             if (jsonData != null)
             {
 
