@@ -51,8 +51,8 @@ namespace DalsaTor.UI
             {
                // Count is taken once because each RemoveBackEntry shrinks BackStack. With an empty
                // stack, back from this page proceeds with nothing to return to.
-               int num =  App.RootFrame.BackStack.Count();
-               for (int i = 0; i < num; i++)
+               int backEntryCount =  App.RootFrame.BackStack.Count();
+               for (int i = 0; i < backEntryCount; i++)
                {
                    App.RootFrame.RemoveBackEntry();
                }
@@ -446,9 +446,9 @@ namespace DalsaTor.UI
         {
             Debugs.Print("Begin:PageSelectionChanged");
 
-            Pivot SelectedItem = sender as Pivot;
+            Pivot pivot = sender as Pivot;
 
-            string curHeader = ((SelectedItem.SelectedItem as PivotItem).Header).ToString();
+            string curHeader = ((pivot.SelectedItem as PivotItem).Header).ToString();
             int compareValue = curHeader.CompareTo("热门城市");
                         
             Debugs.Print("End:PageSelectionChanged");
