@@ -309,7 +309,7 @@ namespace DalsaTor.UI
 
             ULJsonParser parser = new ULJsonParser();
 
-            TJsonData data = parser.Parse(str, ParseType.AreaType) as TJsonData;
+            TJsonData data = parser.Parse(str, ParseType.AreaType);
             if (data != null)
             {
                 TArea areaData = data.GetAreaData();
