@@ -225,9 +225,8 @@ namespace DalsaTor.UI
 
             // Tiles are matched by their displayed text, so when two entries share a name the
             // first one wins.
-            foreach (SubCategoryWrapPanelData wp in _wrapPanelData)
+            foreach (SubCategoryWrapPanelData item in _wrapPanelData)
             {
-                SubCategoryWrapPanelData item = wp;
                 if (textblock.Text == item.text && item.index >= 0)
                 {
                     UI.Controls.Clicks.Effect(border);
