@@ -268,8 +268,7 @@ namespace DalsaTor.UI
                 // value column.
                 if (!string.IsNullOrEmpty(dataList.ValueWholePD) && descriptionExt != null)
                 {
-                    StackPanel spv;
-                    spv = new StackPanel();
+                    StackPanel spv = new StackPanel();
                     spv.Orientation = Orientation.Vertical;
                     spv.Margin = new Thickness(0, 0, 0, 3);
                     spv.Children.Add(valueTextBlock);
