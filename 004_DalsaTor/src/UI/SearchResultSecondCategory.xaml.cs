@@ -66,7 +66,7 @@ namespace DalsaTor.UI
                         new HttpGetDataReceive(OnHandleReceive);
             // Timeout of 30 seconds. TimerProc cancels the request if no reply has stopped the
             // timer by then.
-            this.StartNetTimer(30);
+            this.StartNetTimer(Datas.Static.ConstantData.iTimerOutSecond);
             Debugs.Print("End:SearchResultSecondCategory_DownLoad");
         }
 

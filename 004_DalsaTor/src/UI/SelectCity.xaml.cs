@@ -199,7 +199,7 @@ namespace DalsaTor.UI
             CityNetMgr.Construct(RequestId.EAreaVersionCheck , RequestStr);
             CityNetMgr._httpDataReceiveEvent += OnHandleReceive;
             // 30 seconds. On expiry TimerProc cancels the request.
-            StartNetTimer(30);
+            StartNetTimer(Datas.Static.ConstantData.iTimerOutSecond);
             ShowProgressBar();
             
             IsConnectingState = true;
