@@ -66,7 +66,7 @@ namespace DalsaTor.UI
                         new HttpGetDataReceive(OnHandleReceive);
             // Timeout of 30 seconds. TimerProc cancels the request if no reply has stopped the
             // timer by then.
-            this.StartNetTimer(30);
+            this.StartNetTimer(Datas.Static.ConstantData.iTimerOutSecond);
             Debugs.Print("End:SearchResultSecondCategory_DownLoad");
         }
 
@@ -118,11 +118,11 @@ namespace DalsaTor.UI
             this.Progress.Visibility = Visibility.Collapsed;
         }
 
-        private void Draw(string s)
+        private void Draw(string json)
         {
             Debugs.Print("Begin:SearchResultSecondCategory_Draw");
             ULJsonParser parser = new ULJsonParser();
-            TJsonData jsonData = parser.Parse(s, ParseType.SearchResultType);
+            TJsonData jsonData = parser.Parse(json, ParseType.SearchResultType);
             if (jsonData != null)
             {
 

@@ -51,8 +51,8 @@ namespace DalsaTor.UI
             {
                // Count is taken once because each RemoveBackEntry shrinks BackStack. With an empty
                // stack, back from this page proceeds with nothing to return to.
-               int num =  App.RootFrame.BackStack.Count();
-               for (int i = 0; i < num; i++)
+               int backEntryCount =  App.RootFrame.BackStack.Count();
+               for (int i = 0; i < backEntryCount; i++)
                {
                    App.RootFrame.RemoveBackEntry();
                }
@@ -199,7 +199,7 @@ namespace DalsaTor.UI
             CityNetMgr.Construct(RequestId.EAreaVersionCheck , RequestStr);
             CityNetMgr._httpDataReceiveEvent += OnHandleReceive;
             // 30 seconds. On expiry TimerProc cancels the request.
-            StartNetTimer(30);
+            StartNetTimer(Datas.Static.ConstantData.iTimerOutSecond);
             ShowProgressBar();
             
             IsConnectingState = true;
@@ -309,7 +309,7 @@ namespace DalsaTor.UI
 
             ULJsonParser parser = new ULJsonParser();
 
-            TJsonData data = parser.Parse(str, ParseType.AreaType) as TJsonData;
+            TJsonData data = parser.Parse(str, ParseType.AreaType);
             if (data != null)
             {
                 TArea areaData = data.GetAreaData();
@@ -446,9 +446,9 @@ namespace DalsaTor.UI
         {
             Debugs.Print("Begin:PageSelectionChanged");
 
-            Pivot SelectedItem = sender as Pivot;
+            Pivot pivot = sender as Pivot;
 
-            string curHeader = ((SelectedItem.SelectedItem as PivotItem).Header).ToString();
+            string curHeader = ((pivot.SelectedItem as PivotItem).Header).ToString();
             int compareValue = curHeader.CompareTo("热门城市");
                         
             Debugs.Print("End:PageSelectionChanged");

@@ -47,7 +47,7 @@ namespace DalsaTor.UI
         }
 
         /// <summary>
-        ///  Navigated到SubCategroyPage方法
+        ///  Navigated到SubCategoryPage方法
         /// </summary>
         /// <param name="e"></param>
         protected override void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)
@@ -59,7 +59,7 @@ namespace DalsaTor.UI
         }
 
         /// <summary>
-        /// Navigated离开SubCategroyPage
+        /// Navigated离开SubCategoryPage
         /// </summary>
         /// <param name="e"></param>
         protected override void OnNavigatedFrom(System.Windows.Navigation.NavigationEventArgs e)
@@ -225,9 +225,8 @@ namespace DalsaTor.UI
 
             // Tiles are matched by their displayed text, so when two entries share a name the
             // first one wins.
-            foreach (SubCategoryWrapPanelData wp in _wrapPanelData)
+            foreach (SubCategoryWrapPanelData item in _wrapPanelData)
             {
-                SubCategoryWrapPanelData item = wp;
                 if (textblock.Text == item.text && item.index >= 0)
                 {
                     UI.Controls.Clicks.Effect(border);
