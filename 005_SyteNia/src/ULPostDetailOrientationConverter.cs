@@ -5,7 +5,7 @@ using System.Windows.Data;
 
 namespace SyteNia
 {
-    public class ULPostDetailConverter1 : IValueConverter
+    public class ULPostDetailOrientationConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
