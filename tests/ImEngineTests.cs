@@ -15,7 +15,7 @@ using Xunit;
 using CallbackType = IM.Service.Consts.E_CALLBACK_TYPE;
 
 /// <summary>
-/// The IM engine joined as the app joins it (Sockets.Connect with Data.user2, Talk, Receives.iCallBack,
+/// The IM engine joined as the app joins it (Sockets.Connect with Data.hostUser, Talk, Receives.iCallBack,
 /// the store of SettleIMData.ImSettle) against the local IM server; the peer is a raw client speaking
 /// the server's frames.
 /// </summary>
@@ -53,7 +53,7 @@ public class ImEngineTests : IDisposable
         server.Dispose();
     }
 
-    /// <summary>As MainPage.SocketConnect and Login.SocketConnect, for Data.user2.</summary>
+    /// <summary>As MainPage.SocketConnect and Login.SocketConnect, for Data.hostUser.</summary>
     private static void Connect()
     {
         Sockets.SocketClient = new Sockets();
@@ -82,10 +82,10 @@ public class ImEngineTests : IDisposable
 
     private ulong LogIn(string name, string password = "pw")
     {
-        Data.user2 = new Data.User(name, password);
+        Data.hostUser = new Data.User(name, password);
         Connect();
         Assert.Equal(true, Wait(CallbackType.LOGIN_SUCCESS));
-        return Data.user2.id;
+        return Data.hostUser.id;
     }
 
     [Fact]
@@ -187,13 +187,13 @@ public class ImEngineTests : IDisposable
     {
         LogIn("alice");
         Receives.ImExit();
-        Data.user2 = new Data.User("alice", "wrong");
+        Data.hostUser = new Data.User("alice", "wrong");
         Data.imStatusLogin = Consts.E_LOGIN_STATUS.E_LOGPROCESS;
         Connect();
         Assert.Equal((uint)EConstPBRespCodes.PB_RESP_CLIENT_OP_NOT_PERMIT, Wait(CallbackType.RE_LOGIN));
         Assert.Null(Sockets.SocketClient);
         Assert.Equal(Consts.E_LOGIN_STATUS.E_LOGOUT, Data.imStatusLogin);
-        Assert.Equal(0UL, Data.user2.id);
+        Assert.Equal(0UL, Data.hostUser.id);
     }
 
     [Fact]

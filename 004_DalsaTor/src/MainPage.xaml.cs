@@ -115,10 +115,10 @@ namespace DalsaTor
             // non-numeric one makes UInt64.Parse throw.
             if( !string.IsNullOrEmpty(AppConfig.UserId))
             {
-                IM.Service.Data.user2 = new IM.Service.Data.User(AppConfig.IMUserName,AppConfig.IMPassword);
-                if (string.IsNullOrEmpty(AppConfig.IMUserId)) IM.Service.Data.user2.SetID(0);
-                else IM.Service.Data.user2.SetID(UInt64.Parse(AppConfig.IMUserId));
-                IM.Service.Database.SettleIMData.ImSettle.SetHostAcount(IM.Service.Data.user2.id);
+                IM.Service.Data.hostUser = new IM.Service.Data.User(AppConfig.IMUserName,AppConfig.IMPassword);
+                if (string.IsNullOrEmpty(AppConfig.IMUserId)) IM.Service.Data.hostUser.SetID(0);
+                else IM.Service.Data.hostUser.SetID(UInt64.Parse(AppConfig.IMUserId));
+                IM.Service.Database.SettleIMData.ImSettle.SetHostAcount(IM.Service.Data.hostUser.id);
                 // Connect runs on its own thread, so the constructor does not wait for the socket.
                 Thread connectThread = new Thread(SocketConnect);
                 connectThread.Start();

@@ -104,7 +104,7 @@ namespace DalsaTor.UI
         /// </summary>
         void IMListPage_Loaded(object sender, RoutedEventArgs e)
         {
-            ImTitle.Text = IM.Service.Data.user2.name;
+            ImTitle.Text = IM.Service.Data.hostUser.name;
             LoadLastTalkList();
             LoadFriendsList();
 

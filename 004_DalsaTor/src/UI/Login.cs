@@ -313,8 +313,8 @@ namespace DalsaTor.UI
             if (!string.IsNullOrEmpty(IMuserName) && !string.IsNullOrEmpty(IMuserPass))
                 {
                     //添加登陆用户
-                 Data.user2 = new IM.Service.Data.User(IMuserName, IMuserPass);
-                Data.user2.SetID(0);
+                 Data.hostUser = new IM.Service.Data.User(IMuserName, IMuserPass);
+                Data.hostUser.SetID(0);
 
                     System.Threading.Thread newthread = new System.Threading.Thread(new System.Threading.ThreadStart(SocketConnect));
                     newthread.Start();//开启线程连接IM服务器
@@ -1074,9 +1074,9 @@ namespace DalsaTor.UI
 
                     AppConfig.UserId = strUserId;
                     AppConfig.UserName = strUserName;
-                    AppConfig.IMUserName = Data.user2.name;
-                    AppConfig.IMPassword = Data.user2.password;
-                    AppConfig.IMUserId = Data.user2.id.ToString();
+                    AppConfig.IMUserName = Data.hostUser.name;
+                    AppConfig.IMPassword = Data.hostUser.password;
+                    AppConfig.IMUserId = Data.hostUser.id.ToString();
                     AppConfig.SaveAppConfigExt();
                     resolveControls(false);
                     return;

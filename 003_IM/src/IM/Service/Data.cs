@@ -136,7 +136,7 @@ namespace IM.Service
         }
 
         public static UserInfo userInformation = new UserInfo();
-        public static User user2 = new User("demo_user2", "PASSWORD_PLACEHOLDER");
+        public static User hostUser = new User("demo_user2", "PASSWORD_PLACEHOLDER");
         public static User user = new User("demo_user1", "PASSWORD_PLACEHOLDER", 6668059979783ul);
     }
 }

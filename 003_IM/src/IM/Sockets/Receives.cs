@@ -178,8 +178,8 @@ namespace IM.Sockets
         /// </summary>
         private static void LoginSucceeded(CUserLoginResp login)
         {
-            firstLogin = Data.user2.id == 0;
-            Data.user2.SetID(login.Uid);
+            firstLogin = Data.hostUser.id == 0;
+            Data.hostUser.SetID(login.Uid);
             SettleIMData.ImSettle.SetHostAcount(login.Uid);
             SettleIMData.ImSettle.timeStampIm.LoadTimeStamp();
             Data.runningOldStatus = Consts.E_RUNNING_STATUS.LOGIN;
@@ -294,7 +294,7 @@ namespace IM.Sockets
         }
 
         /// <summary>
-        /// Connects and logs in again as Data.user2, as after a kick-out.
+        /// Connects and logs in again as Data.hostUser, as after a kick-out.
         /// </summary>
         public static void Reconnect()
         {

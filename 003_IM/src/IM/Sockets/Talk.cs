@@ -58,14 +58,14 @@ namespace IM.Sockets
         }
 
         /// <summary>
-        /// Sends text from Data.user2 to Data.user; its sequence is then Body.sequence. Without a
+        /// Sends text from Data.hostUser to Data.user; its sequence is then Body.sequence. Without a
         /// connection it is refused at once (SENDMSGFAILED), as the server refuses one.
         /// </summary>
         public static void ToConverse(string text)
         {
             lock (Receives.sync)
             {
-                CMsgPBContent content = CMsgPBContent.CreateBuilder().SetFromUid(Data.user2.id).SetToUid(Data.user.id)
+                CMsgPBContent content = CMsgPBContent.CreateBuilder().SetFromUid(Data.hostUser.id).SetToUid(Data.user.id)
                     .SetMsgid(Body.sequence + 1).SetMsgData(text).SetMsgType((uint)Consts.E_MESSAGE_TYPE.MSG_TYPE_NORMAL).Build();
                 Converse(Body.Request(Consts.BUSINESS_CMD.MSG, Consts.BUSINESS_SUBCMD.MSG_SEND, content));
                 if (Sockets.SocketClient == null) Receives.Raise(Consts.E_CALLBACK_TYPE.SENDMSGFAILED, Body.sequence);
@@ -93,7 +93,7 @@ namespace IM.Sockets
 
         internal static void Login()
         {
-            CUserLoginReq login = CUserLoginReq.CreateBuilder().SetName(Data.user2.name).SetPassword(Data.user2.password).Build();
+            CUserLoginReq login = CUserLoginReq.CreateBuilder().SetName(Data.hostUser.name).SetPassword(Data.hostUser.password).Build();
             Send(Consts.E_HEADER_CMD.HEADER_CMD_LOGIN, Body.Request(Consts.BUSINESS_CMD.USER, Consts.BUSINESS_SUBCMD.USER_LOGIN, login));
         }
 
