@@ -6,7 +6,7 @@
 // it a uid (a user of the listing API's data set, stubs/ApiServer/Data.cs, gets the id the API gives
 // it, other names ids past those), a wrong password is refused. msg/send is answered with its result
 // and delivered to the peer as msg/notify, kept until the peer acks it (ack_notify) and sent again on
-// get_offline_msg.
+// get_offline_msg of a later connection.
 // friend/get_list lists the users one has exchanged messages with; its timestamp (in the login
 // response) counts the changes. Keep-alives are answered. A second login of an account kicks out the
 // older connection (a KICKOUT header, then the server ends it).
@@ -40,6 +40,8 @@ public sealed class Server : IDisposable
     {
         public readonly TcpClient Client = client;
         public Account Account;
+        /// <summary>Ids of kept messages already notified on this connection: get_offline_msg skips them.</summary>
+        public readonly HashSet<uint> Notified = new();
 
         public void Write(byte[] data)
         {
@@ -203,6 +205,7 @@ public sealed class Server : IDisposable
                     .SetTime((ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds()).Build();
                 to.Kept.Add(kept);
                 peer = to.Session;
+                peer?.Notified.Add(kept.Id);
             }
         }
         session.Write(Wire.Common(Consts.E_HEADER_CMD.HEADER_CMD_COMMON, Wire.Pack(pack, EConstPackTypes.PACK_TYPE_RESP, null,
@@ -227,7 +230,7 @@ public sealed class Server : IDisposable
     private void Offline(Session session, CPBPack pack)
     {
         List<(uint, CMsgPBContent)> kept;
-        lock (sync) kept = session.Account.Kept.ToList();
+        lock (sync) kept = session.Account.Kept.Where(k => session.Notified.Add(k.Id)).ToList();
         foreach ((uint, CMsgPBContent) message in kept) session.Write(Notify(message));
         session.Write(Wire.Common(Consts.E_HEADER_CMD.HEADER_CMD_COMMON, Wire.Pack(pack, EConstPackTypes.PACK_TYPE_RESP, null)));
     }
